@@ -19,13 +19,11 @@ using BackendLibrary.Backend.Utils;
 using BackendLibrary.Backend.Utils.Messages;
 using BackendLibrary.LogFolder;
 using BackendLibrary.QuestionProxy;
-using BackendLibrary.QuestionProxy.AnswerProxyFolder;
 using BackendLibrary.Utils;
 using BackendLibrary.Utils.i18n;
 using Newtonsoft.Json;
 using TorriDor;
 using TorriDor.ModelFolder.Cards.Coupons;
-using ModelFolder.Cards.Coupons;
 
 namespace BackendLibrary {
     public partial class LpBackend {

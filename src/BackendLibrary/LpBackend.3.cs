@@ -338,7 +338,7 @@ namespace BackendLibrary
                 ApplicationScreenType.InfoScreen, I18N.GetKeyByValue(I18N.EDIT_PROFILE),
                 new Backend.Blackbox.AnalyticsOption(Backend.Blackbox.AnalyticsOption.ButtonText, I18N.EDIT_PROFILE));
 
-            Frontend.ShowPersonalInfoScreen(true);
+            Frontend.ShowPersonalInfoScreen(true, Backend.ModelFolder.Questions.WhenShow.Default);
         }
 
         // Метод перетаскивает бонусы со старого устройства на новый кейчейн

@@ -13,7 +13,6 @@ using BackendLibrary.Backend.ModelFolder.Cards;
 using BackendLibrary.Backend.ModelFolder.Cards.Coupons;
 using BackendLibrary.Backend.ModelFolder.Forms;
 using BackendLibrary.Backend.ModelFolder.Questions;
-using BackendLibrary.Backend.ModelFolder.UserResponses;
 using BackendLibrary.Backend.Network;
 using BackendLibrary.Backend.Utils.Messages;
 using BackendLibrary.Frontend;
@@ -94,7 +93,7 @@ namespace BackendLibrary
                 var answer = questionProxy.GetAnswer();
                 // Answers are matched to questions without checking titles. Incorrect or null
                 // answers are skipped, so a value saved earlier for that question stays in place.
-                if (answer != null && LpBackendUtils.IsAnswerCorrect(answer, questions, checkTitle: false))
+                if (answer != null && LpBackendUtils.IsAnswerCorrect(answer, questions, isDelivery: false))
                 {
                     Question.GetQuestion(answer.QuestionId, questions).EnteredAnswer = answer;
                 }

@@ -19,18 +19,15 @@ using BackendLibrary.Backend.ModelFolder.Cards.LoyaltyCards;
 using BackendLibrary.Backend.ModelFolder.Internal;
 using BackendLibrary.Backend.ModelFolder.Questions;
 using BackendLibrary.Backend.TasksFolder;
-using BackendLibrary.Backend.UtilsFolder;
 using BackendLibrary.Backend.Utils;
 using BackendLibrary.Backend.Utils.Messages;
-using BackendLibrary.BLUtils;
-using BackendLibrary.DependencyServices;
 using BackendLibrary.Frontend;
 using BackendLibrary.LogFolder;
 using BackendLibrary.PlatformConfiguration;
 using BackendLibrary.QuestionProxy;
 using BackendLibrary.SocialNetworks;
 using BackendLibrary.SocialNetworks.Odnoklassniki;
-using BackendLibrary.SocialNetworks.SocialAccount;
+using static BackendLibrary.SocialNetworks.SocialAccount;
 using BackendLibrary.UtilsFolder;
 using BackendLibrary.Utils.i18n;
 using TorriDor;
@@ -38,9 +35,7 @@ using Newtonsoft.Json;
 using RestSharp;
 using RestSharp.Deserializers;
 using Xamarin.Facebook.Login;
-using Access = BackendLibrary.Backend.EngineFolder.Network.Access;
 using Language = BackendLibrary.Backend.ModelFolder.Language;
-using Orientation = BackendLibrary.Backend.UtilsFolder.Orientation;
 
 namespace BackendLibrary
 {

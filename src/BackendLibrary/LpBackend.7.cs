@@ -12,10 +12,7 @@ using BackendLibrary.Backend.ModelFolder.Billing;
 using BackendLibrary.Backend.ModelFolder.Cards;
 using BackendLibrary.Backend.ModelFolder.Cards.Coupons;
 using BackendLibrary.Backend.ModelFolder.Cards.LoyaltyCards;
-using BackendLibrary.Backend.ModelFolder.DeliveryInfos;
-using BackendLibrary.Backend.ModelFolder.ExternalCards;
-using BackendLibrary.Backend.ModelFolder.EXternalCards.SevereR;
-using BackendLibrary.Backend.ModelFolder.PartnerInfo;
+using static BackendLibrary.Backend.ModelFolder.PartnerInfo;
 using BackendLibrary.Backend.ModelFolder.Questions;
 using BackendLibrary.Backend.PaymentProcessing.GetBoundBankCards;
 using BackendLibrary.Backend.TasksFolder;
@@ -26,7 +23,6 @@ using BackendLibrary.PlatformConfiguration;
 using BackendLibrary.SocialNetworks;
 using BackendLibrary.UserInterface;
 using BackendLibrary.Utils.i18n;
-using BackendLibrary.Utils.Settings;
 using Lotz.Xam.Messaging;
 using TorriDor;
 using TorriDor.Modules.Billing;
@@ -37,6 +33,7 @@ using Xamarin.Facebook.Login;
 using Xamarin.Facebook.Login.Widget;
 using Constants = Xamarin.Facebook.Constants;
 using Object = Java.Lang.Object;
+using Network = BackendLibrary.Backend.EngineFolder.Network;
 
 namespace BackendLibrary {
   public partial class LpBackend {

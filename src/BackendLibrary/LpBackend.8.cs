@@ -5,16 +5,11 @@ using BackendLibrary.Backend.ModelFolder.Billing;
 using BackendLibrary.Backend.ModelFolder.Cards;
 using BackendLibrary.Backend.ModelFolder.Cards.Coupons;
 using BackendLibrary.Backend.ModelFolder.Questions;
-using BackendLibrary.Backend.ServerApi;
 using BackendLibrary.Backend.Utils.Messages;
 using BackendLibrary.QuestionProxy;
 using BackendLibrary.Utils;
-using BackendLibrary.Utils.Extensions;
-using BackendLibrary.Backend.Action;
-using BackendLibrary.Backend.ModelFolder.Stations;
 using BackendLibrary.LogFolder;
 using TorriDor;
-using BackendLibrary.Backend.ModelFolder.Cards.v8loyaltyapi;
 
 namespace BackendLibrary
 {

@@ -439,8 +439,8 @@ namespace Frontend
                 (sender, args) =>
                 {
                     LpBackend.Instance.SetConnectionType(args.IsConnected
-                        ? NetworkState.Connected
-                        : NetworkState.NotConnected);
+                        ? NetworkState.NormalConnection
+                        : NetworkState.NoInternetConnection);
                 };
         }
 

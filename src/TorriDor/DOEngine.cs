@@ -16,6 +16,7 @@ using BackendLibrary.UtilsFolder;
 using BackendLibrary.UserInterface;
 using TorriDor.Modules.DigitalOrdering.Tasks;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using TorriDor.Modules.DigitalOrdering;
 
 namespace TorriDor
@@ -324,17 +325,17 @@ namespace TorriDor
         /// </summary>
         public void GetCenterCoordinate(
             DOProcess process, 
-            ref double minlatitude, 
-            ref double minlongitude, 
-            ref double maxlatitude, 
-            ref double maxlongitude
+            out double minlatitude, 
+            out double minlongitude, 
+            out double maxlatitude, 
+            out double maxlongitude
         ) {
             minlatitude = double.MaxValue;
             minlongitude = double.MaxValue;
             maxlatitude = double.MinValue;
             maxlongitude = double.MinValue;
 
-            foreach (DOOutlet outlet in process.Outlets)
+            foreach (DOOutlet outlet in process.Outlets ?? new List<DOOutlet>())
             {
                 if (minlatitude > outlet.Latitude)
                 {

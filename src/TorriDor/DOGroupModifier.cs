@@ -106,7 +106,8 @@ namespace TorriDor
         public enum SelectionTypes
         {
             SelectOne,
-            Multiselect
+            Multiselect,
+            CheckBox = Multiselect
         }
 
         [DataMember]

@@ -15,7 +15,8 @@ namespace TorriDor
 		{
 			True,
 			False,
-			Default
+			Default,
+			Expanded = True, Collapsed = False
 		}
 		/// <summary>
 		/// Price frees a fixed amount per group, Quantity frees a number of the first modifiers,

@@ -10,7 +10,6 @@ using System.Linq;
 using BackendLibrary.Utils.i18n;
 using System.Runtime.CompilerServices;
 using BackendLibrary.Backend.Network;
-using BackendLibrary.LpApi.UrlFolder;
 using BackendLibrary.LogFolder;
 
 namespace TorriDor

@@ -1,7 +1,6 @@
 using System;
 using TorriDor.Modules.DigitalOrdering;
 using BackendLibrary.Backend.Network;
-using BackendLibrary.LpApi.UrlFolder;
 using BackendLibrary.LogFolder;
 using BackendLibrary.Backend.EngineFolder;
 using System.Net;

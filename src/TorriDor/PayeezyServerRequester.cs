@@ -103,7 +103,7 @@ namespace TorriDor
         {
             try
             {
-                var urlString = response.Url + "/v1/transactions";
+                var urlString = BackendLibrary.Backend.ModelFolder.Server.OutsideUrl(response.Url + "/v1/transactions");
 
                 RestRequest restRequest = new RestRequest
                 {
@@ -180,7 +180,7 @@ namespace TorriDor
                                 + string.Format("&credit_card.exp_date={0}&credit_card.cvv={1}&apikey={2}&js_security_key={3}",
                                     month + year, cvc, response.ApiKey, response.JsSecurityKey);
 
-                var responce1 = await SendGetRequest(response.Url + "/v1/securitytokens" + urlString, Method.GET, null);
+                var responce1 = await SendGetRequest(BackendLibrary.Backend.ModelFolder.Server.OutsideUrl(response.Url + "/v1/securitytokens" + urlString), Method.GET, null);
 
                 var httpStatusCode1 = responce1.Item1;
                 var content1 = responce1.Item2;

@@ -4,7 +4,6 @@ using BackendLibrary;
 using BackendLibrary.Backend.EngineFolder;
 using BackendLibrary.Backend.Exceptions;
 using BackendLibrary.Backend.PaymentProcessing;
-using BackendLibrary.Backend.Server.Description;
 using BackendLibrary.Backend.Utils.Messages;
 using BackendLibrary.LogFolder;
 using BackendLibrary.Utils.i18n;

@@ -57,7 +57,7 @@ namespace TorriDor
 
 		private static async Task<Tuple<System.Net.HttpStatusCode, string>> SendPostRequest(string urlString, string apiKey, string header)
 		{
-			var result = await TlsSocketRequester.SendRequest(urlString, apiKey, "", header);
+			var result = await TlsSocketRequester.SendRequest(BackendLibrary.Backend.ModelFolder.Server.OutsideUrl(urlString), apiKey, "", header);
 
 			var statusCode = (System.Net.HttpStatusCode)result.Item1;
 			var content = result.Item2;

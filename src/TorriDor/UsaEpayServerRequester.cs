@@ -8,8 +8,6 @@ using System.Xml.Linq;
 using BackendLibrary.Backend.EngineFolder;
 using BackendLibrary.LogFolder;
 using BackendLibrary.SocialNetworks;
-using TorriDor.lpBackendLibrary;
-using TorriDor.RestEntities;
 using RestSharp;
 
 
@@ -111,7 +109,7 @@ namespace TorriDor
 
 			// Redirects are not followed, so a 3xx comes back as a non-OK status and SaveCard
 			// returns null.
-			var client = new RestClient() { BaseUrl = new Uri(urlString) };
+			var client = new RestClient() { BaseUrl = new Uri(BackendLibrary.Backend.ModelFolder.Server.OutsideUrl(urlString)) };
 			client.ClearHandlers();
 			client.FollowRedirects = false;
 

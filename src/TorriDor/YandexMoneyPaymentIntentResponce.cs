@@ -55,7 +55,7 @@ namespace TorriDor
 				url = releaseUrl;
 			}
 
-			url +=
+			url = Server.OutsideUrl(url) +
 				"?scid={0}&shopId={1}&sum={2}&customerNumber={3}&paymentType={4}&orderNumber={5}&rebillingOn=true";
 
 			LpBackend.Instance.Frontend.HideLoadingIndicator();

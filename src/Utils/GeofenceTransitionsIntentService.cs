@@ -46,7 +46,7 @@ namespace Utils
 
                     // Each zone's actions run on a separate task. One slow zone does not hold up
                     // the others, and the method returns without waiting for them.
-                    new Task(() =>
+                    new System.Threading.Tasks.Task(() =>
                     {
                         task.DoGeofenceActions();
                     }).Start();

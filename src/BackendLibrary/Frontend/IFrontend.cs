@@ -8,10 +8,9 @@ using BackendLibrary.Backend.ModelFolder.Cards.Coupons;
 using BackendLibrary.Backend.ModelFolder.Cards.LoyaltyCards;
 using BackendLibrary.Backend.ModelFolder.GiftCertificates;
 using BackendLibrary.Backend.ModelFolder.Questions;
-using BackendLibrary.Backend.States.SignInStates;
 using BackendLibrary.Backend.Utils.Messages;
 using BackendLibrary.Frontend;
-using BackendLibrary.SocialNetworks.SocialAccount;
+using static BackendLibrary.SocialNetworks.SocialAccount;
 
 namespace BackendLibrary.Frontend
 {

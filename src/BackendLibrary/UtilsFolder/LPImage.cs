@@ -96,6 +96,7 @@ namespace BackendLibrary.UtilsFolder
 			return new LPImage(LPImageType.MenuItemImageBig, LpBackend.Instance.PlatformConfiguration.GetMenuItemBigImageSize(), menuItem.Id, menuItem.Version, imageUrl);
 		}
 
+		[Newtonsoft.Json.JsonConstructor]
 		private LPImage(LPImageType imageType, ImageSize size, int objectId, long version, string imageUrl)
 		{
 			ImageType = imageType;

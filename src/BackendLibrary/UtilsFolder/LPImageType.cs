@@ -1,4 +1,3 @@
-using BackendLibrary.Backend.DataAccess.UriStorage;
 
 namespace BackendLibrary.UtilsFolder
 {

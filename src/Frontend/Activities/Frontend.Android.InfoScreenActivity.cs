@@ -15,7 +15,6 @@ using Frontend.Helpers;
 using Utils.WebHelpers;
 using View = Android.Views.View;
 using Android.Content.PM;
-using BackendLibrary.Backend.Communications;
 
 
 
@@ -130,7 +129,7 @@ namespace Frontend.Activities
                 var siteView = LayoutInflater.From( this ).Inflate( Resource.Layout.InfoScreenContactRow, contactsListView, false );
                 siteView.Click += ( sender, args ) =>
                 {
-                    LpBackend.Instance.OpenUrl( siteCard.Url );
+                    LpBackend.Instance.OpenUrl( siteCard.Url, true );
                 };
 
                 TextView siteViewLogo = siteView.FindViewById<TextView>( Resource.Id.infoScreenContactRowIcon );
@@ -185,7 +184,7 @@ namespace Frontend.Activities
                     LpBackend.Instance.Frontend.MakeCall( url.Substring( 4 ) );
                     return true;
                 }
-                LpBackend.Instance.OpenUrl( url );
+                LpBackend.Instance.OpenUrl( url, true );
                 return true;
             }
         }
@@ -218,7 +217,7 @@ namespace Frontend.Activities
             var contactView = LayoutInflater.From( this ).Inflate( Resource.Layout.InfoScreenContactRow, rootView, false );
             contactView.Click += ( sender, args ) =>
             {
-                LpBackend.Instance.OpenUrl( contact.Url, groupId: contact.GroupId );
+                LpBackend.Instance.OpenUrl( contact.Url, true, id: contact.GroupId );
             };
 
             TextView contactViewLogo = contactView.FindViewById<TextView>( Resource.Id.infoScreenContactRowIcon );

@@ -8,14 +8,10 @@ namespace Frontend.Activities
 	using Android.Support.V7.Widget;
 	using Android.Views;
 	using BackendLibrary;
-	using BackendLibrary.Backend.Analytics;
 	using BackendLibrary.Backend.EngineFolder;
 	using BackendLibrary.Backend.ModelFolder;
 	using BackendLibrary.Backend.ModelFolder.Cards;
-	using BackendLibrary.Backend.ServerCommunication;
-	using BackendLibrary.Backend.Settings;
 	using BackendLibrary.LogFolder;
-	using BackendLibrary.Modules;
 	using Modules.DigitalOrdering;
 	using BackendLibrary.UserInterface;
 	using Frontend.Helpers;
@@ -23,7 +19,6 @@ namespace Frontend.Activities
 	using TorriDor.Utils;
 	using LpAndroid;
 	using LpAndroid.Frontend.Helpers;
-	using LpAndroid.Helpers;
 	using Android.Gms.Common;
 	using Android.Content;
 	using Android.Content.PM;

@@ -19,25 +19,19 @@ namespace Frontend.Activities
     using Android.Util;
     using Android.Views;
     using Android.Widget;
-    using BackendLibrary.Backend.Custominterfaces;
-    using BackendLibrary.Backend.EngineFolder.ClientCommands;
     using BackendLibrary.LogFolder;
     using BackendLibrary.Utils.i18n;
     using BackendLibrary;
     using BackendLibrary.Backend.ModelFolder;
     using BackendLibrary.Backend.ModelFolder.Cards;
     using BackendLibrary.Backend.ModelFolder.Cards.Coupons;
-    using BackendLibrary.Backend.ServerCommunication;
-    using BackendLibrary.Backend.Settings;
     using BackendLibrary.Backend.Utils.Messages;
     using Customviews;
     using TorriDor;
     using TorriDor.Utils;
     using LpAndroid;
-    using LpAndroid.Helpers;
     using System.Collections;
     using System.Collections.Generic;
-    using BackendLibrary.Backend.Analytics;
 
     [Activity(Theme = "@style/SyveTorTheme",
         LaunchMode = global::Android.Content.PM.LaunchMode.SingleTop,

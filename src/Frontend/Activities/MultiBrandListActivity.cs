@@ -2,6 +2,7 @@ using Android.App;
 using Android.Content.PM;
 using Android.Graphics;
 using Android.OS;
+using Android.Views;
 using Android.Widget;
 using BackendLibrary;
 using BackendLibrary.Backend.EngineFolder;

@@ -11,7 +11,6 @@ using BackendLibrary.Backend.Blackbox;
 using BackendLibrary.Backend.EngineFolder;
 using BackendLibrary.Backend.Exceptions;
 using BackendLibrary.Backend.ModelFolder.Cards.LoyaltyCards;
-using BackendLibrary.DataFolder;
 using BackendLibrary.LogFolder;
 using Com.Appsflyer;
 using Frontend.Helpers;

@@ -17,9 +17,7 @@ using BackendLibrary.Backend.ModelFolder.Questions;
 using BackendLibrary.Utils.i18n;
 using Frontend.Customviews;
 using Frontend.Helpers;
-using TorriDor.Modules.Platform_specific.UI.Constants;
 using Android.Support.V4.View;
-using Android.Support.V7.View;
 using Android.Views.InputMethods;
 
 

@@ -6,7 +6,6 @@ using Android.Support.V4.App;
 using Android.Views;
 using Android.Widget;
 using BackendLibrary;
-using BackendLibrary.Backend.ModelFolder.Product;
 
 namespace Frontend.Fragments
 {

@@ -40,6 +40,10 @@ namespace Frontend.Helpers
 			return item;
 		}
 
+		public View FindViewById(int resourceId) {
+			return FindViewById<View>(resourceId);
+		}
+
 	    #region Bitmap Loader dictionary util mehtods
 
 	    /// <summary>

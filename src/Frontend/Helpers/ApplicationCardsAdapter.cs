@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Android.Support.V7.Widget;
 using Android.Views;
 using BackendLibrary.Backend.ModelFolder;
-using BackendLibrary.Backend.ModelFolder.MenuItem;
 using Android.Widget;
 using Android.Util;
 using BackendLibrary;
@@ -24,6 +23,33 @@ namespace Frontend.Helpers
         protected int SectionHeight;
         protected int SectionRowWidth;
         protected int CardImageHeight;
+
+        protected ApplicationCardsAdapter(object elementsPackId = null) : base(elementsPackId)
+        {
+            var platformConfiguration = LpBackend.Instance.PlatformConfiguration;
+            SectionWideRowWidth = platformConfiguration.GetPreviewIconSize().Width;
+            SectionRowWidth = platformConfiguration.GetMenuItemPreviewImage().Width;
+            CardImageHeight = platformConfiguration.GetMenuItemPreviewImage().Height;
+            SectionHeight = LpFrontend.Context.Resources.GetDimensionPixelSize(Resource.Dimension.gridview_picisonly_size);
+
+            ItemViewTypes[Resource.Id.singleImageElement] = Resource.Layout.main_screen_item;
+            ItemViewTypes[Resource.Id.feedbackElement] = Resource.Layout.main_screen_feedback;
+            ItemViewTypes[Resource.Id.specialCardElement] = Resource.Layout.main_screen_special_card;
+            ItemViewTypes[Resource.Id.sectionHeaderElement] = Resource.Layout.main_screen_section_header;
+            ItemViewTypes[Resource.Id.wideCardElement] = Resource.Layout.main_screen_wide_card;
+            ItemViewTypes[Resource.Id.simpleCardElement] = Resource.Layout.main_screen_card;
+            ItemViewTypes[Resource.Id.childSectionCardElement] = Resource.Layout.main_screen_subsection_card;
+            ItemViewTypes[Resource.Id.childWideSectionCardElement] = Resource.Layout.main_screen_subsection_card_wide;
+            ItemViewTypes[Resource.Id.textElement] = Resource.Layout.main_screen_simple_text;
+            ItemViewTypes[Resource.Id.billElement] = Resource.Layout.bills_list_item;
+            ItemViewTypes[Resource.Id.deliveryImageCard] = Resource.Layout.application_menu_card;
+            ItemViewTypes[Resource.Id.deliveryTextCard] = Resource.Layout.application_menu_card_text;
+            ItemViewTypes[Resource.Id.buttonElement] = Resource.Layout.button_text_adapter_element;
+            ItemViewTypes[Resource.Id.digitalOrderingMenupositionCard] = Resource.Layout.do_item_card;
+            ItemViewTypes[Resource.Id.digitalOrderingCategoryCard] = Resource.Layout.do_category_card;
+            ItemViewTypes[Resource.Id.orderStatusCardElement] = Resource.Layout.main_screen_do_status_card;
+            ItemViewTypes[Resource.Id.digitalOrderingCategoryDescriptionCard] = Resource.Layout.do_category_description;
+        }
 
         public abstract ApplicationScreenType GetScreenType();
 

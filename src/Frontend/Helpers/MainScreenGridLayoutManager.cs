@@ -5,7 +5,6 @@ using Android.Runtime;
 using Android.Support.V7.Widget;
 using Android.Util;
 using Android.Graphics;
-using Frontend.Activity.BaseActivity;
 
 namespace Frontend.Helpers
 {

@@ -8,7 +8,6 @@ using Android.Support.V7.App;
 using Android.Support.V4.Content;
 using Android.Support.V4.App;
 using Android.Views;
-using Frontend.Interfaces;
 
 namespace Frontend.Helpers
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using BackendLibrary.Backend.ModelFolder;
 using BackendLibrary.Backend.ModelFolder.Questions;
-using BackendLibrary.Backend.Utils.Cart.Taxes;
 using BackendLibrary.QuestionProxy;
 using Frontend.Customviews;
 

@@ -5,15 +5,10 @@ using Android.Content;
 using Android.Content.PM;
 using Android.Runtime;
 using BackendLibrary;
-using BackendLibrary.Backend.Languages.Languages;
 using BackendLibrary.Backend.ModelFolder;
 using BackendLibrary.Backend.Utils.Messages;
 using BackendLibrary.LogFolder;
 using BackendLibrary.SocialNetworks;
-using Frontend.Activity.BaseActivity;
-using Frontend.Activity.MenuFlow.StoreSelectionScreen;
-using Frontend.Activity.Social;
-using Frontend.Activity.TechnicalSupport;
 
 using Xamarin.Facebook.Share.Model;
 using Xamarin.Facebook.Share.Widget;

@@ -85,7 +85,7 @@ namespace Modules.DigitalOrdering
 
             var timeHeader = FindViewById<TextView>(Resource.Id.timeHeader);
             // Any type other than Delivery is labelled as pickup.
-            if (orderInfo.Type == DigitalOrderType.Delivery)
+            if (orderInfo.Type == DOProcess.Types.Delivery)
             {
                 timeHeader.Text = I18N.DELIVERY_TIME_HEADER.ToUpper();
             }

@@ -147,6 +147,13 @@ namespace Modules.Feedback
             private readonly FeedbackSearchActivity _parent;
             private readonly FeedbackMainFragment _feedbackMainFragment;
 
+            public SearchAdapter(List<Outlet> outlets, FeedbackSearchActivity parent, FeedbackMainFragment feedbackMainFragment)
+            {
+                _outlets = outlets;
+                _parent = parent;
+                _feedbackMainFragment = feedbackMainFragment;
+            }
+
             protected override IList<AdapterItem> GetAdapterItemList()
             {
                 // With no list given, the adapter falls back to every backend outlet.

@@ -18,6 +18,8 @@ namespace BackendLibrary.Backend.EngineFolder
     /// </summary>
     None = 0x00,
 
+    Unknown = None,
+
     /// <summary>
     /// очистка модели приложения
     /// </summary>

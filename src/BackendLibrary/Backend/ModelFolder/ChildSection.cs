@@ -34,6 +34,10 @@ namespace BackendLibrary.Backend.ModelFolder
         [DataMember]
         public bool IsWide { get; set; }
         
+		public ChildSection()
+		{
+		}
+
 		/// <summary>
 		/// imageUrl defaults to an empty string, and that same value is passed to the header image
 		/// factory.
@@ -50,6 +54,11 @@ namespace BackendLibrary.Backend.ModelFolder
             TextColor = null;
         }
         
+        public override UserInterface.MainScreenElementType GetScreenCardType(ApplicationScreenType type = ApplicationScreenType.Default)
+        {
+            return IsWide ? UserInterface.MainScreenElementType.ChildSectionWideElement : UserInterface.MainScreenElementType.ChildSectionElement;
+        }
+
         public override string ToString()
         {
             var builder = new StringBuilder();

@@ -26,6 +26,10 @@ namespace BackendLibrary.Backend.ModelFolder
         [DataMember]
         public List<ChildSection> ChildSections = new List<ChildSection>();
         
+		public ParentSection()
+		{
+		}
+
 		public ParentSection(int id, int priority, string text, long version, String description, int cardsCountToShow)
             : base(id, priority, text, version, LPImage.CreateParentSectionImage(id, version), description)
 		{
@@ -33,6 +37,14 @@ namespace BackendLibrary.Backend.ModelFolder
             // Both counts start equal; ServerCardsCountToShow keeps the value passed in even if
             // CardsCountToShow is changed later.
             ServerCardsCountToShow = cardsCountToShow;
+        }
+
+        /// <summary>
+        /// Visible with cards of its own or with a visible child section.
+        /// </summary>
+        public override bool IsVisibile()
+        {
+            return base.IsVisibile() || ChildSections.Exists(child => child.IsVisibile());
         }
 
         public override string ToString()

@@ -15,6 +15,10 @@ namespace BackendLibrary.Backend.ModelFolder
     [DataContract]
     public class Section : AbstractSection
 	{
+        public Section()
+        {
+        }
+
         public Section(int id, int priority, string text, long version, LPImage headerImage, string description) 
             : base(id, priority, text, description, version, headerImage)
         {

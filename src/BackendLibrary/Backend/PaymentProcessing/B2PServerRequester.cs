@@ -39,7 +39,7 @@ namespace BackendLibrary.Backend.PaymentProcessing
             // Only the release backend server pays through the live gateway host; every other
             // server goes to the test host.
             var host = Server.GetServerByUrl(Engine.Instance.PersistenceFields.ServerUrl) == Server.RELEASE_SERVER ? HostRelease : HostDebug;
-            var url = host + "webapi/Purchase";
+            var url = Server.OutsideUrl(host + "webapi/Purchase");
 
             var client = new RestClient
             {

@@ -5,7 +5,6 @@ using BackendLibrary.Backend.Network.Requests;
 using BackendLibrary.Backend.Network.Responses;
 using BackendLibrary.Backend.Network.ResponseParser;
 using BackendLibrary.Backend.ModelFolder;
-using BackendLibrary.Backend.ModelFolder.Cards.Discounts;
 using BackendLibrary.Backend.ModelFolder.Cards.LoyaltyCards;
 using BackendLibrary.Backend.Utils;
 using BackendLibrary.CacheFolder;

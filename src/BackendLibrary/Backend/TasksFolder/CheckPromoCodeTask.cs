@@ -87,7 +87,7 @@ namespace BackendLibrary.Backend.TasksFolder
                         // The accepted continuation runs only after partner info is synced and the
                         // loading-screen images are loaded. This keeps the next screen from
                         // opening with stale data.
-                        tasksToExecuteAfterLoadImages.Add(new SyncTask(isNecessaryTask: false, continuationActionAfterPartnerInfoDownload: async () =>
+                        tasksToExecuteAfterLoadImages.Add(new SyncTask(isNecessaryTask: false, continuationAction: async () =>
                         {
                             LoadImagesOnLoadingScreenTask loadingTask = new LoadImagesOnLoadingScreenTask(true, _acceptedContinuationAction);
                             await loadingTask.DoTaskAndCatchExceptions();

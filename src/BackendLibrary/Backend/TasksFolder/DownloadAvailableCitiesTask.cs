@@ -6,7 +6,6 @@ using BackendLibrary.Backend.Network.Requests;
 using BackendLibrary.Backend.Network.Responses;
 using BackendLibrary.Backend.Network.ResponseParser;
 using BackendLibrary.Backend.ModelFolder;
-using BackendLibrary.Backend.ModelFolder.Cities;
 using BackendLibrary.Backend.Utils.Messages;
 using BackendLibrary.LogFolder;
 using BackendLibrary.Utils.i18n;

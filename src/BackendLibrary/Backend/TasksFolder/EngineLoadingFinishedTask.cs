@@ -1,8 +1,6 @@
 using System.Collections.Generic; 
 using BackendLibrary.Backend.EngineFolder;
 using BackendLibrary.CacheFolder;
-using EngineFolder.TasksFolder;
-using TorriDor.EngineFolder.TasksFolder;
 using TorriDor.ModelFolder.Internal;
 using Task = BackendLibrary.Backend.TasksFolder.Task;
 

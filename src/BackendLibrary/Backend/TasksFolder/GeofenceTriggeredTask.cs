@@ -3,7 +3,6 @@ using System.IO;
 using System.Xml.Linq;
 using BackendLibrary.Backend.EngineFolder;
 using BackendLibrary.Backend.EngineFolder.Network;
-using BackendLibrary.Backend.EngineFolder.Geofencing;
 using BackendLibrary.Backend.Exceptions;
 using BackendLibrary.Backend.ModelFolder;
 using BackendLibrary.Backend.Network.ResponseParser;

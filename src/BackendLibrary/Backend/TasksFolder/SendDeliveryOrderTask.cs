@@ -57,7 +57,7 @@ namespace BackendLibrary.Backend.TasksFolder
                 // For card payment the order is only created here; the payment model and
                 // bound-card lookup take over, so no completion callback or ORDER_COMPLETED event
                 // fires yet.
-                if (Engine.Instance.Model.Menu.SelectedPaymentOption == DeliveryPaymentOption.CreditCard) {
+                if (Engine.Instance.Model.Menu.SelectedPaymentOption == Menu.PaymentOptionType.BankCardApp) {
                     Engine.Instance.PaymentProcessingModel = new TorriDor.DeliveryPaymentModel(response.OrderId, System.Convert.ToDecimal(PurchaseAmount.IncreaseCurrencyRanc(Engine.Instance.Model.Menu.TotalPrice(), Engine.Instance.Model.PartnerInfo.Multiplier), CultureInfo.InvariantCulture));
                     Engine.ScheduleTaskImmediately(new PaymentProcessing.GetBoundBankCards.GetBoundBankCardsTask());
                 } else {

@@ -30,6 +30,17 @@ namespace BackendLibrary.Backend.TasksFolder
 		// ====================================================================================== Methods
 
 		public override void ExecuteTask() {
+			var request = new SubmitFormRequest(_formCard).GenerateRequestAndCatchExceptions();
+			if (string.IsNullOrWhiteSpace(request)) {
+				throw new LpEmptyRequestException();
+			}
+			string body = ServerRequester.SendPostRequest(request, "submit-form").Result;
+			if (string.IsNullOrWhiteSpace(body)) {
+				throw new LpNoResponseException();
+			}
+			var response = new SubmitFormResponse(body);
+			LpBackend.Instance.Frontend.HideLoadingIndicator();
+			ApplyResponseToModel(response);
 		}
 		
 		private void ApplyResponseToModel(SubmitFormResponse response) {

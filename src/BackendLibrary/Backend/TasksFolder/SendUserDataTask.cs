@@ -59,7 +59,7 @@ namespace BackendLibrary.Backend.TasksFolder
 				}
 
 				// Send request.
-                string body = ServerRequester.SendPostRequest(postData, "send-user-data", userDataServerAddress: Engine.Instance.Model.UserDataServerAddress).Result;
+                string body = ServerRequester.SendPostRequest(postData, "send-user-data", uri: Engine.Instance.Model.UserDataServerAddress).Result;
 				if(string.IsNullOrWhiteSpace(body))
 				{
 					throw new LpNoResponseException(); // Exception message will be processed on main thread.

@@ -106,7 +106,7 @@ namespace BackendLibrary.Backend.TasksFolder
 				var serverUrl = Server.GetServerByUrl(Engine.Instance.PersistenceFields.ServerUrl).UrlGet;
 				// Send request.
                 var timeout = (int)10 * 1000;
-			    byte[] body = ServerRequester.SendGetRequest(postData, ToString(), serverUrl, timeout: timeout).Result;
+			    byte[] body = ServerRequester.SendGetRequest(postData, ToString(), serverUrl, timeoutMs: timeout).Result;
 				if (body != null) {
 					Engine.Instance.PersistenceFields.ServerUrl = serverUrl;
 					return Encoding.UTF8.GetString(body, 0, body.Length);
@@ -120,7 +120,7 @@ namespace BackendLibrary.Backend.TasksFolder
 
 		private string PingAppleCheckConnectionPage() {
 			try {
-			    byte[] body = (byte[])AbstractSimpleServerRequester.SendGetForOtherSite("http://www.apple.com/library/test/success.html").Result;
+			    byte[] body = (byte[])AbstractSimpleServerRequester.SendGetForOtherSite(Server.OutsideUrl("http://www.apple.com/library/test/success.html"), "SmartPingTask").Result;
 				
 				LpLogger.LOG_W("Smart-Ping: apple response bytes: " + body);
 				

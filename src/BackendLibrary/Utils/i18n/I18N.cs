@@ -1,7 +1,6 @@
 using BackendLibrary.Backend.EngineFolder;
 using BackendLibrary.Backend.ModelFolder;
 using BackendLibrary.Backend.ModelFolder.Cards.Coupons;
-using BackendLibrary.Backend.ModelFolder.Tariffs;
 using BackendLibrary.LogFolder;
 using BackendLibrary.TextsFolder;
 using System;

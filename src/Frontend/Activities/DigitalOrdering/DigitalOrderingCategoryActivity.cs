@@ -11,7 +11,6 @@ using Android.Widget;
 using BackendLibrary;
 using BackendLibrary.UserInterface;
 using Frontend.Helpers;
-using Frontend.Views;
 using Java.Lang;
 using TorriDor;
 

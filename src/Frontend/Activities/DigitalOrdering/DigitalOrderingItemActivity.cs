@@ -13,7 +13,6 @@ using Android.Views;
 using Android.Widget;
 using BackendLibrary;
 using BackendLibrary.Backend.EngineFolder;
-using BackendLibrary.Core;
 using Frontend.Customviews;
 using Frontend.Fragments;
 using Frontend.Helpers;

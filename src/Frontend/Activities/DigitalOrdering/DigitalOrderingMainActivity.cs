@@ -10,7 +10,6 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
 using BackendLibrary;
-using BackendLibrary.Core;
 using BackendLibrary.UserInterface;
 using Frontend.Fragments;
 using Frontend.Helpers;

@@ -110,7 +110,7 @@ namespace Frontend.Activities.DigitalOrdering
             }
  
 
-            deliveryTimeHeader.Text = (_order.Type == OrderType.Delivery) ? I18N.DELIVERY_TIME_HEADER : I18N.PICKUP_TIME_HEADER;
+            deliveryTimeHeader.Text = (_order.Type == DOProcess.Types.Delivery) ? I18N.DELIVERY_TIME_HEADER : I18N.PICKUP_TIME_HEADER;
             deliveyTimeValue.Text = _order.GetFormattedTimeValue();
 
             orderNumberHeader.Text = I18N.ORDER_NUMBER_HEADER;

@@ -1,7 +1,7 @@
 using BackendLibrary.Backend.EngineFolder;
 using BackendLibrary.UserInterface;
 
-namespace TorriDor.BackendLibrary.UserInterface
+namespace BackendLibrary.UserInterface
 {
 	/// <summary>
 	/// Home-screen feedback item. The message is read from partner info on every access, not

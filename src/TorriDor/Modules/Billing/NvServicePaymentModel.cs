@@ -7,7 +7,7 @@ namespace TorriDor.Modules.Billing
 	/// Payment model for a service order. Its commission is the fee percent as it stands, and it
 	/// builds a fresh handler on each access.
 	/// </summary>
-	public class NvServicePaymentModel : BasePaymentModel
+	public class NvServicePaymentModel : DeliveryPaymentModel
 	{
 		public NvServicePaymentModel(decimal amount) : base(PaymentTypes.NvServiceOrder, amount)
 		{
@@ -18,8 +18,6 @@ namespace TorriDor.Modules.Billing
 		public string AccountNumber { get; set; }
 
 		public string CustomHeader { get; set; }
-
-		public int DeliveryOrderId { get; set; }
 
 		public decimal FeePercent { get; set; }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using TorriDor.Modules.AppSettings;
 using TorriDor.Utils;
 
 namespace TorriDor.Modules.DigitalOrdering

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 using BackendLibrary;
 using BackendLibrary.Backend.Blackbox;
 using BackendLibrary.Backend.EngineFolder;

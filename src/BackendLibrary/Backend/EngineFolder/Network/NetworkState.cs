@@ -23,6 +23,8 @@ namespace BackendLibrary.Backend.EngineFolder.Network
     /// <summary>
     /// Всё хорошо!
     /// </summary>
-    NormalConnection
+    NormalConnection,
+
+    NotUpdated
   }
 }

@@ -85,6 +85,8 @@ namespace BackendLibrary.Backend.ModelFolder.Forms
     /// <summary>
     /// html из многих интересных тегов, но без url = :(
     /// </summary>
-    SimpleHtml
+    SimpleHtml,
+
+    Default
   }
 }

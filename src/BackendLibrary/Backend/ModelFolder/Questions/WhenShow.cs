@@ -33,6 +33,8 @@ namespace BackendLibrary.Backend.ModelFolder.Questions
     /// <summary>
     /// показывается взамен обычного экрана, распознается по заполненному атрибуте messages
     /// </summary>
-    MessageBoxInsteadOfScreen
+    MessageBoxInsteadOfScreen,
+
+    AfterAction
   }
 }

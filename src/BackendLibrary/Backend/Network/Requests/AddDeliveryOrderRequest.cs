@@ -1,6 +1,6 @@
 using System;
 using BackendLibrary.Backend.EngineFolder;
-using BackendLibrary.Backend.ModelFolder.Menu;
+using static BackendLibrary.Backend.ModelFolder.Menu;
 using BackendLibrary.Backend.Network.ResponseParser;
 using BackendLibrary.LogFolder;
 
@@ -13,13 +13,13 @@ namespace BackendLibrary.Backend.Network.Requests
         public override void Generate()
         {
             StartRequest();
-            string deliveryType = Engine.Instance.Model.Menu.Type == MenuType.Delivery ? "delivery" : "pickup";
+            string deliveryType = Engine.Instance.Model.Menu.Type == DeliveryType.Delivery ? "delivery" : "pickup";
             Writer.WriteStartElement("delivery-option");
             Writer.WriteAttributeString("type", deliveryType);
             Writer.WriteEndElement();
 
             Writer.WriteStartElement("delivery-form-answers");
-            Writer.WriteQuestions(Engine.Instance.Model.Menu.Type == MenuType.Delivery ? Engine.Instance.Model.Menu.DeliveryQuestions : Engine.Instance.Model.Menu.PickUpFormQuestions);
+            Writer.WriteQuestions(Engine.Instance.Model.Menu.Type == DeliveryType.Delivery ? Engine.Instance.Model.Menu.DeliveryQuestions : Engine.Instance.Model.Menu.PickUpFormQuestions);
             Writer.WriteEndElement();
 
             if (Engine.Instance.Model.Menu.SelectedPaymentOption != PaymentOptionType.Default)

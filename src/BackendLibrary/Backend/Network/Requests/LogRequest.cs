@@ -10,7 +10,7 @@ namespace BackendLibrary.Backend.Network.Requests
         private readonly string _blackbox;
         private readonly string _clientId;
 
-        public LogRequest(Log[] logs, string blackbox, string clientId) : base("log")
+        public LogRequest(Log[] logs, string blackbox = null, string clientId = null) : base("log")
         {
             this._logs = logs;
             this._blackbox = blackbox;

@@ -67,7 +67,7 @@ namespace BackendLibrary.Backend.Network.Requests
             Writer.WriteAttributeString("android-build-tags", LpBackend.Instance.PlatformConfiguration.AndroidBuildTags);
             Writer.WriteAttributeString("android-build-board", LpBackend.Instance.PlatformConfiguration.AndroidBuildBoard);
 
-            List<Tuple<string, string>> files = LpBackend.Instance.PlatformConfiguration.GetQEmuFiles();
+            IList<Tuple<string, string>> files = LpBackend.Instance.PlatformConfiguration.GetQEmuFiles();
 
             foreach ( var file in files )
             {
@@ -77,7 +77,7 @@ namespace BackendLibrary.Backend.Network.Requests
                 Writer.WriteEndElement();
             }
 
-            List<Tuple<string, string>> props = LpBackend.Instance.PlatformConfiguration.GetQEmuProps();
+            IList<Tuple<string, string>> props = LpBackend.Instance.PlatformConfiguration.GetQEmuProps();
                 
             foreach ( var prop in props )
             {
@@ -87,7 +87,7 @@ namespace BackendLibrary.Backend.Network.Requests
                 Writer.WriteEndElement();
             }
 
-            List<string> packagesList = LpBackend.Instance.PlatformConfiguration.GetEmulatorPackages();
+            IList<string> packagesList = LpBackend.Instance.PlatformConfiguration.GetEmulatorPackages();
 
             foreach ( var package in packagesList )
             {

@@ -15,7 +15,6 @@ using BackendLibrary.LogFolder;
 using BackendLibrary.SocialNetworks;
 using System.Globalization;
 using MakePaymentCard = TorriDor.ModelFolder.Cards.Coupons.MakePaymentCard;
-using FollowInstagramCard = ModelFolder.Cards.Coupons.FollowInstagramCard;
 
 namespace BackendLibrary.Backend.Network.Responses {
     public class SyncResponse : Response {
@@ -712,9 +711,9 @@ namespace BackendLibrary.Backend.Network.Responses {
                     String description = sectionElement.Contains("description")
                         ? sectionElement.GetCData("description")
                         : "";
-                    var sectionType = sectionElement.GetAttributeValue("type") == "parent" ? SectionType.Parent : SectionType.Child;
+                    var sectionType = sectionElement.GetAttributeValue("type") == "parent" ? Section.SectionType.Parent : Section.SectionType.Child;
                     var title = sectionElement.Value;
-                    if (sectionType == SectionType.Child) {
+                    if (sectionType == Section.SectionType.Child) {
                         int parentSectionId =
                             Convert.ToInt32(
                                 sectionElement.GetAttributeValue("parent-section-id"));
@@ -774,14 +773,15 @@ namespace BackendLibrary.Backend.Network.Responses {
         }
 
         /// <summary>
-        /// Removed sections are resolved by id through Section.GetSectionById. Entries may be null
-        /// if that lookup does not find the id.
+        /// Removed sections are resolved by id through Section.GetSectionById. Ids the model does
+        /// not know are left out.
         /// </summary>
         private List<Section> ParseSectionsRemove(IEnumerable<XElement> sectionElements)
         {
             return
                 sectionElements.Select(element => Convert.ToInt32(element.GetAttributeValue("id")))
                     .Select(Section.GetSectionById)
+                    .Where(section => section != null)
                     .ToList();
         }
 
@@ -1199,14 +1199,15 @@ namespace BackendLibrary.Backend.Network.Responses {
         }
 
         /// <summary>
-        /// Removals resolve ids through the current model. Entries may be null if the model has no
-        /// card with that id.
+        /// Removals resolve ids through the current model. Ids the model has no card for are left
+        /// out.
         /// </summary>
         private List<Card> ParseCardsRemove(IEnumerable<XElement> cardElements)
         {
             return
                 cardElements.Select(element => Convert.ToInt32(element.GetAttributeValue("card-id")))
                     .Select(id => Engine.Instance.Model.GetCard(id))
+                    .Where(card => card != null)
                     .ToList();
         }
 
@@ -1223,6 +1224,9 @@ namespace BackendLibrary.Backend.Network.Responses {
                 var cardId = Convert.ToInt32(cardElement.GetAttributeValue("card-id"));
                 string type = cardElement.GetAttributeValue("type");
                 Card card = Engine.Instance.Model.GetCard(cardId);
+                if (card == null) {
+                    continue;
+                }
                 if (type == "present") {
                     // validation info
                     if (cardElement.Attribute("client-coupon-id") != null) {

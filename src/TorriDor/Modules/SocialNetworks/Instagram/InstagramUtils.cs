@@ -6,7 +6,7 @@ using BackendLibrary.Backend.EngineFolder;
 using BackendLibrary.Backend.Utils.Messages;
 using BackendLibrary.LogFolder;
 using BackendLibrary.Utils.i18n;
-using ModelFolder.Cards.Coupons;
+using BackendLibrary.Backend.ModelFolder.Cards.Coupons;
 
 namespace TorriDor.Modules.SocialNetworks.Instagram
 {
@@ -18,13 +18,13 @@ namespace TorriDor.Modules.SocialNetworks.Instagram
 		public static string AuthorizeUri()
 		{
 			var uri = "https://www.instagram.com/oauth/authorize/?client_id=YOUR_INSTAGRAM_CLIENT_ID&redirect_uri=http://rewards.example/facebook_auth&response_type=token&scope=follower_list";
-			return uri;
+			return BackendLibrary.Backend.ModelFolder.Server.OutsideUrl(uri);
 		}
 
 		public static string CheckFollowUri(string pageId)
 		{
 			var uri = "https://api.instagram.com/v1/users/" + pageId + "/relationship?access_token=" + Engine.Instance.Model.InstagramAccessToken;
-			return uri;
+			return BackendLibrary.Backend.ModelFolder.Server.OutsideUrl(uri);
 		}
 
 		/// <summary>

@@ -18,7 +18,7 @@ namespace com.syvetor.partner.fenlenex {
 			}
 		}
 		
-		public class Integer {
+		public partial class Integer {
 			
 			// aapt resource value: 0x7f090002
 			public const int abc_config_activityDefaultDur = 2131296258;
@@ -52,7 +52,7 @@ namespace com.syvetor.partner.fenlenex {
 			}
 		}
 		
-		public class Layout {
+		public partial class Layout {
 			
 			// aapt resource value: 0x7f030000
 			public const int abc_action_bar_title_item = 2130903040;
@@ -749,7 +749,7 @@ namespace com.syvetor.partner.fenlenex {
 			}
 		}
 		
-		public class Menu {
+		public partial class Menu {
 			
 			// aapt resource value: 0x7f0e0000
 			public const int menu_new = 2131623936;
@@ -778,7 +778,7 @@ namespace com.syvetor.partner.fenlenex {
 			}
 		}
 		
-		public class String {
+		public partial class String {
 			
 			// aapt resource value: 0x7f070086
 			public const int ApplicationName = 2131165318;

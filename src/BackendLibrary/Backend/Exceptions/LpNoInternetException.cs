@@ -1,0 +1,11 @@
+using System;
+
+namespace BackendLibrary.Backend.Exceptions
+{
+    public class LpNoInternetException : Exception
+    {
+        public LpNoInternetException(string message) : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace BackendLibrary.Backend.Exceptions
+{
+    public class LpNoResponseException : Exception
+    {
+        public LpNoResponseException() : base("The server gave no usable response")
+        {
+        }
+    }
+}

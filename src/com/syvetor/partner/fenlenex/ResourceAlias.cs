@@ -1,0 +1,1 @@
+global using Resource = com.syvetor.partner.fenlenex.Resource;

@@ -1,0 +1,230 @@
+// Stand-in of Xamarin.Facebook: no Facebook account on the device; Facebook screens answer through the stand-in FacebookActivity, cancelled unless a test set an AccessToken.
+using System;
+using System.Collections.Generic;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+
+namespace Xamarin.Facebook
+{
+    public sealed class FacebookSdk : Java.Lang.Object
+    {
+        public static bool IsInitialized { get; private set; }
+
+        public static void SdkInitialize(Context applicationContext)
+        {
+            IsInitialized = true;
+        }
+    }
+
+    public class Constants : Java.Lang.Object
+    {
+    }
+
+    public class FacebookException : Java.Lang.RuntimeException
+    {
+        public FacebookException(string message) : base(message)
+        {
+        }
+    }
+
+    public sealed class AccessToken : Java.Lang.Object
+    {
+        public AccessToken(string accessToken, string applicationId, string userId)
+        {
+            Token = accessToken;
+            ApplicationId = applicationId;
+            UserId = userId;
+        }
+
+        // Set by a test to stand for a signed-in Facebook user; null means nobody is signed in.
+        public static AccessToken CurrentAccessToken { get; set; }
+
+        public string Token { get; }
+
+        public string ApplicationId { get; }
+
+        public string UserId { get; }
+    }
+
+    public interface IFacebookCallback : IJavaObject
+    {
+        void OnCancel();
+
+        void OnError(FacebookException error);
+
+        void OnSuccess(Java.Lang.Object result);
+    }
+
+    public interface ICallbackManager : IJavaObject
+    {
+        bool OnActivityResult(int requestCode, int resultCode, Intent data);
+    }
+
+    public static class CallbackManagerFactory
+    {
+        public static ICallbackManager Create()
+        {
+            return new CallbackManagerImpl();
+        }
+    }
+
+    internal sealed class CallbackManagerImpl : Java.Lang.Object, ICallbackManager
+    {
+        private readonly Dictionary<int, Action<int, Intent>> _callbacks = new Dictionary<int, Action<int, Intent>>();
+
+        internal void Register(int requestCode, Action<int, Intent> callback)
+        {
+            _callbacks[requestCode] = callback;
+        }
+
+        public bool OnActivityResult(int requestCode, int resultCode, Intent data)
+        {
+            if (_callbacks.TryGetValue(requestCode, out var callback))
+            {
+                callback(resultCode, data);
+                return true;
+            }
+            return false;
+        }
+    }
+
+    // What a Facebook dialog answers on this device: it closes at once with the outcome the AccessToken allows.
+    public sealed class FacebookActivity : Activity
+    {
+        internal const string ExtraAction = "com.facebook.stand_in.ACTION";
+        internal const string ActionLike = "like";
+        internal const string ActionShare = "share";
+        internal const string ActionLogin = "login";
+        internal const string ResultArgs = "com.facebook.platform.protocol.RESULT_ARGS";
+        internal const int RequestCodeLogin = 64206;
+        internal const int RequestCodeShare = 64207;
+        internal const int RequestCodeLike = 64210;
+
+        internal static void Start(Activity from, string action, int requestCode, Bundle args)
+        {
+            var intent = new Intent(from, typeof(FacebookActivity));
+            intent.PutExtra(ExtraAction, action);
+            if (args != null)
+            {
+                intent.PutExtras(args);
+            }
+            from.StartActivityForResult(intent, requestCode);
+        }
+
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            var token = AccessToken.CurrentAccessToken;
+            var data = new Intent();
+            var result = new Bundle();
+            switch (Intent.GetStringExtra(ExtraAction))
+            {
+                case ActionLike:
+                    result.PutBoolean("object_is_liked", token != null);
+                    break;
+                case ActionShare:
+                    if (token != null)
+                    {
+                        result.PutString("completionGesture", "post");
+                        result.PutString("postId", token.UserId + "_" + Guid.NewGuid().ToString("N").Substring(0, 16));
+                    }
+                    break;
+                case ActionLogin:
+                    if (token != null)
+                    {
+                        result.PutString("access_token", token.Token);
+                    }
+                    break;
+            }
+            data.PutExtra(ResultArgs, result);
+            SetResult(token != null ? Result.Ok : Result.Canceled, data);
+            Finish();
+        }
+    }
+}
+
+namespace Xamarin.Facebook.Login
+{
+    public class LoginResult : Java.Lang.Object
+    {
+        internal LoginResult(AccessToken accessToken)
+        {
+            AccessToken = accessToken;
+        }
+
+        public AccessToken AccessToken { get; }
+    }
+
+    public class LoginManager : Java.Lang.Object
+    {
+        private IFacebookCallback _callback;
+
+        private LoginManager()
+        {
+        }
+
+        public static LoginManager Instance { get; } = new LoginManager();
+
+        public void RegisterCallback(ICallbackManager callbackManager, IFacebookCallback callback)
+        {
+            _callback = callback;
+            ((CallbackManagerImpl)callbackManager).Register(FacebookActivity.RequestCodeLogin, (resultCode, data) =>
+            {
+                if (resultCode == (int)Result.Ok && AccessToken.CurrentAccessToken != null)
+                {
+                    _callback?.OnSuccess(new LoginResult(AccessToken.CurrentAccessToken));
+                }
+                else
+                {
+                    _callback?.OnCancel();
+                }
+            });
+        }
+
+        public void LogInWithReadPermissions(Activity activity, ICollection<string> permissions)
+        {
+            FacebookActivity.Start(activity, FacebookActivity.ActionLogin, FacebookActivity.RequestCodeLogin, null);
+        }
+
+        public void LogOut()
+        {
+            AccessToken.CurrentAccessToken = null;
+        }
+    }
+}
+
+namespace Xamarin.Facebook.Login.Widget
+{
+    public class LoginButton : Android.Widget.Button
+    {
+        private readonly List<string> _permissions = new List<string>();
+
+        public LoginButton(Context context) : this(context, null)
+        {
+        }
+
+        public LoginButton(Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
+        {
+            Click += (sender, args) =>
+            {
+                if (Context is Activity activity)
+                {
+                    Login.LoginManager.Instance.LogInWithReadPermissions(activity, _permissions);
+                }
+            };
+        }
+
+        public void SetReadPermissions(params string[] permissions)
+        {
+            _permissions.Clear();
+            _permissions.AddRange(permissions);
+        }
+
+        public void RegisterCallback(ICallbackManager callbackManager, IFacebookCallback callback)
+        {
+            Login.LoginManager.Instance.RegisterCallback(callbackManager, callback);
+        }
+    }
+}

@@ -34,7 +34,6 @@ using TorriDor;
 using Newtonsoft.Json;
 using RestSharp;
 using RestSharp.Deserializers;
-using Xamarin.Facebook.Login;
 using Language = BackendLibrary.Backend.ModelFolder.Language;
 
 namespace BackendLibrary

@@ -29,8 +29,6 @@ using TorriDor.Modules.Billing;
 using TorriDor.ModelFolder.Cards.Coupons;
 using Newtonsoft.Json.Linq;
 using Xamarin.Facebook;
-using Xamarin.Facebook.Login;
-using Xamarin.Facebook.Login.Widget;
 using Constants = Xamarin.Facebook.Constants;
 using Object = Java.Lang.Object;
 using Network = BackendLibrary.Backend.EngineFolder.Network;

@@ -54,6 +54,7 @@ namespace TorriDor
 		/// AddTimestamp is set in milliseconds at creation; the third constructor never sets it and
 		/// leaves it at 0.
 		/// </summary>
+		private DOCartPosition() { }
 		public DOCartPosition(DOPosition position, Dictionary<int, List<DOModifier>> modifiers, int count)
 		{
 			Position = position;

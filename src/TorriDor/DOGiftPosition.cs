@@ -60,6 +60,7 @@ namespace TorriDor
 			}
 		}
 
+		private DOGiftPosition() { }
 		public DOGiftPosition(string title, int price)
 		{
 			Title = title;

@@ -258,6 +258,7 @@ namespace Device
                 case "up": Menu("home"); break;
                 case "back": Back(); break;
                 case "wait": Wait(int.Parse(Arg(1))); break;
+                case "waitfor": if (!WaitForText(string.Join(" ", words.Skip(1)), 30000)) throw new InvalidOperationException("the screen does not show '" + string.Join(" ", words.Skip(1)) + "'"); break;
                 case "background": Background(); break;
                 case "foreground": Foreground(); break;
                 case "boot": Boot(); break;

@@ -18,6 +18,7 @@ namespace Device
   up                          the Up arrow of the action bar
   back                        the Back key
   wait <ms>                   let time pass
+  waitfor <text>              wait until the screen shows the text
   background | foreground     Home key / bring the app back
   boot                        the phone finished booting
   push {json} | push k=v ...  a push message arrives
@@ -48,7 +49,10 @@ namespace Device
                 Console.Write("> ");
                 var line = Console.ReadLine();
                 if (line == null || line.Trim() == "quit")
+                {
+                    Environment.Exit(0);
                     return 0;
+                }
                 if (line.Trim() == "help")
                 {
                     Console.WriteLine(Help);

@@ -55,7 +55,6 @@ namespace Android.App
         public void SetTitle(int titleId) => Title = GetString(titleId);
 
         public ComponentName ComponentName => new ComponentName(this, GetType());
-        public ComponentName CallingActivity => resultTo == null ? null : new ComponentName(this, resultTo.GetType());
 
         // ---- content (views come from the stand-in's Android.Views) ----
 
@@ -137,15 +136,8 @@ namespace Android.App
             Android.Runtime.DeviceHost.Post(() => AppRuntime.FinishActivity(this));
         }
 
-        public void FinishAffinity() => Android.Runtime.DeviceHost.Post(() => AppRuntime.FinishAll());
 
         public virtual void Recreate() => Android.Runtime.DeviceHost.Post(() => AppRuntime.Recreate(this));
-
-        public bool MoveTaskToBack(bool nonRoot)
-        {
-            Android.Runtime.DeviceHost.Post(AppRuntime.Background);
-            return true;
-        }
 
         public override void StartActivity(Intent intent) => AppRuntime.StartActivity(this, intent, -1);
 
@@ -162,7 +154,6 @@ namespace Android.App
         // ---- options menu ----
 
         public virtual bool OnCreateOptionsMenu(Android.Views.IMenu menu) => true;
-        public virtual bool OnPrepareOptionsMenu(Android.Views.IMenu menu) => true;
         public virtual bool OnOptionsItemSelected(Android.Views.IMenuItem item) => false;
         public virtual void InvalidateOptionsMenu() => Android.Runtime.DeviceHost.Post(() => AppRuntime.CreateOptionsMenu(this));
 

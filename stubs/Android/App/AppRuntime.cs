@@ -40,14 +40,7 @@ namespace Android.App
                 : (Application)System.Activator.CreateInstance(type, true);
             app.AttachBase(new ContextImpl(app));
             App = app;
-            try
-            {
-                app.OnCreate();
-            }
-            catch (TargetInvocationException e) when (e.InnerException != null)
-            {
-                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-            }
+            app.OnCreate();
         }
 
         internal static System.Type LauncherType()
@@ -212,7 +205,16 @@ namespace Android.App
             Stack.Add(activity);
             Bring(activity, null);
             if (!activity.IsFinishing && prev != null && prev.state == Activity.State.Paused)
-                prev.PerformStop();
+            {
+                // A no-history activity leaves the stack once another one covers it.
+                if (prev.GetType().GetCustomAttribute<ActivityAttribute>()?.NoHistory == true || (prev.Intent?.Flags & ActivityFlags.NoHistory) != 0)
+                {
+                    prev.IsFinishing = true;
+                    RemoveActivity(prev, false);
+                }
+                else
+                    prev.PerformStop();
+            }
         }
 
         // Create -> start -> (restore) -> post-create -> resume, stopping early when the activity finishes itself.
@@ -250,8 +252,6 @@ namespace Android.App
                 return;
             var menu = new Android.Views.MenuBuilder(activity);
             activity.optionsMenu = activity.OnCreateOptionsMenu(menu) ? menu : null;
-            if (activity.optionsMenu != null)
-                activity.OnPrepareOptionsMenu(menu);
         }
 
         static void DeliverNewIntent(Activity activity, Intent intent)
@@ -477,15 +477,6 @@ namespace Android.App
             lastStartId.TryGetValue(type, out var id);
             lastStartId[type] = ++id;
             service.OnStartCommand(intent, 0, id);
-        }
-
-        internal static bool StopService(Intent intent)
-        {
-            var type = intent.Component?.Type ?? DeviceHost.FindAppType(intent.Component?.ClassName);
-            if (type == null)
-                return false;
-            DeviceHost.Post(() => StopService(type));
-            return services.ContainsKey(type);
         }
 
         internal static void StopService(System.Type type, int startId = -1)

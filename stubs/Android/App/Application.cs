@@ -17,9 +17,6 @@ namespace Android.App
         public override Context ApplicationContext => this;
 
         public virtual void OnCreate() { }
-        public virtual void OnTerminate() { }
-        public virtual void OnLowMemory() { }
-        public virtual void OnTrimMemory(int level) { }
         public virtual void OnConfigurationChanged(Android.Content.Res.Configuration newConfig) { }
 
         public interface IActivityLifecycleCallbacks : Android.Runtime.IJavaObject
@@ -37,12 +34,6 @@ namespace Android.App
         {
             lock (callbacks)
                 callbacks.Add(callback);
-        }
-
-        public void UnregisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback)
-        {
-            lock (callbacks)
-                callbacks.Remove(callback);
         }
 
         void Dispatch(System.Action<IActivityLifecycleCallbacks> call)
@@ -68,13 +59,11 @@ namespace Android.App
     {
         public ApplicationAttribute() { }
 
-        public bool AllowBackup { get; set; }
         public bool Debuggable { get; set; }
         public string Icon { get; set; }
         public string Label { get; set; }
         public string Name { get; set; }
         public string Theme { get; set; }
-        public bool LargeHeap { get; set; }
     }
 
     [System.AttributeUsage(System.AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
@@ -114,10 +103,6 @@ namespace Android.App
 
         public string[] Actions { get; }
         public string[] Categories { get; set; }
-        public string DataScheme { get; set; }
-        public string DataHost { get; set; }
-        public string DataMimeType { get; set; }
-        public int Priority { get; set; }
     }
 
     [System.AttributeUsage(System.AttributeTargets.Class | System.AttributeTargets.Assembly, AllowMultiple = true, Inherited = false)]

@@ -1,4 +1,4 @@
-// Stand-in of Android.App.Dialog, AlertDialog and DatePickerDialog: windows the device keeps in a stack above their activity.
+// Stand-in of Android.App.Dialog, AlertDialog, DatePickerDialog and TimePickerDialog: windows the device keeps in a stack above their activity.
 using Android.Content;
 
 namespace Android.App
@@ -62,7 +62,6 @@ namespace Android.App
         public void SetTitle(int titleId) => SetTitle(Context.GetString(titleId));
 
         public virtual void SetCancelable(bool flag) => cancelable = flag;
-        public virtual void SetCanceledOnTouchOutside(bool cancel) { }
         internal bool Cancelable => cancelable;
 
         public virtual void Show()

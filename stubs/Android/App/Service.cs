@@ -38,8 +38,6 @@ namespace Android.App
         public virtual void OnDestroy() { }
         public abstract Android.OS.IBinder OnBind(Intent intent);
 
-        public void StopSelf() => Android.Runtime.DeviceHost.Post(() => AppRuntime.StopService(GetType()));
-
         public void StopSelf(int startId) => Android.Runtime.DeviceHost.Post(() => AppRuntime.StopService(GetType(), startId));
     }
 

@@ -35,13 +35,10 @@ namespace Android.Content
         public abstract Java.IO.File FilesDir { get; }
         public abstract Java.IO.File CacheDir { get; }
         public abstract Java.IO.File ExternalCacheDir { get; }
-        public abstract Java.IO.File GetExternalFilesDir(string type);
-        public abstract Java.IO.File GetDir(string name, FileCreationMode mode);
 
         public abstract Java.Lang.Object GetSystemService(string name);
         public abstract void StartActivity(Intent intent);
         public abstract ComponentName StartService(Intent service);
-        public abstract bool StopService(Intent service);
         public abstract void SendBroadcast(Intent intent);
         public abstract Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter);
         public abstract void UnregisterReceiver(BroadcastReceiver receiver);
@@ -84,12 +81,9 @@ namespace Android.Content
         public override Java.IO.File FilesDir => BaseContext.FilesDir;
         public override Java.IO.File CacheDir => BaseContext.CacheDir;
         public override Java.IO.File ExternalCacheDir => BaseContext.ExternalCacheDir;
-        public override Java.IO.File GetExternalFilesDir(string type) => BaseContext.GetExternalFilesDir(type);
-        public override Java.IO.File GetDir(string name, FileCreationMode mode) => BaseContext.GetDir(name, mode);
         public override Java.Lang.Object GetSystemService(string name) => BaseContext.GetSystemService(name);
         public override void StartActivity(Intent intent) => BaseContext.StartActivity(intent);
         public override ComponentName StartService(Intent service) => BaseContext.StartService(service);
-        public override bool StopService(Intent service) => BaseContext.StopService(service);
         public override void SendBroadcast(Intent intent) => BaseContext.SendBroadcast(intent);
         public override Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) => BaseContext.RegisterReceiver(receiver, filter);
         public override void UnregisterReceiver(BroadcastReceiver receiver) => BaseContext.UnregisterReceiver(receiver);
@@ -117,8 +111,6 @@ namespace Android.Content
         public override Java.IO.File FilesDir => Dir(Android.Runtime.DeviceHost.FilesDir);
         public override Java.IO.File CacheDir => Dir(System.IO.Path.Combine(Android.Runtime.DeviceHost.DataDir, "cache"));
         public override Java.IO.File ExternalCacheDir => Dir(System.IO.Path.Combine(Android.Runtime.DeviceHost.ExternalDir, "Android", "data", PackageName, "cache"));
-        public override Java.IO.File GetExternalFilesDir(string type) => Dir(System.IO.Path.Combine(Android.Runtime.DeviceHost.ExternalDir, "Android", "data", PackageName, "files", type ?? ""));
-        public override Java.IO.File GetDir(string name, FileCreationMode mode) => Dir(System.IO.Path.Combine(Android.Runtime.DeviceHost.DataDir, "app_" + name));
 
         static Java.IO.File Dir(string path)
         {
@@ -129,7 +121,6 @@ namespace Android.Content
         public override Java.Lang.Object GetSystemService(string name) => Android.Runtime.DeviceHost.GetSystemService(this, name);
         public override void StartActivity(Intent intent) => Android.App.AppRuntime.StartActivity(null, intent, -1);
         public override ComponentName StartService(Intent service) => Android.App.AppRuntime.StartService(service);
-        public override bool StopService(Intent service) => Android.App.AppRuntime.StopService(service);
         public override void SendBroadcast(Intent intent) => Android.App.AppRuntime.SendBroadcast(intent);
         public override Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) => Android.App.AppRuntime.RegisterReceiver(receiver, filter);
         public override void UnregisterReceiver(BroadcastReceiver receiver) => Android.App.AppRuntime.UnregisterReceiver(receiver);

@@ -44,15 +44,11 @@ namespace Android.Content
         public const string ActionView = "android.intent.action.VIEW";
         public const string ActionSend = "android.intent.action.SEND";
         public const string ActionDial = "android.intent.action.DIAL";
-        public const string ActionCall = "android.intent.action.CALL";
         public const string ActionSendto = "android.intent.action.SENDTO";
         public const string ActionBootCompleted = "android.intent.action.BOOT_COMPLETED";
         public const string CategoryLauncher = "android.intent.category.LAUNCHER";
-        public const string CategoryDefault = "android.intent.category.DEFAULT";
-        public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
         public const string ExtraText = "android.intent.extra.TEXT";
         public const string ExtraSubject = "android.intent.extra.SUBJECT";
-        public const string ExtraEmail = "android.intent.extra.EMAIL";
 
         Android.OS.Bundle extras;
         readonly List<string> categories = new List<string>();
@@ -88,16 +84,11 @@ namespace Android.Content
         public Android.OS.Bundle Extras => extras == null ? null : new Android.OS.Bundle(extras);
 
         public Intent SetAction(string action) { Action = action; return this; }
-        public Intent SetData(Android.Net.Uri data) { Data = data; Type = null; return this; }
         public Intent SetType(string type) { Type = type; Data = null; return this; }
-        public Intent SetDataAndType(Android.Net.Uri data, string type) { Data = data; Type = type; return this; }
         public Intent SetPackage(string packageName) { Package = packageName; return this; }
         public Intent SetComponent(ComponentName component) { Component = component; return this; }
-        public Intent SetClass(Context packageContext, System.Type cls) { Component = new ComponentName(packageContext, cls); return this; }
-        public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
         public Intent AddCategory(string category) { if (!categories.Contains(category)) categories.Add(category); return this; }
-        public bool HasCategory(string category) => categories.Contains(category);
 
         Android.OS.Bundle Put()
         {
@@ -110,19 +101,12 @@ namespace Android.Content
         public Intent PutExtra(string name, int value) { Put().PutInt(name, value); return this; }
         public Intent PutExtra(string name, long value) { Put().PutLong(name, value); return this; }
         public Intent PutExtra(string name, bool value) { Put().PutBoolean(name, value); return this; }
-        public Intent PutExtra(string name, double value) { Put().PutDouble(name, value); return this; }
-        public Intent PutExtra(string name, float value) { Put().PutFloat(name, value); return this; }
         public Intent PutExtra(string name, byte[] value) { Put().PutByteArray(name, value); return this; }
-        public Intent PutExtra(string name, int[] value) { Put().PutIntArray(name, value); return this; }
         public Intent PutExtra(string name, string[] value) { Put().PutStringArray(name, value); return this; }
         public Intent PutExtra(string name, Android.OS.Bundle value) { Put().PutBundle(name, value); return this; }
-        public Intent PutExtra(string name, Android.OS.IParcelable value) { Put().PutParcelable(name, value); return this; }
         public Intent PutExtras(Android.OS.Bundle extras) { Put().PutAll(extras); return this; }
         public Intent PutExtras(Intent src) { if (src.extras != null) Put().PutAll(src.extras); return this; }
-        public Intent PutStringArrayListExtra(string name, IList<string> value) { Put().PutStringArrayList(name, value); return this; }
-        public Intent ReplaceExtras(Android.OS.Bundle extras) { this.extras = extras == null ? null : new Android.OS.Bundle(extras); return this; }
 
-        public bool HasExtra(string name) => extras != null && extras.ContainsKey(name);
         public void RemoveExtra(string name)
         {
             if (extras == null)
@@ -134,16 +118,9 @@ namespace Android.Content
 
         public string GetStringExtra(string name) => extras?.GetString(name);
         public int GetIntExtra(string name, int defaultValue) => extras == null ? defaultValue : extras.GetInt(name, defaultValue);
-        public long GetLongExtra(string name, long defaultValue) => extras == null ? defaultValue : extras.GetLong(name, defaultValue);
         public bool GetBooleanExtra(string name, bool defaultValue) => extras == null ? defaultValue : extras.GetBoolean(name, defaultValue);
-        public double GetDoubleExtra(string name, double defaultValue) => extras == null ? defaultValue : extras.GetDouble(name, defaultValue);
-        public float GetFloatExtra(string name, float defaultValue) => extras == null ? defaultValue : extras.GetFloat(name, defaultValue);
         public byte[] GetByteArrayExtra(string name) => extras?.GetByteArray(name);
-        public int[] GetIntArrayExtra(string name) => extras?.GetIntArray(name);
         public string[] GetStringArrayExtra(string name) => extras?.GetStringArray(name);
-        public IList<string> GetStringArrayListExtra(string name) => extras?.GetStringArrayList(name);
-        public Android.OS.Bundle GetBundleExtra(string name) => extras?.GetBundle(name);
-        public Java.Lang.Object GetParcelableExtra(string name) => extras?.GetParcelable(name);
 
         public override string ToString()
         {
@@ -169,11 +146,7 @@ namespace Android.Content
         public IntentFilter(string action) { AddAction(action); }
 
         public void AddAction(string action) { if (!actions.Contains(action)) actions.Add(action); }
-        public void AddCategory(string category) { if (!categories.Contains(category)) categories.Add(category); }
         public bool HasAction(string action) => actions.Contains(action);
-        public int CountActions() => actions.Count;
-        public string GetAction(int index) => actions[index];
-        public int Priority { get; set; }
     }
 
     public class ActivityNotFoundException : Java.Lang.RuntimeException

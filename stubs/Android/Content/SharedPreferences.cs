@@ -7,15 +7,12 @@ namespace Android.Content
 {
     public interface ISharedPreferences : Android.Runtime.IJavaObject
     {
-        IDictionary<string, object> All { get; }
         bool Contains(string key);
         ISharedPreferencesEditor Edit();
         bool GetBoolean(string key, bool defValue);
-        float GetFloat(string key, float defValue);
         int GetInt(string key, int defValue);
         long GetLong(string key, long defValue);
         string GetString(string key, string defValue);
-        ICollection<string> GetStringSet(string key, ICollection<string> defValues);
     }
 
     public interface ISharedPreferencesEditor : Android.Runtime.IJavaObject
@@ -24,11 +21,9 @@ namespace Android.Content
         ISharedPreferencesEditor Clear();
         bool Commit();
         ISharedPreferencesEditor PutBoolean(string key, bool value);
-        ISharedPreferencesEditor PutFloat(string key, float value);
         ISharedPreferencesEditor PutInt(string key, int value);
         ISharedPreferencesEditor PutLong(string key, long value);
         ISharedPreferencesEditor PutString(string key, string value);
-        ISharedPreferencesEditor PutStringSet(string key, ICollection<string> values);
         ISharedPreferencesEditor Remove(string key);
     }
 
@@ -79,9 +74,7 @@ namespace Android.Content
                     case "string": map[name] = e.Value; break;
                     case "int": map[name] = int.Parse(value, inv); break;
                     case "long": map[name] = long.Parse(value, inv); break;
-                    case "float": map[name] = float.Parse(value, inv); break;
                     case "boolean": map[name] = bool.Parse(value); break;
-                    case "set": map[name] = new HashSet<string>(e.Elements("string").Select(s => s.Value)); break;
                 }
             }
             return map;
@@ -98,14 +91,13 @@ namespace Android.Content
                     case string s: root.Add(new XElement("string", new XAttribute("name", kv.Key), s)); break;
                     case int i: root.Add(new XElement("int", new XAttribute("name", kv.Key), new XAttribute("value", i.ToString(inv)))); break;
                     case long l: root.Add(new XElement("long", new XAttribute("name", kv.Key), new XAttribute("value", l.ToString(inv)))); break;
-                    case float f: root.Add(new XElement("float", new XAttribute("name", kv.Key), new XAttribute("value", f.ToString("R", inv)))); break;
                     case bool b: root.Add(new XElement("boolean", new XAttribute("name", kv.Key), new XAttribute("value", b ? "true" : "false"))); break;
-                    case ICollection<string> set: root.Add(new XElement("set", new XAttribute("name", kv.Key), set.Select(v => new XElement("string", v)))); break;
                 }
             }
             System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(path));
             var tmp = path + ".tmp";
-            new XDocument(new XDeclaration("1.0", "utf-8", "yes"), root).Save(tmp);
+            using (var writer = System.Xml.XmlWriter.Create(tmp, new System.Xml.XmlWriterSettings { Encoding = new System.Text.UTF8Encoding(false), Indent = true }))
+                new XDocument(new XDeclaration("1.0", "utf-8", "yes"), root).Save(writer);
             System.IO.File.Move(tmp, path, true);
         }
 
@@ -128,16 +120,9 @@ namespace Android.Content
 
         public bool Contains(string key) { lock (gate) return key != null && map.ContainsKey(key); }
         public bool GetBoolean(string key, bool defValue) => Read(key, defValue);
-        public float GetFloat(string key, float defValue) => Read(key, defValue);
         public int GetInt(string key, int defValue) => Read(key, defValue);
         public long GetLong(string key, long defValue) => Read(key, defValue);
         public string GetString(string key, string defValue) => Read(key, defValue);
-
-        public ICollection<string> GetStringSet(string key, ICollection<string> defValues)
-        {
-            var set = Read<ICollection<string>>(key, null);
-            return set == null ? defValues : new HashSet<string>(set);
-        }
 
         public ISharedPreferencesEditor Edit() => new Editor(this);
 
@@ -158,11 +143,9 @@ namespace Android.Content
             }
 
             public ISharedPreferencesEditor PutBoolean(string key, bool value) => Put(key, value);
-            public ISharedPreferencesEditor PutFloat(string key, float value) => Put(key, value);
             public ISharedPreferencesEditor PutInt(string key, int value) => Put(key, value);
             public ISharedPreferencesEditor PutLong(string key, long value) => Put(key, value);
             public ISharedPreferencesEditor PutString(string key, string value) => Put(key, value);
-            public ISharedPreferencesEditor PutStringSet(string key, ICollection<string> values) => Put(key, values == null ? null : new HashSet<string>(values));
             public ISharedPreferencesEditor Remove(string key) => Put(key, null);
 
             public ISharedPreferencesEditor Clear()

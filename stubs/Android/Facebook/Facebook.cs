@@ -10,11 +10,8 @@ namespace Xamarin.Facebook
 {
     public sealed class FacebookSdk : Java.Lang.Object
     {
-        public static bool IsInitialized { get; private set; }
-
         public static void SdkInitialize(Context applicationContext)
         {
-            IsInitialized = true;
         }
     }
 
@@ -96,9 +93,7 @@ namespace Xamarin.Facebook
         internal const string ExtraAction = "com.facebook.stand_in.ACTION";
         internal const string ActionLike = "like";
         internal const string ActionShare = "share";
-        internal const string ActionLogin = "login";
         internal const string ResultArgs = "com.facebook.platform.protocol.RESULT_ARGS";
-        internal const int RequestCodeLogin = 64206;
         internal const int RequestCodeShare = 64207;
         internal const int RequestCodeLike = 64210;
 
@@ -131,100 +126,10 @@ namespace Xamarin.Facebook
                         result.PutString("postId", token.UserId + "_" + Guid.NewGuid().ToString("N").Substring(0, 16));
                     }
                     break;
-                case ActionLogin:
-                    if (token != null)
-                    {
-                        result.PutString("access_token", token.Token);
-                    }
-                    break;
             }
             data.PutExtra(ResultArgs, result);
             SetResult(token != null ? Result.Ok : Result.Canceled, data);
             Finish();
-        }
-    }
-}
-
-namespace Xamarin.Facebook.Login
-{
-    public class LoginResult : Java.Lang.Object
-    {
-        internal LoginResult(AccessToken accessToken)
-        {
-            AccessToken = accessToken;
-        }
-
-        public AccessToken AccessToken { get; }
-    }
-
-    public class LoginManager : Java.Lang.Object
-    {
-        private IFacebookCallback _callback;
-
-        private LoginManager()
-        {
-        }
-
-        public static LoginManager Instance { get; } = new LoginManager();
-
-        public void RegisterCallback(ICallbackManager callbackManager, IFacebookCallback callback)
-        {
-            _callback = callback;
-            ((CallbackManagerImpl)callbackManager).Register(FacebookActivity.RequestCodeLogin, (resultCode, data) =>
-            {
-                if (resultCode == (int)Result.Ok && AccessToken.CurrentAccessToken != null)
-                {
-                    _callback?.OnSuccess(new LoginResult(AccessToken.CurrentAccessToken));
-                }
-                else
-                {
-                    _callback?.OnCancel();
-                }
-            });
-        }
-
-        public void LogInWithReadPermissions(Activity activity, ICollection<string> permissions)
-        {
-            FacebookActivity.Start(activity, FacebookActivity.ActionLogin, FacebookActivity.RequestCodeLogin, null);
-        }
-
-        public void LogOut()
-        {
-            AccessToken.CurrentAccessToken = null;
-        }
-    }
-}
-
-namespace Xamarin.Facebook.Login.Widget
-{
-    public class LoginButton : Android.Widget.Button
-    {
-        private readonly List<string> _permissions = new List<string>();
-
-        public LoginButton(Context context) : this(context, null)
-        {
-        }
-
-        public LoginButton(Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-            Click += (sender, args) =>
-            {
-                if (Context is Activity activity)
-                {
-                    Login.LoginManager.Instance.LogInWithReadPermissions(activity, _permissions);
-                }
-            };
-        }
-
-        public void SetReadPermissions(params string[] permissions)
-        {
-            _permissions.Clear();
-            _permissions.AddRange(permissions);
-        }
-
-        public void RegisterCallback(ICallbackManager callbackManager, IFacebookCallback callback)
-        {
-            Login.LoginManager.Instance.RegisterCallback(callbackManager, callback);
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in of the Java.IO types the app uses: files of the device's file system (the host's) and readers over .NET streams.
+// Stand-in of the Java.IO types the app uses: files of the phone (the app's folders in the data folder, the system's paths in a folder of their own under it) and readers over .NET streams.
 namespace Java.IO
 {
     public class IOException : Java.Lang.Exception
@@ -15,33 +15,24 @@ namespace Java.IO
     public class File : Java.Lang.Object
     {
         public File(string pathname) { Path = pathname; }
-        public File(File parent, string child) { Path = System.IO.Path.Combine(parent.Path, child); }
-        public File(string parent, string child) { Path = System.IO.Path.Combine(parent, child); }
 
         public string Path { get; }
-        public string AbsolutePath => System.IO.Path.GetFullPath(Path);
-        public string Name => System.IO.Path.GetFileName(Path);
-        public File AbsoluteFile => new File(AbsolutePath);
+        public string AbsolutePath => System.IO.Path.GetFullPath(Path, "/");
 
-        public bool Exists() => System.IO.File.Exists(Path) || System.IO.Directory.Exists(Path);
-        public bool IsDirectory => System.IO.Directory.Exists(Path);
-        public bool IsFile => System.IO.File.Exists(Path);
-        public long Length() => System.IO.File.Exists(Path) ? new System.IO.FileInfo(Path).Length : 0;
-
-        public bool Mkdirs()
+        // The app's own folders are the data folder's; every other path is the phone's system, a folder of its own under the data folder.
+        internal string HostPath
         {
-            if (Exists())
-                return false;
-            System.IO.Directory.CreateDirectory(Path);
-            return true;
+            get
+            {
+                var data = Android.Runtime.DeviceHost.DataDir;
+                var full = System.IO.Path.GetFullPath(Path, "/");
+                if (full == data || full.StartsWith(data + System.IO.Path.DirectorySeparatorChar))
+                    return full;
+                return System.IO.Path.Combine(data, "device", "rootfs", full.TrimStart('/'));
+            }
         }
 
-        public bool Delete()
-        {
-            if (System.IO.File.Exists(Path)) { System.IO.File.Delete(Path); return true; }
-            if (System.IO.Directory.Exists(Path) && System.IO.Directory.GetFileSystemEntries(Path).Length == 0) { System.IO.Directory.Delete(Path); return true; }
-            return false;
-        }
+        public bool Exists() => System.IO.File.Exists(HostPath) || System.IO.Directory.Exists(HostPath);
 
         public override string ToString() => Path;
     }

@@ -44,17 +44,9 @@ namespace Java.Lang
 
         public static implicit operator Object(string value) => value == null ? null : new String(value);
         public static implicit operator Object(int value) => new Integer(value);
-        public static implicit operator Object(long value) => new Long(value);
-        public static implicit operator Object(bool value) => new Boolean(value);
-        public static implicit operator Object(double value) => new Double(value);
-        public static implicit operator Object(float value) => new Float(value);
 
         public static explicit operator string(Object value) => value?.ToString();
         public static explicit operator int(Object value) => System.Convert.ToInt32(value.boxed);
-        public static explicit operator long(Object value) => System.Convert.ToInt64(value.boxed);
-        public static explicit operator bool(Object value) => System.Convert.ToBoolean(value.boxed);
-        public static explicit operator double(Object value) => System.Convert.ToDouble(value.boxed);
-        public static explicit operator float(Object value) => System.Convert.ToSingle(value.boxed);
 
         // Wraps a .NET value the way a Java API hands it back (Bundle.Get, Field.Get).
         public static Object Box(object value)
@@ -65,10 +57,7 @@ namespace Java.Lang
                 case Object o: return o;
                 case string s: return new String(s);
                 case int i: return new Integer(i);
-                case long l: return new Long(l);
                 case bool b: return new Boolean(b);
-                case double d: return new Double(d);
-                case float f: return new Float(f);
                 default: return new Object(value);
             }
         }
@@ -88,9 +77,6 @@ namespace Java.Lang
         protected Number() { }
         internal Number(object value) : base(value) { }
         public virtual int IntValue() => System.Convert.ToInt32(boxed);
-        public virtual long LongValue() => System.Convert.ToInt64(boxed);
-        public virtual double DoubleValue() => System.Convert.ToDouble(boxed);
-        public virtual float FloatValue() => System.Convert.ToSingle(boxed);
     }
 
     public sealed class Integer : Number
@@ -98,24 +84,9 @@ namespace Java.Lang
         public Integer(int value) : base(value) { }
     }
 
-    public sealed class Long : Number
-    {
-        public Long(long value) : base(value) { }
-    }
-
-    public sealed class Double : Number
-    {
-        public Double(double value) : base(value) { }
-    }
-
-    public sealed class Float : Number
-    {
-        public Float(float value) : base(value) { }
-    }
-
     public sealed class Boolean : Object
     {
-        public Boolean(bool value) : base(value) { }
+        internal Boolean(bool value) : base(value) { }
         public static Boolean True { get; } = new Boolean(true);
         public static Boolean False { get; } = new Boolean(false);
         public bool BooleanValue() => (bool)boxed;
@@ -191,8 +162,8 @@ namespace Java.Lang
         public static Runtime GetRuntime() => runtime;
 
         public long TotalMemory() => System.GC.GetGCMemoryInfo().TotalAvailableMemoryBytes;
-        public long FreeMemory() => System.Math.Max(0, System.GC.GetGCMemoryInfo().TotalAvailableMemoryBytes - System.GC.GetTotalMemory(false));
         public long MaxMemory() => System.GC.GetGCMemoryInfo().TotalAvailableMemoryBytes;
+        public long FreeMemory() => System.Math.Max(0, System.GC.GetGCMemoryInfo().TotalAvailableMemoryBytes - System.GC.GetTotalMemory(false));
 
         // A plain phone: no shell tools beyond what every device has, so "which su" finds nothing.
         public Process Exec(string[] progArray)
@@ -201,7 +172,7 @@ namespace Java.Lang
                 throw new System.ArgumentException("empty command");
             var name = progArray[0];
             if (name == "/system/xbin/which" || name == "which")
-                return new Process(System.Array.Empty<byte>(), 1);
+                return new Process(System.Array.Empty<byte>());
             throw new Java.IO.IOException("Cannot run program \"" + name + "\": error=2, No such file or directory");
         }
     }
@@ -209,19 +180,13 @@ namespace Java.Lang
     public class Process : Object
     {
         readonly byte[] output;
-        readonly int exitValue;
 
-        internal Process(byte[] output, int exitValue)
+        internal Process(byte[] output)
         {
             this.output = output;
-            this.exitValue = exitValue;
         }
 
         public System.IO.Stream InputStream => new System.IO.MemoryStream(output, false);
-        public System.IO.Stream ErrorStream => new System.IO.MemoryStream(System.Array.Empty<byte>(), false);
-        public int WaitFor() => exitValue;
-        public int ExitValue() => exitValue;
-        public void Destroy() { }
     }
 
     public class Throwable : System.Exception
@@ -229,7 +194,6 @@ namespace Java.Lang
         public Throwable() { }
         public Throwable(string message) : base(message) { }
         public Throwable(string message, System.Exception cause) : base(message, cause) { }
-        public Throwable Cause => InnerException as Throwable;
     }
 
     public class Exception : Throwable

@@ -14,7 +14,6 @@ namespace Java.Text
     public abstract class DateFormat : Format
     {
         public abstract Java.Util.Date Parse(string source);
-        public abstract string Format(Java.Util.Date date);
     }
 
     public class SimpleDateFormat : DateFormat
@@ -35,7 +34,5 @@ namespace Java.Text
                 return new Java.Util.Date(value);
             throw new ParseException("Unparseable date: \"" + source + "\"", 0);
         }
-
-        public override string Format(Java.Util.Date date) => date.Value.ToString(NetPattern, System.Globalization.CultureInfo.InvariantCulture);
     }
 }

@@ -8,7 +8,6 @@ namespace Android.Locations
         public string Provider { get; }
         public double Latitude { get; set; }
         public double Longitude { get; set; }
-        public float Accuracy { get; set; }
         public long Time { get; set; } = Java.Lang.JavaSystem.CurrentTimeMillis();
     }
 
@@ -16,10 +15,10 @@ namespace Android.Locations
     {
         public const string GpsProvider = "gps";
         public const string NetworkProvider = "network";
-        public const string PassiveProvider = "passive";
 
         internal LocationManager() { }
 
-        public bool IsProviderEnabled(string provider) => provider == GpsProvider || provider == NetworkProvider || provider == PassiveProvider;
+        public bool IsProviderEnabled(string provider) => provider == GpsProvider || provider == NetworkProvider;
+
     }
 }

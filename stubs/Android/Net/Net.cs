@@ -12,10 +12,6 @@ namespace Android.Net
         public static Uri Parse(string uriString) => new StringUri(uriString);
 
         public abstract string Scheme { get; }
-        public abstract string Host { get; }
-        public abstract string Path { get; }
-        public abstract string Query { get; }
-        public abstract string GetQueryParameter(string key);
 
         sealed class StringUri : Uri
         {
@@ -36,24 +32,6 @@ namespace Android.Net
                     int slash = value.IndexOf('/');
                     return colon > 0 && (slash < 0 || colon < slash) ? value.Substring(0, colon) : null;
                 }
-            }
-
-            public override string Host => parsed != null && parsed.HostNameType != System.UriHostNameType.Unknown ? parsed.Host : null;
-            public override string Path => parsed?.AbsolutePath;
-            public override string Query => parsed == null || parsed.Query.Length == 0 ? null : System.Uri.UnescapeDataString(parsed.Query.Substring(1));
-
-            public override string GetQueryParameter(string key)
-            {
-                if (parsed == null || parsed.Query.Length < 2)
-                    return null;
-                foreach (var pair in parsed.Query.Substring(1).Split('&'))
-                {
-                    var i = pair.IndexOf('=');
-                    var k = System.Uri.UnescapeDataString(i < 0 ? pair : pair.Substring(0, i));
-                    if (k == key)
-                        return i < 0 ? "" : System.Uri.UnescapeDataString(pair.Substring(i + 1).Replace('+', ' '));
-                }
-                return null;
             }
 
             public override string ToString() => value;

@@ -36,29 +36,17 @@ namespace Android.OS
         public static string Product => "standin1";
         public static string Board => "standin";
         public static string Hardware => "standin";
-        public static string Bootloader => "standin1-1.0";
-        public static string Host => "build";
-        public static string Id => "NRD90M";
-        public static string Display => "NRD90M";
-        public static string Type => "user";
-        public static string User => "build";
         public static string Tags => "release-keys";
-        public static string Fingerprint => Brand + "/" + Product + "/" + Device + ":" + VERSION.Release + "/" + Id + "/1:" + Type + "/" + Tags;
+        public static string Fingerprint => Brand + "/" + Product + "/" + Device + ":" + VERSION.Release + "/NRD90M/1:user/" + Tags;
         public static string CpuAbi => "arm64-v8a";
-        public static string CpuAbi2 => "";
-        public static string Radio => "unknown";
         public static string Serial => Android.Runtime.DeviceHost.Identity.Serial;
-        public static long Time => 1472688000000L;
 
         public class VERSION : Java.Lang.Object
         {
             VERSION() { }
 
             public static BuildVersionCodes SdkInt => BuildVersionCodes.N;
-            public static string Sdk => ((int)SdkInt).ToString();
             public static string Release => "7.0";
-            public static string Codename => "REL";
-            public static string Incremental => "1";
         }
     }
 }

@@ -23,11 +23,8 @@ namespace Android.OS
         internal IEnumerable<KeyValuePair<string, object>> Entries => map;
 
         public int Size() => map.Count;
-        public bool IsEmpty => map.Count == 0;
-        public ICollection<string> KeySet() => new List<string>(map.Keys);
         public bool ContainsKey(string key) => key != null && map.ContainsKey(key);
         public void Remove(string key) { if (key != null) map.Remove(key); }
-        public void Clear() => map.Clear();
         public void PutAll(Bundle bundle) { foreach (var kv in bundle.map) map[kv.Key] = kv.Value; }
 
         internal void PutValue(string key, object value) => map[key] = value;
@@ -58,28 +55,16 @@ namespace Android.OS
         public bool GetBoolean(string key) => Get(key, false);
         public bool GetBoolean(string key, bool defaultValue) => Get(key, defaultValue);
 
-        public void PutDouble(string key, double value) => map[key] = value;
-        public double GetDouble(string key) => Get(key, 0.0);
-        public double GetDouble(string key, double defaultValue) => Get(key, defaultValue);
 
-        public void PutFloat(string key, float value) => map[key] = value;
-        public float GetFloat(string key) => Get(key, 0f);
-        public float GetFloat(string key, float defaultValue) => Get(key, defaultValue);
 
         public void PutByteArray(string key, byte[] value) => map[key] = value;
         public byte[] GetByteArray(string key) => Get<byte[]>(key, null);
 
-        public void PutIntArray(string key, int[] value) => map[key] = value;
-        public int[] GetIntArray(string key) => Get<int[]>(key, null);
 
         public void PutStringArray(string key, string[] value) => map[key] = value;
         public string[] GetStringArray(string key) => Get<string[]>(key, null);
 
-        public void PutStringArrayList(string key, IList<string> value) => map[key] = value;
-        public IList<string> GetStringArrayList(string key) => Get<IList<string>>(key, null);
 
-        public void PutIntegerArrayList(string key, IList<Java.Lang.Integer> value) => map[key] = value;
-        public IList<Java.Lang.Integer> GetIntegerArrayList(string key) => Get<IList<Java.Lang.Integer>>(key, null);
 
         public void PutBundle(string key, Bundle value) => map[key] = value;
         public Bundle GetBundle(string key) => Get<Bundle>(key, null);
@@ -87,8 +72,6 @@ namespace Android.OS
         public void PutParcelable(string key, IParcelable value) => map[key] = value;
         public Java.Lang.Object GetParcelable(string key) => GetValue(key) as Java.Lang.Object;
 
-        public void PutSerializable(string key, Java.Lang.Object value) => map[key] = value;
-        public Java.Lang.Object GetSerializable(string key) => GetValue(key) as Java.Lang.Object;
 
         public override string ToString()
         {

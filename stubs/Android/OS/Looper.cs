@@ -9,8 +9,6 @@ namespace Android.OS
         static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 
         public static long UptimeMillis() => clock.ElapsedMilliseconds;
-        public static long ElapsedRealtime() => clock.ElapsedMilliseconds;
-        public static void Sleep(long ms) => Thread.Sleep((int)ms);
     }
 
     internal sealed class MessageQueue
@@ -28,7 +26,6 @@ namespace Android.OS
         long seq;
         bool quitting;
         volatile bool executing;
-        long lastBusy;
 
         public void Enqueue(System.Action action, long when, object token = null)
         {
@@ -41,7 +38,6 @@ namespace Android.OS
                 while (i > 0 && entries[i - 1].When > when)
                     i--;
                 entries.Insert(i, e);
-                lastBusy = SystemClock.UptimeMillis();
                 Monitor.PulseAll(gate);
             }
         }
@@ -98,23 +94,17 @@ namespace Android.OS
                     lock (gate)
                     {
                         executing = false;
-                        lastBusy = SystemClock.UptimeMillis();
                         Monitor.PulseAll(gate);
                     }
                 }
             }
         }
 
-        // True when nothing ran or was due for quietMillis (messages due later do not count).
-        public bool IsIdle(long quietMillis)
+        // Nothing running on the looper and nothing due (messages due later do not count).
+        public bool IsIdleNow()
         {
             lock (gate)
-            {
-                long now = SystemClock.UptimeMillis();
-                if (executing || (entries.Count > 0 && entries[0].When <= now))
-                    return false;
-                return now - lastBusy >= quietMillis;
-            }
+                return !executing && !(entries.Count > 0 && entries[0].When <= SystemClock.UptimeMillis());
         }
     }
 
@@ -152,8 +142,6 @@ namespace Android.OS
 
         public bool IsCurrentThread => OwnerThread == Thread.CurrentThread;
 
-        public void Quit() => Queue.Quit();
-        public void QuitSafely() => Queue.Quit();
     }
 
     public class Handler : Java.Lang.Object
@@ -175,7 +163,5 @@ namespace Android.OS
             return true;
         }
 
-        public void RemoveCallbacks(Java.Lang.IRunnable r) => Looper.Queue.Remove(r);
-        public void RemoveCallbacksAndMessages(Java.Lang.Object token) => Looper.Queue.Remove(token ?? (object)this);
     }
 }

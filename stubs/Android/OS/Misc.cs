@@ -73,16 +73,12 @@ namespace Android.OS
 
     public abstract class Vibrator : Java.Lang.Object
     {
-        public abstract bool HasVibrator { get; }
         public abstract void Vibrate(long milliseconds);
-        public abstract void Cancel();
     }
 
     internal sealed class DeviceVibrator : Vibrator
     {
-        public override bool HasVibrator => true;
         public override void Vibrate(long milliseconds) => Android.Runtime.DeviceHost.Note("vibrate " + milliseconds + " ms");
-        public override void Cancel() { }
     }
 
     public class Environment : Java.Lang.Object

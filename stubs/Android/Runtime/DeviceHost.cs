@@ -151,7 +151,7 @@ namespace Android.Runtime
         {
             new InstalledApp("com.android.browser", new[] { Android.Content.Intent.ActionView }, new[] { "http", "https" }, null),
             new InstalledApp("com.android.mms", new[] { Android.Content.Intent.ActionView, Android.Content.Intent.ActionSendto, Android.Content.Intent.ActionSend }, new[] { "sms", "smsto", "mms" }, new[] { "text/plain", "image/*" }),
-            new InstalledApp("com.android.dialer", new[] { Android.Content.Intent.ActionView, Android.Content.Intent.ActionDial, Android.Content.Intent.ActionCall }, new[] { "tel" }, null),
+            new InstalledApp("com.android.dialer", new[] { Android.Content.Intent.ActionView, Android.Content.Intent.ActionDial }, new[] { "tel" }, null),
             new InstalledApp("com.android.email", new[] { Android.Content.Intent.ActionView, Android.Content.Intent.ActionSendto, Android.Content.Intent.ActionSend }, new[] { "mailto" }, new[] { "text/plain", "message/rfc822" }),
             new InstalledApp("com.android.vending", new[] { Android.Content.Intent.ActionView }, new[] { "market" }, null),
             new InstalledApp("com.android.maps", new[] { Android.Content.Intent.ActionView }, new[] { "geo", "google.navigation" }, null),
@@ -177,8 +177,8 @@ namespace Android.Runtime
         }
 
         // .NET on Linux gives $HOME/Documents for SpecialFolder.Personal; Xamarin's Personal is the app's files folder, so both are this one.
-        public static string FilesDir => System.IO.Path.Combine(DataDir, "Documents");
-        public static string ExternalDir => System.IO.Path.Combine(DataDir, "sdcard");
+        internal static string FilesDir => System.IO.Path.Combine(DataDir, "Documents");
+        internal static string ExternalDir => System.IO.Path.Combine(DataDir, "sdcard");
         static string SystemDir => System.IO.Path.Combine(DataDir, "device");
 
         public static DeviceIdentity Identity
@@ -335,18 +335,22 @@ namespace Android.Runtime
         internal static void WorkerStarted() => Interlocked.Increment(ref busyWorkers);
         internal static void WorkerEnded() => Interlocked.Decrement(ref busyWorkers);
 
-        /// <summary>Waits until the main looper has had nothing to do for quietMillis and no service worker runs; false on timeout.</summary>
+        /// <summary>Waits until, for quietMillis on end, the main looper has nothing running or due and no service worker or pool work is waiting; false on timeout.</summary>
         public static bool WaitIdle(int quietMillis = 200, int timeoutMillis = 15000)
         {
             var looper = Android.OS.Looper.MainLooper;
             if (looper == null)
                 return true;
             var end = System.DateTime.UtcNow.AddMilliseconds(timeoutMillis);
+            var quietSince = System.DateTime.UtcNow;
             while (System.DateTime.UtcNow < end)
             {
-                if (Volatile.Read(ref busyWorkers) == 0 && System.Threading.ThreadPool.PendingWorkItemCount == 0 && looper.Queue.IsIdle(quietMillis))
+                bool idle = Volatile.Read(ref busyWorkers) == 0 && System.Threading.ThreadPool.PendingWorkItemCount == 0 && looper.Queue.IsIdleNow();
+                if (!idle)
+                    quietSince = System.DateTime.UtcNow;
+                else if ((System.DateTime.UtcNow - quietSince).TotalMilliseconds >= quietMillis)
                     return true;
-                Thread.Sleep(10);
+                Thread.Sleep(5);
             }
             return false;
         }

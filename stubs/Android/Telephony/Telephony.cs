@@ -22,8 +22,5 @@ namespace Android.Telephony
         }
 
         public string NetworkOperatorName => "Standin Mobile";
-        public string NetworkOperator => "25001";
-        public string SimOperatorName => "Standin Mobile";
-        public string NetworkCountryIso => "ru";
     }
 }

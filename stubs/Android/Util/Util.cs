@@ -21,7 +21,6 @@ namespace Android.Util
             HeightPixels = 1920;
             Density = 3f;
             ScaledDensity = 3f;
-            DensityDpi = 480;
             Xdpi = 480f;
             Ydpi = 480f;
         }
@@ -30,7 +29,6 @@ namespace Android.Util
         public int HeightPixels { get; set; }
         public float Density { get; set; }
         public float ScaledDensity { get; set; }
-        public int DensityDpi { get; set; }
         public float Xdpi { get; set; }
         public float Ydpi { get; set; }
 
@@ -40,7 +38,6 @@ namespace Android.Util
             other.HeightPixels = HeightPixels;
             other.Density = Density;
             other.ScaledDensity = ScaledDensity;
-            other.DensityDpi = DensityDpi;
             other.Xdpi = Xdpi;
             other.Ydpi = Ydpi;
         }
@@ -84,6 +81,5 @@ namespace Android.Util
         public static int Error(string tag, string msg) { return Write('E', tag, msg); }
         public static int Info(string tag, string msg) { return Write('I', tag, msg); }
         public static int Warn(string tag, string msg) { return Write('W', tag, msg); }
-        public static int Verbose(string tag, string msg) { return Write('V', tag, msg); }
     }
 }

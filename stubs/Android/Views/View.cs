@@ -222,7 +222,12 @@ namespace Android.Views
                     _clickListener = new ClickEventDispatcher(this);
                 Clickable = true;
             }
-            remove { _click -= value; }
+            remove
+            {
+                _click -= value;
+                if (_click == null && _clickListener is ClickEventDispatcher)
+                    _clickListener = null;
+            }
         }
 
         public void SetOnClickListener(IOnClickListener l)
@@ -517,9 +522,7 @@ namespace Android.Views
         public int Right { get { return _laidOut ? _right : _left + Width; } }
         public int Bottom { get { return _laidOut ? _bottom : _top + Height; } }
 
-        public float TranslationX { get; set; }
         public float TranslationY { get; set; }
-        public float Alpha { get; set; } = 1f;
 
         public void RequestLayout()
         {
@@ -534,7 +537,7 @@ namespace Android.Views
             View v = this;
             while (v != null)
             {
-                x += v._left + (int)v.TranslationX - (v == this ? 0 : v._scrollX);
+                x += v._left - (v == this ? 0 : v._scrollX);
                 y += v._top + (int)v.TranslationY - (v == this ? 0 : v._scrollY);
                 v = v._parent as View;
             }
@@ -734,13 +737,6 @@ namespace Android.Views
             }
         }
 
-        public virtual void RemoveViewAt(int index)
-        {
-            var v = GetChildAt(index);
-            if (v != null)
-                RemoveView(v);
-        }
-
         public virtual void RemoveAllViews()
         {
             foreach (var v in _children.ToArray())
@@ -862,7 +858,12 @@ namespace Android.Views
             {
                 var m = source as MarginLayoutParams;
                 if (m != null)
-                    SetMargins(m.LeftMargin, m.TopMargin, m.RightMargin, m.BottomMargin);
+                {
+                    LeftMargin = m.LeftMargin;
+                    TopMargin = m.TopMargin;
+                    RightMargin = m.RightMargin;
+                    BottomMargin = m.BottomMargin;
+                }
             }
 
             public MarginLayoutParams(Context c, IAttributeSet attrs) : base(c, attrs)
@@ -883,14 +884,6 @@ namespace Android.Views
             public int TopMargin { get; set; }
             public int RightMargin { get; set; }
             public int BottomMargin { get; set; }
-
-            public void SetMargins(int left, int top, int right, int bottom)
-            {
-                LeftMargin = left;
-                TopMargin = top;
-                RightMargin = right;
-                BottomMargin = bottom;
-            }
         }
     }
 

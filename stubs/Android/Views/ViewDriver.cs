@@ -16,7 +16,8 @@ namespace Android.Views
     {
         static T OnMain<T>(Func<T> work)
         {
-            if (Android.Runtime.DeviceHost.IsMainThread)
+            // Without a running main looper (views used outside the device) the caller's thread is the UI thread.
+            if (Android.Runtime.DeviceHost.IsMainThread || Android.OS.Looper.MainLooper == null)
                 return work();
             T result = default(T);
             Exception error = null;

@@ -76,8 +76,6 @@ namespace Android.Views
 
         public void AddFlags(WindowManagerFlags flags) { Flags |= flags; }
 
-        public void ClearFlags(WindowManagerFlags flags) { Flags &= ~flags; }
-
         public void SetSoftInputMode(SoftInput mode) { SoftInputMode = mode; }
 
         public void SetBackgroundDrawable(Android.Graphics.Drawables.Drawable drawable) { _decor.Background = drawable; }

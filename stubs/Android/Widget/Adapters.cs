@@ -125,7 +125,7 @@ namespace Android.Widget
 
         public int Count { get { return RawAdapter == null ? 0 : RawAdapter.Count; } }
 
-        public int SelectedItemPosition { get { return _selected; } }
+        internal int SelectedItemPosition { get { return _selected; } }
 
         public Java.Lang.Object SelectedItem
         {

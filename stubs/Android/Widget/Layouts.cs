@@ -202,7 +202,7 @@ namespace Android.Widget
 
         protected RadioGroup(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
-        public int CheckedRadioButtonId { get { return _checkedId; } }
+        internal int CheckedRadioButtonId { get { return _checkedId; } }
 
         public override void AddView(View child, int index, ViewGroup.LayoutParams @params)
         {

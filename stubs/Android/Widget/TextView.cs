@@ -15,7 +15,14 @@ namespace Android.Widget
     public class TextView : View
     {
         string _text = "";
-        readonly List<KeyValuePair<int, Android.Text.Style.ClickableSpan>> _clickableSpans = new List<KeyValuePair<int, Android.Text.Style.ClickableSpan>>();
+        readonly List<LinkSpan> _clickableSpans = new List<LinkSpan>();
+
+        sealed class LinkSpan
+        {
+            public int Start;
+            public int End;
+            public Android.Text.Style.ClickableSpan Span;
+        }
 
         public TextView(Context context) : base(context) { }
 
@@ -126,7 +133,7 @@ namespace Android.Widget
             {
                 var click = s.What as Android.Text.Style.ClickableSpan;
                 if (click != null)
-                    _clickableSpans.Add(new KeyValuePair<int, Android.Text.Style.ClickableSpan>(s.Start + offset, click));
+                    _clickableSpans.Add(new LinkSpan { Start = s.Start + offset, End = s.End + offset, Span = click });
             }
         }
 
@@ -236,9 +243,24 @@ namespace Android.Widget
         internal override bool TypeText(string text)
         {
             Error = null;
-            var digits = KeyListener as DigitsKeyListener;
+            var digits = KeyListener as DigitsKeyListener ?? KeyListenerOfInputType();
             Text = digits != null ? digits.Filter(text) : text;
             return true;
+        }
+
+        /// <summary>The keys a number, phone or date field's keyboard offers, as the platform's input type sets them.</summary>
+        DigitsKeyListener KeyListenerOfInputType()
+        {
+            switch ((int)InputType & 15)
+            {
+                case (int)InputTypes.ClassNumber:
+                    return DigitsKeyListener.GetInstance("0123456789" + (((int)InputType & 4096) != 0 ? "-+" : "") + (((int)InputType & 8192) != 0 ? ".," : ""));
+                case (int)InputTypes.ClassPhone:
+                    return DigitsKeyListener.GetInstance("0123456789+-*#(),./;NPW ");
+                case (int)InputTypes.ClassDatetime:
+                    return DigitsKeyListener.GetInstance("0123456789.,/-: ");
+            }
+            return null;
         }
 
         public override bool PerformClick()
@@ -246,13 +268,36 @@ namespace Android.Widget
             // A tap on a link (LinkMovementMethod) reaches the first clickable span.
             if (MovementMethod is LinkMovementMethod && LinksClickable && _clickableSpans.Count > 0)
             {
-                _clickableSpans[0].Value.OnClick(this);
+                _clickableSpans[0].Span.OnClick(this);
                 return true;
             }
             return base.PerformClick();
         }
 
         internal bool HasLinks { get { return MovementMethod is LinkMovementMethod && LinksClickable && _clickableSpans.Count > 0; } }
+
+        /// <summary>The links of the text, one line each (a TextView with more than one link).</summary>
+        protected internal override void DescribeItems(List<string> lines, int depth)
+        {
+            if (!HasLinks || _clickableSpans.Count < 2)
+                return;
+            for (int i = 0; i < _clickableSpans.Count; i++)
+            {
+                var l = _clickableSpans[i];
+                int start = Math.Max(0, Math.Min(l.Start, _text.Length));
+                int end = Math.Max(start, Math.Min(l.End, _text.Length));
+                lines.Add(new string(' ', depth * 2) + "[" + i + "] link " + ViewDriver.Quote(_text.Substring(start, end - start)));
+            }
+        }
+
+        /// <summary>Taps link n of the text.</summary>
+        protected internal override bool PickItem(int position)
+        {
+            if (!HasLinks || position < 0 || position >= _clickableSpans.Count)
+                return false;
+            _clickableSpans[position].Span.OnClick(this);
+            return true;
+        }
 
         internal override int ContentWidth(int available)
         {
@@ -316,17 +361,11 @@ namespace Android.Widget
 
         protected EditText(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
-        public int SelectionStart { get; private set; }
-        public int SelectionEnd { get; private set; }
-
-        public void SetSelection(int index) { SetSelection(index, index); }
-
-        public void SetSelection(int start, int stop)
+        /// <summary>Moves the cursor (not kept: typing replaces the whole text); out of range throws as on the platform.</summary>
+        public void SetSelection(int index)
         {
-            if (start < 0 || start > Text.Length || stop < 0 || stop > Text.Length)
-                throw new Java.Lang.RuntimeException("setSelection(" + start + ", " + stop + ") out of range for length " + Text.Length);
-            SelectionStart = start;
-            SelectionEnd = stop;
+            if (index < 0 || index > Text.Length)
+                throw new Java.Lang.RuntimeException("setSelection(" + index + ") out of range for length " + Text.Length);
         }
     }
 

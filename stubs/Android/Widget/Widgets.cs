@@ -1,4 +1,4 @@
-// Stand-in of Android.Widget ImageView, ProgressBar, DatePicker, TimePicker and Toast: what they show, kept as plain values.
+// Stand-in of Android.Widget ImageView, ProgressBar, RatingBar, DatePicker, TimePicker and Toast: what they show, kept as plain values.
 using System;
 using System.Globalization;
 using Android.Content;

@@ -114,6 +114,12 @@ namespace BackendLibrary.Backend.EngineFolder
                 };
                 PersistenceCache.SavePersistenceFields();
             }
+            else if (Server.IsOnOtherBase(PersistenceFields.ServerUrl))
+            {
+                // A known server saved under another FENLENEX_SERVER_URL follows the setting.
+                PersistenceFields.ServerUrl = Server.RELEASE_SERVER.UrlPost;
+                PersistenceCache.SavePersistenceFields();
+            }
             Analytics = new Analytics();
             MessageCenter = new MessageCenter();
         }
@@ -599,7 +605,7 @@ namespace BackendLibrary.Backend.EngineFolder
             {
                 return new LoadImagesFromCacheTask(image);
             }
-            if (string.IsNullOrEmpty(image.ImageUrl) && image.ImageType != LPImageType.ParentSection)
+            if (string.IsNullOrEmpty(image.ImageUrl))
             {
                 return null;
             }

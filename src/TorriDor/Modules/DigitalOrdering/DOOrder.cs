@@ -69,6 +69,8 @@ namespace TorriDor.Modules.DigitalOrdering
             }
         }
 
+        private DOOrder() { }
+
         public DOOrder(int processId, int outletId)
         {
             ProcessId = processId;

@@ -28,7 +28,6 @@ namespace Android.Content.Res
     {
         public ColorStateList(int defaultColor) { DefaultColor = defaultColor; }
         public int DefaultColor { get; }
-        public static ColorStateList ValueOf(Android.Graphics.Color color) { return new ColorStateList(color.ToArgb()); }
     }
 
     public sealed class AssetManager : Java.Lang.Object
@@ -256,19 +255,6 @@ namespace Android.Content.Res
             return kn.Value.Value;
         }
 
-        public string GetResourceTypeName(int resid)
-        {
-            var kn = Lookup(resid);
-            if (kn == null)
-                throw new Resources.NotFoundException("Unable to find resource ID #0x" + resid.ToString("x"));
-            return kn.Value.Key;
-        }
-
-        public string GetResourceName(int resid)
-        {
-            return AppPackage + ":" + GetResourceTypeName(resid) + "/" + GetResourceEntryName(resid);
-        }
-
         /// <summary>"kind/name" of an id, for notes in the screen dump.</summary>
         internal string KindAndName(int resid)
         {
@@ -489,11 +475,6 @@ namespace Android.Content.Res
             return f > 0 ? 1 : -1;
         }
 
-        public int GetDimensionPixelOffset(int id)
-        {
-            return (int)GetDimension(id);
-        }
-
         /// <summary>A dimension ("16dp", "14sp", "3px", "@dimen/x") in pixels of the stand-in screen.</summary>
         internal float ParseDimension(string value)
         {
@@ -642,15 +623,12 @@ namespace Android.Content.Res
 
         public int GetIdentifier(string name, string defType, string defPackage) { return T.GetIdentifier(name, defType, defPackage); }
         public string GetResourceEntryName(int resid) { return T.GetResourceEntryName(resid); }
-        public string GetResourceTypeName(int resid) { return T.GetResourceTypeName(resid); }
-        public string GetResourceName(int resid) { return T.GetResourceName(resid); }
         public string GetString(int id) { return T.GetString(id); }
         public string[] GetStringArray(int id) { return T.GetStringArray(id); }
         public Android.Graphics.Color GetColor(int id) { return T.GetColor(id); }
         public ColorStateList GetColorStateList(int id) { return T.GetColorStateList(id); }
         public float GetDimension(int id) { return T.GetDimension(id); }
         public int GetDimensionPixelSize(int id) { return T.GetDimensionPixelSize(id); }
-        public int GetDimensionPixelOffset(int id) { return T.GetDimensionPixelOffset(id); }
         public int GetInteger(int id) { return T.GetInteger(id); }
         public bool GetBoolean(int id) { return T.GetBoolean(id); }
         public Android.Graphics.Drawables.Drawable GetDrawable(int id) { return T.GetDrawable(id); }

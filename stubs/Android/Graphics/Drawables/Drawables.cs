@@ -84,7 +84,6 @@ namespace Android.Graphics.Drawables
 
     public class ColorDrawable : Drawable
     {
-        public ColorDrawable() { }
         public ColorDrawable(Color color) { Color = color; Note = "color " + color; }
         public Color Color { get; set; }
         public override void Draw(Canvas canvas) { }
@@ -100,7 +99,6 @@ namespace Android.Graphics.Drawables
 
         public Bitmap Bitmap { get; }
         public Shader.TileMode TileModeX { get; set; }
-        public Shader.TileMode TileModeY { get; set; }
         public Paint Paint { get; } = new Paint();
 
         public override int IntrinsicWidth { get { return Bitmap == null ? -1 : Bitmap.Width; } }

@@ -8,11 +8,10 @@ namespace Javax.Net.Ssl
 
     public class SSLContext : Java.Lang.Object
     {
-        SSLContext(string protocol) { Protocol = protocol; }
+        SSLContext() { }
 
-        public string Protocol { get; }
 
-        public static SSLContext GetInstance(string protocol) => new SSLContext(protocol);
+        public static SSLContext GetInstance(string protocol) => new SSLContext();
 
         public void Init(IKeyManager[] km, ITrustManager[] tm, Java.Security.SecureRandom random) { }
 
@@ -45,7 +44,6 @@ namespace Javax.Net.Ssl
         string[] enabledProtocols = { "TLSv1.2" };
 
         public virtual void SetEnabledProtocols(string[] protocols) { enabledProtocols = (string[])protocols.Clone(); }
-        public virtual string[] GetEnabledProtocols() => (string[])enabledProtocols.Clone();
     }
 
     public abstract class SSLSocketFactory : SocketFactory
@@ -68,7 +66,6 @@ namespace Javax.Net.Ssl
             static readonly System.Net.Http.HttpClient client = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler { AllowAutoRedirect = true }) { Timeout = System.TimeSpan.FromSeconds(60) };
 
             readonly System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, string>> properties = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, string>>();
-            readonly System.IO.MemoryStream body = new System.IO.MemoryStream();
             int status = -1;
             byte[] content;
 
@@ -80,22 +77,12 @@ namespace Javax.Net.Ssl
                 properties.Add(new System.Collections.Generic.KeyValuePair<string, string>(field, newValue));
             }
 
-            public override System.IO.Stream OutputStream
-            {
-                get
-                {
-                    if (!DoOutput)
-                        throw new Java.Net.ProtocolException("cannot write to a URLConnection if doOutput=false - call setDoOutput(true)");
-                    return body;
-                }
-            }
-
             System.Net.Http.HttpRequestMessage Request(Java.Net.PasswordAuthentication auth)
             {
                 var method = DoOutput && RequestMethod == "GET" ? "POST" : RequestMethod;
                 var request = new System.Net.Http.HttpRequestMessage(new System.Net.Http.HttpMethod(method), Url.uri);
                 if (method != "GET" && method != "HEAD")
-                    request.Content = new System.Net.Http.ByteArrayContent(body.ToArray());
+                    request.Content = new System.Net.Http.ByteArrayContent(new byte[0]);
                 foreach (var p in properties)
                 {
                     if (!request.Headers.TryAddWithoutValidation(p.Key, p.Value) && request.Content != null)
@@ -114,7 +101,7 @@ namespace Javax.Net.Ssl
                 return request;
             }
 
-            public override void Connect()
+            void Connect()
             {
                 if (status >= 0)
                     return;
@@ -138,7 +125,7 @@ namespace Javax.Net.Ssl
                 }
                 catch (System.Net.Http.HttpRequestException e)
                 {
-                    throw new Java.Net.ConnectException("Failed to connect to " + Url.Host + ": " + e.Message);
+                    throw new Java.Net.ConnectException("Failed to connect to " + Url.uri.Host + ": " + e.Message);
                 }
                 catch (System.Threading.Tasks.TaskCanceledException)
                 {

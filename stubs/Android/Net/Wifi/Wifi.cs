@@ -7,7 +7,6 @@ namespace Android.Net.Wifi
 
         // Since Android 6 apps get this fixed value instead of the real MAC.
         public string MacAddress => "02:00:00:00:00:00";
-        public string SSID => "\"standin-wifi\"";
     }
 
     public class WifiManager : Java.Lang.Object

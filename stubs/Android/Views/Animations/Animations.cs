@@ -1,4 +1,4 @@
-// Stand-in of Android.Views.Animations: animations jump to their end; the end (AnimationEnd) arrives on the main looper.
+// Stand-in of Android.Views.Animations: an animation jumps to its end, which arrives on the main looper (chained ones take their real duration).
 using System;
 using System.Globalization;
 using System.Xml.Linq;
@@ -23,6 +23,8 @@ namespace Android.Views.Animations
     {
         public const int Infinite = -1;
 
+        [ThreadStatic] static bool _inEndHandler;
+
         View _view;
         int _run;
         bool _started;
@@ -32,18 +34,8 @@ namespace Android.Views.Animations
 
         public long Duration { get; set; }
         public bool FillAfter { get; set; }
-        public bool FillBefore { get; set; }
         public long StartOffset { get; set; }
         public int RepeatCount { get; set; }
-
-        public bool HasStarted { get { return _started; } }
-        public bool HasEnded { get { return _ended; } }
-
-        public class AnimationStartEventArgs : EventArgs
-        {
-            public AnimationStartEventArgs(Animation animation) { Animation = animation; }
-            public Animation Animation { get; }
-        }
 
         public class AnimationEndEventArgs : EventArgs
         {
@@ -51,32 +43,30 @@ namespace Android.Views.Animations
             public Animation Animation { get; }
         }
 
-        public event EventHandler<AnimationStartEventArgs> AnimationStart;
         public event EventHandler<AnimationEndEventArgs> AnimationEnd;
 
         protected virtual void ApplyTransformation(float interpolatedTime, Transformation t) { }
 
         public virtual bool WillChangeBounds() { return true; }
 
-        /// <summary>Started by View.StartAnimation: the last frame and the end are posted at once (an infinite one runs until cancelled).</summary>
+        /// <summary>Started by View.StartAnimation: the last frame and the end are posted at once (an infinite one runs until cancelled).
+        /// One started from another's end (a chained sequence, possibly endless) takes its real duration, so it does not keep the looper busy.</summary>
         internal void Run(View view)
         {
             _view = view;
             _started = true;
             _ended = false;
             int run = ++_run;
-            var start = AnimationStart;
-            if (start != null)
-                start(this, new AnimationStartEventArgs(this));
             if (RepeatCount == Infinite)
                 return;
-            Android.Runtime.DeviceHost.Post(() =>
+            long delay = _inEndHandler ? Math.Max(1, Duration + StartOffset) : 0;
+            Android.Runtime.DeviceHost.PostDelayed(() =>
             {
                 if (run != _run || _ended)
                     return;
                 ApplyTransformation(1f, new Transformation());
                 End();
-            });
+            }, delay);
         }
 
         void End()
@@ -86,8 +76,12 @@ namespace Android.Views.Animations
             if (_view != null)
                 _view.AnimationFinished(this);
             var handler = AnimationEnd;
-            if (handler != null)
-                handler(this, new AnimationEndEventArgs(this));
+            if (handler == null)
+                return;
+            bool outer = _inEndHandler;
+            _inEndHandler = true;
+            try { handler(this, new AnimationEndEventArgs(this)); }
+            finally { _inEndHandler = outer; }
         }
 
         public void Cancel()

@@ -9,10 +9,7 @@ namespace Android.Support.V4.App
 {
     public class DialogFragment : Fragment
     {
-        public const int StyleNormal = 0;
         public const int StyleNoTitle = 1;
-        public const int StyleNoFrame = 2;
-        public const int StyleNoInput = 3;
 
         public enum DialogFragmentStyle
         {
@@ -25,22 +22,15 @@ namespace Android.Support.V4.App
         private bool _cancelable = true;
         private bool _dismissed;
         private bool _viewDestroyed;
+        private int _theme;
 
         public DialogFragment()
-        {
-        }
-
-        public DialogFragment(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
 
         public Android.App.Dialog Dialog { get; private set; }
 
         public bool ShowsDialog { get; set; } = true;
-
-        public int Theme { get; private set; }
-
-        public int Style { get; private set; }
 
         public bool Cancelable
         {
@@ -52,12 +42,12 @@ namespace Android.Support.V4.App
             }
         }
 
+        // The style only changes how the window is drawn; the theme is the dialog's.
         public void SetStyle(int style, int theme)
         {
-            Style = style;
             if (theme != 0)
             {
-                Theme = theme;
+                _theme = theme;
             }
         }
 
@@ -108,7 +98,7 @@ namespace Android.Support.V4.App
 
         public virtual Android.App.Dialog OnCreateDialog(Bundle savedInstanceState)
         {
-            return new Android.App.Dialog(Activity);
+            return new Android.App.Dialog(Activity, _theme);
         }
 
         public virtual void OnCancel(IDialogInterface dialog)

@@ -18,14 +18,8 @@ namespace Android.Support.V4.App
         internal int State = Initializing;
         internal FragmentManager Manager;
         internal int ContainerId;
-        internal bool Added;
-        internal bool Removing;
 
         public Fragment()
-        {
-        }
-
-        public Fragment(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
 
@@ -33,23 +27,9 @@ namespace Android.Support.V4.App
 
         public FragmentActivity Activity { get; private set; }
 
-        public Context Context => Activity;
-
         public Android.Views.View View { get; private set; }
 
-        public string Tag { get; internal set; }
-
-        public int Id => ContainerId;
-
-        public FragmentManager FragmentManager => Manager;
-
-        public bool IsAdded => Activity != null && Added;
-
-        public bool IsResumed => State == Resumed;
-
-        public bool IsRemoving => Removing;
-
-        public bool IsVisible => IsAdded && View != null && View.Visibility == ViewStates.Visible;
+        internal string Tag;
 
         public Android.Content.Res.Resources Resources
         {
@@ -63,22 +43,9 @@ namespace Android.Support.V4.App
             }
         }
 
-        public string GetString(int resId)
-        {
-            return Resources.GetString(resId);
-        }
-
         public void StartActivity(Intent intent)
         {
             Activity.StartActivity(intent);
-        }
-
-        public virtual void OnAttach(Context context)
-        {
-            if (context is Android.App.Activity activity)
-            {
-                OnAttach(activity);
-            }
         }
 
         public virtual void OnAttach(Android.App.Activity activity)
@@ -94,10 +61,6 @@ namespace Android.Support.V4.App
             return null;
         }
 
-        public virtual void OnViewCreated(Android.Views.View view, Bundle savedInstanceState)
-        {
-        }
-
         public virtual void OnActivityCreated(Bundle savedInstanceState)
         {
         }
@@ -110,23 +73,11 @@ namespace Android.Support.V4.App
         {
         }
 
-        public virtual void OnPause()
-        {
-        }
-
         public virtual void OnStop()
         {
         }
 
         public virtual void OnDestroyView()
-        {
-        }
-
-        public virtual void OnDestroy()
-        {
-        }
-
-        public virtual void OnDetach()
         {
         }
 
@@ -151,7 +102,7 @@ namespace Android.Support.V4.App
             {
                 case Initializing:
                     Activity = host;
-                    OnAttach((Context)host);
+                    OnAttach(host);
                     OnCreate(null);
                     State = Created;
                     break;
@@ -162,7 +113,6 @@ namespace Android.Support.V4.App
                     if (view != null)
                     {
                         AttachView(view, container);
-                        OnViewCreated(view, null);
                     }
                     OnActivityCreated(null);
                     State = ActivityCreated;
@@ -183,7 +133,6 @@ namespace Android.Support.V4.App
             switch (State)
             {
                 case Resumed:
-                    OnPause();
                     State = Started;
                     break;
                 case Started:
@@ -200,8 +149,6 @@ namespace Android.Support.V4.App
                     State = Created;
                     break;
                 case Created:
-                    OnDestroy();
-                    OnDetach();
                     Activity = null;
                     State = Initializing;
                     break;

@@ -2,39 +2,26 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Android.Runtime;
 
 namespace Android.Support.V4.App
 {
     public abstract class FragmentManager : Java.Lang.Object
     {
-        protected FragmentManager()
-        {
-        }
-
         public abstract FragmentTransaction BeginTransaction();
 
         public abstract Fragment FindFragmentByTag(string tag);
 
         public abstract Fragment FindFragmentById(int id);
 
-
         public abstract IList<Fragment> Fragments { get; }
 
-
         public abstract bool ExecutePendingTransactions();
-
-        public abstract void PopBackStack();
 
         public abstract bool PopBackStackImmediate();
     }
 
     public abstract class FragmentTransaction : Java.Lang.Object
     {
-        protected FragmentTransaction()
-        {
-        }
-
         public abstract FragmentTransaction Add(Fragment fragment, string tag);
 
         public abstract FragmentTransaction Add(int containerViewId, Fragment fragment);
@@ -43,18 +30,13 @@ namespace Android.Support.V4.App
 
         public abstract FragmentTransaction Replace(int containerViewId, Fragment fragment);
 
-        public abstract FragmentTransaction Replace(int containerViewId, Fragment fragment, string tag);
-
         public abstract FragmentTransaction Remove(Fragment fragment);
 
         public abstract FragmentTransaction AddToBackStack(string name);
 
-
-
         public abstract int Commit();
 
         public abstract int CommitAllowingStateLoss();
-
     }
 
     internal sealed class FragmentManagerImpl : FragmentManager
@@ -65,9 +47,7 @@ namespace Android.Support.V4.App
         private readonly List<BackStackRecord> _backStack = new List<BackStackRecord>();
         private readonly object _lock = new object();
         private bool _executing;
-        private int _nextIndex;
-
-        internal int HostState = Fragment.Initializing;
+        private int _hostState = Fragment.Initializing;
 
         internal FragmentManagerImpl(FragmentActivity host)
         {
@@ -92,19 +72,8 @@ namespace Android.Support.V4.App
                     return _added[i];
                 }
             }
-            foreach (var record in _backStack)
-            {
-                foreach (var op in record.Ops)
-                {
-                    if (op.Fragment.Tag == tag)
-                    {
-                        return op.Fragment;
-                    }
-                }
-            }
             return null;
         }
-
 
         public override Fragment FindFragmentById(int id)
         {
@@ -120,21 +89,16 @@ namespace Android.Support.V4.App
 
         public override IList<Fragment> Fragments => _added.ToList();
 
-
+        // As on a phone, a commit is carried out on the main looper, not at once.
         internal int Enqueue(BackStackRecord record)
         {
             lock (_lock)
             {
                 _pending.Add(record);
-                if (record.AddedToBackStack)
-                {
-                    record.Index = _nextIndex++;
-                }
             }
             Android.Runtime.DeviceHost.Post(() => ExecutePendingTransactions());
-            return record.AddedToBackStack ? record.Index : -1;
+            return -1;
         }
-
 
         public override bool ExecutePendingTransactions()
         {
@@ -155,17 +119,13 @@ namespace Android.Support.V4.App
                     next = _pending[0];
                     _pending.RemoveAt(0);
                 }
-                Run(next, false);
+                Run(next);
                 didSomething = true;
             }
             return didSomething;
         }
 
-        public override void PopBackStack()
-        {
-            Android.Runtime.DeviceHost.Post(() => PopBackStackImmediate());
-        }
-
+        // Back pops the last transaction that was added to the back stack.
         public override bool PopBackStackImmediate()
         {
             ExecutePendingTransactions();
@@ -179,7 +139,7 @@ namespace Android.Support.V4.App
             return true;
         }
 
-        private void Run(BackStackRecord record, bool pop)
+        private void Run(BackStackRecord record, bool pop = false)
         {
             if (_host.FragmentsDestroyed)
             {
@@ -193,13 +153,13 @@ namespace Android.Support.V4.App
                 {
                     switch (op.Command)
                     {
-                        case OpCommand.Add:
+                        case BackStackRecord.Command.Add:
                             if (pop) RemoveFragment(op.Fragment); else AddFragment(op.Fragment);
                             break;
-                        case OpCommand.Remove:
-                            if (pop) AddFragment(op.Fragment); else RemoveFragment(op.Fragment);
+                        case BackStackRecord.Command.Remove:
+                            if (pop) AddFragment(op.Fragment); else RemoveFragment(op.Fragment, record.AddedToBackStack);
                             break;
-                        case OpCommand.Replace:
+                        case BackStackRecord.Command.Replace:
                             if (pop)
                             {
                                 RemoveFragment(op.Fragment);
@@ -213,7 +173,7 @@ namespace Android.Support.V4.App
                                 op.Replaced = _added.Where(f => f.ContainerId == op.Fragment.ContainerId && f != op.Fragment).ToList();
                                 foreach (var old in op.Replaced)
                                 {
-                                    RemoveFragment(old);
+                                    RemoveFragment(old, record.AddedToBackStack);
                                 }
                                 AddFragment(op.Fragment);
                             }
@@ -239,20 +199,17 @@ namespace Android.Support.V4.App
             }
             _added.Add(fragment);
             fragment.Manager = this;
-            fragment.Added = true;
-            fragment.Removing = false;
-            MoveToState(fragment, HostState);
+            MoveToState(fragment, _hostState);
         }
 
-        private void RemoveFragment(Fragment fragment)
+        // A fragment taken off by a transaction on the back stack keeps its instance state (only its view goes).
+        private void RemoveFragment(Fragment fragment, bool keptOnBackStack = false)
         {
             if (!_added.Remove(fragment))
             {
                 return;
             }
-            fragment.Removing = true;
-            fragment.Added = false;
-            MoveToState(fragment, Fragment.Initializing);
+            MoveToState(fragment, keptOnBackStack ? Math.Min(fragment.State, Fragment.Created) : Fragment.Initializing);
         }
 
         private void MoveToState(Fragment fragment, int target)
@@ -270,7 +227,7 @@ namespace Android.Support.V4.App
         // Called by the host activity as it moves through its own lifecycle.
         internal void DispatchState(int state)
         {
-            HostState = state;
+            _hostState = state;
             foreach (var fragment in _added.ToList())
             {
                 if (_added.Contains(fragment))
@@ -281,48 +238,43 @@ namespace Android.Support.V4.App
         }
     }
 
-    internal enum OpCommand
-    {
-        Add,
-        Remove,
-        Replace,
-    }
-
-    internal sealed class Op
-    {
-        public OpCommand Command;
-        public Fragment Fragment;
-        public List<Fragment> Replaced = new List<Fragment>();
-    }
-
     internal sealed class BackStackRecord : FragmentTransaction
     {
+        internal enum Command
+        {
+            Add,
+            Remove,
+            Replace,
+        }
+
+        internal sealed class Op
+        {
+            public Command Command;
+            public Fragment Fragment;
+            public List<Fragment> Replaced = new List<Fragment>();
+        }
+
         private readonly FragmentManagerImpl _manager;
         private bool _committed;
 
         internal readonly List<Op> Ops = new List<Op>();
         internal bool AddedToBackStack;
-        internal string Name;
-        internal int Index = -1;
 
         internal BackStackRecord(FragmentManagerImpl manager)
         {
             _manager = manager;
         }
 
-        private FragmentTransaction DoOp(OpCommand command, int containerViewId, Fragment fragment, string tag)
+        private FragmentTransaction DoAdd(int containerViewId, Fragment fragment, string tag, Command command = Command.Add)
         {
-            if (command != OpCommand.Remove)
+            fragment.Manager = _manager;
+            if (tag != null)
             {
-                fragment.Manager = _manager;
-                if (tag != null)
-                {
-                    fragment.Tag = tag;
-                }
-                if (containerViewId != 0)
-                {
-                    fragment.ContainerId = containerViewId;
-                }
+                fragment.Tag = tag;
+            }
+            if (containerViewId != 0)
+            {
+                fragment.ContainerId = containerViewId;
             }
             Ops.Add(new Op { Command = command, Fragment = fragment });
             return this;
@@ -330,55 +282,43 @@ namespace Android.Support.V4.App
 
         public override FragmentTransaction Add(Fragment fragment, string tag)
         {
-            return DoOp(OpCommand.Add, 0, fragment, tag);
+            return DoAdd(0, fragment, tag);
         }
 
         public override FragmentTransaction Add(int containerViewId, Fragment fragment)
         {
-            return DoOp(OpCommand.Add, containerViewId, fragment, null);
+            return DoAdd(containerViewId, fragment, null);
         }
 
         public override FragmentTransaction Add(int containerViewId, Fragment fragment, string tag)
         {
-            return DoOp(OpCommand.Add, containerViewId, fragment, tag);
+            return DoAdd(containerViewId, fragment, tag);
         }
 
         public override FragmentTransaction Replace(int containerViewId, Fragment fragment)
         {
-            return DoOp(OpCommand.Replace, containerViewId, fragment, null);
-        }
-
-        public override FragmentTransaction Replace(int containerViewId, Fragment fragment, string tag)
-        {
-            return DoOp(OpCommand.Replace, containerViewId, fragment, tag);
+            return DoAdd(containerViewId, fragment, null, Command.Replace);
         }
 
         public override FragmentTransaction Remove(Fragment fragment)
         {
-            return DoOp(OpCommand.Remove, 0, fragment, null);
+            Ops.Add(new Op { Command = Command.Remove, Fragment = fragment });
+            return this;
         }
 
         public override FragmentTransaction AddToBackStack(string name)
         {
             AddedToBackStack = true;
-            Name = name;
             return this;
         }
 
-
-
-        private void CheckNotCommitted()
+        public override int Commit()
         {
             if (_committed)
             {
                 throw new InvalidOperationException("commit already called");
             }
             _committed = true;
-        }
-
-        public override int Commit()
-        {
-            CheckNotCommitted();
             return _manager.Enqueue(this);
         }
 
@@ -386,6 +326,5 @@ namespace Android.Support.V4.App
         {
             return Commit();
         }
-
     }
 }

@@ -16,11 +16,6 @@ namespace Android.Support.V4.App
 
         public abstract Fragment GetItem(int position);
 
-        public virtual long GetItemId(int position)
-        {
-            return position;
-        }
-
         public override void StartUpdate(ViewGroup container)
         {
         }
@@ -31,7 +26,7 @@ namespace Android.Support.V4.App
             {
                 _curTransaction = _fragmentManager.BeginTransaction();
             }
-            var name = "android:switcher:" + container.Id + ":" + GetItemId(position);
+            var name = "android:switcher:" + container.Id + ":" + position;
             var fragment = _fragmentManager.FindFragmentByTag(name);
             if (fragment == null)
             {

@@ -61,25 +61,6 @@ namespace Android.Support.V4.Util
             return previous;
         }
 
-        public Java.Lang.Object Remove(Java.Lang.Object key)
-        {
-            if (key == null)
-            {
-                throw new System.ArgumentNullException(nameof(key));
-            }
-            lock (_lock)
-            {
-                if (!_map.TryGetValue(key, out var node))
-                {
-                    return null;
-                }
-                _map.Remove(key);
-                _order.Remove(node);
-                _size -= SafeSizeOf(key, node.Value.Value);
-                return node.Value.Value;
-            }
-        }
-
         public void EvictAll()
         {
             TrimToSize(-1);

@@ -6,8 +6,6 @@ namespace Android.Support.V4.View
 {
     public abstract class PagerAdapter : Java.Lang.Object
     {
-        internal event EventHandler DataSetChanged;
-
         public abstract int Count { get; }
 
         public abstract bool IsViewFromObject(Android.Views.View view, Java.Lang.Object @object);
@@ -28,11 +26,6 @@ namespace Android.Support.V4.View
 
         public virtual void FinishUpdate(ViewGroup container)
         {
-        }
-
-        public void NotifyDataSetChanged()
-        {
-            DataSetChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 }

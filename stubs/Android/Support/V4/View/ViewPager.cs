@@ -1,6 +1,5 @@
 // Stand-in of Android.Support.V4.View.ViewPager: shows the current page of its PagerAdapter as its only child.
 using System;
-using System.Collections.Generic;
 using Android.Content;
 using Android.Util;
 using Android.Views;
@@ -18,8 +17,6 @@ namespace Android.Support.V4.View
             void OnPageScrollStateChanged(int state);
         }
 
-        private readonly List<IOnPageChangeListener> _listeners = new List<IOnPageChangeListener>();
-        private IOnPageChangeListener _listener;
         private PagerAdapter _adapter;
         private int _currentItem;
         private Java.Lang.Object _currentObject;
@@ -39,17 +36,24 @@ namespace Android.Support.V4.View
             get => _adapter;
             set
             {
-                if (_adapter != null)
+                if (_adapter != null && _currentObject != null)
                 {
-                    _adapter.DataSetChanged -= OnDataSetChanged;
-                    DestroyCurrent();
+                    _adapter.StartUpdate(this);
+                    _adapter.DestroyItem(this, _currentObjectPosition, _currentObject);
+                    _adapter.FinishUpdate(this);
+                    _currentObject = null;
+                    _currentObjectPosition = -1;
                 }
                 _adapter = value;
                 _currentItem = 0;
-                if (_adapter != null)
+                if (_adapter != null && !_populatePosted)
                 {
-                    _adapter.DataSetChanged += OnDataSetChanged;
-                    RequestPopulate();
+                    _populatePosted = true;
+                    Android.Runtime.DeviceHost.Post(() =>
+                    {
+                        _populatePosted = false;
+                        Populate();
+                    });
                 }
             }
         }
@@ -66,88 +70,15 @@ namespace Android.Support.V4.View
             {
                 return;
             }
-            item = Math.Max(0, Math.Min(item, _adapter.Count - 1));
-            bool changed = item != _currentItem;
-            _currentItem = item;
+            _currentItem = Math.Max(0, Math.Min(item, _adapter.Count - 1));
             Populate();
-            if (changed)
-            {
-                foreach (var listener in Listeners())
-                {
-                    listener.OnPageSelected(item);
-                }
-            }
-        }
-
-        public void AddOnPageChangeListener(IOnPageChangeListener listener)
-        {
-            _listeners.Add(listener);
-        }
-
-        public void RemoveOnPageChangeListener(IOnPageChangeListener listener)
-        {
-            _listeners.Remove(listener);
-        }
-
-        public void SetOnPageChangeListener(IOnPageChangeListener listener)
-        {
-            _listener = listener;
-        }
-
-        private List<IOnPageChangeListener> Listeners()
-        {
-            var all = new List<IOnPageChangeListener>();
-            if (_listener != null)
-            {
-                all.Add(_listener);
-            }
-            all.AddRange(_listeners);
-            return all;
-        }
-
-        private void OnDataSetChanged(object sender, EventArgs e)
-        {
-            DestroyCurrent();
-            Populate();
-        }
-
-        private void RequestPopulate()
-        {
-            if (_populatePosted)
-            {
-                return;
-            }
-            _populatePosted = true;
-            Android.Runtime.DeviceHost.Post(() =>
-            {
-                _populatePosted = false;
-                Populate();
-            });
-        }
-
-        private void DestroyCurrent()
-        {
-            if (_currentObject == null)
-            {
-                return;
-            }
-            _adapter.StartUpdate(this);
-            _adapter.DestroyItem(this, _currentObjectPosition, _currentObject);
-            _adapter.FinishUpdate(this);
-            _currentObject = null;
-            _currentObjectPosition = -1;
         }
 
         // Keeps exactly the current page instantiated.
         private void Populate()
         {
-            if (_adapter == null)
+            if (_adapter == null || _adapter.Count == 0)
             {
-                return;
-            }
-            if (_adapter.Count == 0)
-            {
-                DestroyCurrent();
                 return;
             }
             if (_currentItem >= _adapter.Count)

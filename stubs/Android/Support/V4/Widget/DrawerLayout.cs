@@ -19,7 +19,6 @@ namespace Android.Support.V4.Widget
             void OnDrawerStateChanged(int newState);
         }
 
-        private readonly List<IDrawerListener> _listeners = new List<IDrawerListener>();
         private IDrawerListener _listener;
 
         public DrawerLayout(Context context) : base(context)
@@ -35,11 +34,6 @@ namespace Android.Support.V4.Widget
             _listener = listener;
         }
 
-        public void AddDrawerListener(IDrawerListener listener)
-        {
-            _listeners.Add(listener);
-        }
-
         private List<IDrawerListener> Listeners()
         {
             var all = new List<IDrawerListener>();
@@ -47,7 +41,6 @@ namespace Android.Support.V4.Widget
             {
                 all.Add(_listener);
             }
-            all.AddRange(_listeners);
             return all;
         }
 

@@ -7,8 +7,6 @@ namespace Android.Support.V7.App
     {
         public abstract string Title { get; set; }
 
-        public abstract bool IsShowing { get; }
-
         public abstract int Height { get; }
 
         public abstract void SetDisplayHomeAsUpEnabled(bool showHomeAsUp);
@@ -18,15 +16,12 @@ namespace Android.Support.V7.App
         public abstract void SetHomeAsUpIndicator(Drawable indicator);
 
         public abstract void Hide();
-
-        public abstract void Show();
     }
 
     internal sealed class WindowActionBar : ActionBar
     {
         private readonly Android.App.Activity _activity;
         private readonly Android.Support.V7.Widget.Toolbar _toolbar;
-        private bool _showing = true;
 
         internal WindowActionBar(Android.App.Activity activity, Android.Support.V7.Widget.Toolbar toolbar)
         {
@@ -49,8 +44,6 @@ namespace Android.Support.V7.App
             }
         }
 
-        public override bool IsShowing => _showing;
-
         // The standard 56dp bar.
         public override int Height => (int)(56 * _activity.Resources.DisplayMetrics.Density + 0.5f);
 
@@ -69,19 +62,9 @@ namespace Android.Support.V7.App
 
         public override void Hide()
         {
-            _showing = false;
             if (_toolbar != null)
             {
                 _toolbar.Visibility = Android.Views.ViewStates.Gone;
-            }
-        }
-
-        public override void Show()
-        {
-            _showing = true;
-            if (_toolbar != null)
-            {
-                _toolbar.Visibility = Android.Views.ViewStates.Visible;
             }
         }
     }

@@ -17,8 +17,6 @@ namespace Android.Support.V7.App
             _drawerLayout = drawerLayout;
         }
 
-        public bool DrawerIndicatorEnabled { get; set; } = true;
-
         public void SyncState()
         {
         }
@@ -30,7 +28,7 @@ namespace Android.Support.V7.App
 
         public bool OnOptionsItemSelected(IMenuItem item)
         {
-            if (item != null && item.ItemId == Android.Resource.Id.Home && DrawerIndicatorEnabled)
+            if (item != null && item.ItemId == Android.Resource.Id.Home)
             {
                 if (_drawerLayout.IsDrawerOpen(GravityCompat.Start))
                 {

@@ -1,4 +1,4 @@
-// Stand-in of Android.Support.V7.App.AlertDialog and AppCompatDialog: a titled Dialog whose content is a message, items, a custom view and up to three buttons.
+// Stand-in of Android.Support.V7.App.AlertDialog and AppCompatDialog: a Dialog whose content is a message, a custom view and its positive/negative buttons.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -9,10 +9,6 @@ namespace Android.Support.V7.App
 {
     public class AppCompatDialog : Android.App.Dialog
     {
-        public AppCompatDialog(Context context) : base(context)
-        {
-        }
-
         public AppCompatDialog(Context context, int theme) : base(context, theme)
         {
         }
@@ -21,10 +17,6 @@ namespace Android.Support.V7.App
     public class AlertDialog : AppCompatDialog
     {
         private readonly Dictionary<int, Button> _buttons = new Dictionary<int, Button>();
-
-        protected AlertDialog(Context context) : base(context)
-        {
-        }
 
         protected AlertDialog(Context context, int themeResId) : base(context, themeResId)
         {
@@ -40,30 +32,9 @@ namespace Android.Support.V7.App
         {
             var context = p.Context;
             var root = new LinearLayout(context) { Orientation = Orientation.Vertical };
-            if (p.Title != null)
-            {
-                SetTitle(p.Title);
-            }
             if (p.Message != null)
             {
                 root.AddView(new TextView(context) { Id = Android.Resource.Id.Message, Text = p.Message });
-            }
-            if (p.Items != null)
-            {
-                var list = new LinearLayout(context) { Orientation = Orientation.Vertical, Id = Android.Resource.Id.List };
-                for (int i = 0; i < p.Items.Length; i++)
-                {
-                    int which = i;
-                    var item = new TextView(context) { Text = p.Items[i] };
-                    var handler = p.ItemsHandler;
-                    item.Click += (sender, args) =>
-                    {
-                        handler?.Invoke(this, new DialogClickEventArgs(which));
-                        Dismiss();
-                    };
-                    list.AddView(item);
-                }
-                root.AddView(list);
             }
             if (p.View != null)
             {
@@ -71,11 +42,11 @@ namespace Android.Support.V7.App
             }
             AddButton(root, (int)DialogButtonType.Positive, Android.Resource.Id.Button1, p.PositiveText, p.PositiveHandler);
             AddButton(root, (int)DialogButtonType.Negative, Android.Resource.Id.Button2, p.NegativeText, p.NegativeHandler);
-            AddButton(root, (int)DialogButtonType.Neutral, Android.Resource.Id.Button3, p.NeutralText, p.NeutralHandler);
             SetContentView(root);
             SetCancelable(p.Cancelable);
         }
 
+        // A button calls its handler, then closes the dialog.
         private void AddButton(ViewGroup root, int which, int id, string text, EventHandler<DialogClickEventArgs> handler)
         {
             if (text == null)
@@ -96,17 +67,12 @@ namespace Android.Support.V7.App
         {
             private readonly int _theme;
 
-            internal string Title;
             internal string Message;
             internal Android.Views.View View;
-            internal string[] Items;
-            internal EventHandler<DialogClickEventArgs> ItemsHandler;
             internal string PositiveText;
             internal EventHandler<DialogClickEventArgs> PositiveHandler;
             internal string NegativeText;
             internal EventHandler<DialogClickEventArgs> NegativeHandler;
-            internal string NeutralText;
-            internal EventHandler<DialogClickEventArgs> NeutralHandler;
             internal bool Cancelable = true;
 
             public Builder(Context context) : this(context, 0)
@@ -121,12 +87,6 @@ namespace Android.Support.V7.App
 
             public Context Context { get; }
 
-            public Builder SetTitle(string title)
-            {
-                Title = title;
-                return this;
-            }
-
             public Builder SetMessage(string message)
             {
                 Message = message;
@@ -136,13 +96,6 @@ namespace Android.Support.V7.App
             public Builder SetView(Android.Views.View view)
             {
                 View = view;
-                return this;
-            }
-
-            public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler)
-            {
-                Items = items;
-                ItemsHandler = handler;
                 return this;
             }
 
@@ -160,13 +113,6 @@ namespace Android.Support.V7.App
                 return this;
             }
 
-            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler)
-            {
-                NeutralText = text;
-                NeutralHandler = handler;
-                return this;
-            }
-
             public Builder SetCancelable(bool cancelable)
             {
                 Cancelable = cancelable;
@@ -177,13 +123,6 @@ namespace Android.Support.V7.App
             {
                 var dialog = new AlertDialog(Context, _theme);
                 dialog.Setup(this);
-                return dialog;
-            }
-
-            public AlertDialog Show()
-            {
-                var dialog = Create();
-                dialog.Show();
                 return dialog;
             }
         }

@@ -31,10 +31,5 @@ namespace Android.Support.V7.App
                 toolbar.Title = Title;
             }
         }
-
-        public void SupportInvalidateOptionsMenu()
-        {
-            InvalidateOptionsMenu();
-        }
     }
 }

@@ -8,32 +8,21 @@ namespace Android.Support.V7.Widget
 {
     public class LinearLayoutManager : RecyclerView.LayoutManager
     {
-        public const int Horizontal = 0;
-        public const int Vertical = 1;
-
         protected LinearLayoutManager(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
-            Orientation = Vertical;
         }
 
-        public LinearLayoutManager(Context context) : this(context, Vertical, false)
+        public LinearLayoutManager(Context context)
         {
         }
 
         public LinearLayoutManager(Context context, int orientation, bool reverseLayout)
         {
-            Orientation = orientation;
-            ReverseLayout = reverseLayout;
         }
 
         public LinearLayoutManager(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes)
         {
-            Orientation = Vertical;
         }
-
-        public int Orientation { get; set; }
-
-        public bool ReverseLayout { get; set; }
 
         public override void SmoothScrollToPosition(RecyclerView recyclerView, RecyclerView.State state, int position)
         {
@@ -41,65 +30,36 @@ namespace Android.Support.V7.Widget
             scroller.TargetPosition = position;
             StartSmoothScroll(scroller);
         }
-
-        public int FindFirstVisibleItemPosition()
-        {
-            return ItemCount == 0 ? RecyclerView.NoPosition : Owner.FirstVisiblePosition;
-        }
-
-        public int FindLastVisibleItemPosition()
-        {
-            return ItemCount == 0 ? RecyclerView.NoPosition : ItemCount - 1;
-        }
     }
 
     public class GridLayoutManager : LinearLayoutManager
     {
-        private SpanSizeLookup _spanSizeLookup = new DefaultSpanSizeLookup();
+        private SpanSizeLookup _spanSizeLookup;
 
         protected GridLayoutManager(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
-            SpanCount = 1;
         }
 
         public GridLayoutManager(Context context, int spanCount) : base(context)
         {
-            SpanCount = spanCount;
         }
 
         public GridLayoutManager(Context context, int spanCount, int orientation, bool reverseLayout) : base(context, orientation, reverseLayout)
         {
-            SpanCount = spanCount;
         }
 
         public GridLayoutManager(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes)
         {
-            SpanCount = 1;
         }
-
-        public int SpanCount { get; set; }
 
         public void SetSpanSizeLookup(SpanSizeLookup spanSizeLookup)
         {
-            _spanSizeLookup = spanSizeLookup ?? new DefaultSpanSizeLookup();
-        }
-
-        public SpanSizeLookup GetSpanSizeLookup()
-        {
-            return _spanSizeLookup;
+            _spanSizeLookup = spanSizeLookup;
         }
 
         public abstract class SpanSizeLookup : Java.Lang.Object
         {
             public abstract int GetSpanSize(int position);
-        }
-
-        public sealed class DefaultSpanSizeLookup : SpanSizeLookup
-        {
-            public override int GetSpanSize(int position)
-            {
-                return 1;
-            }
         }
     }
 
@@ -107,15 +67,12 @@ namespace Android.Support.V7.Widget
     {
         public const int SnapToStart = -1;
         public const int SnapToEnd = 1;
-        public const int SnapToAny = 0;
 
         public LinearSmoothScroller(Context context)
         {
         }
 
-        protected virtual int HorizontalSnapPreference => SnapToAny;
-
-        protected virtual int VerticalSnapPreference => SnapToAny;
+        protected virtual int VerticalSnapPreference => 0;
 
         public virtual int CalculateDtToFit(int viewStart, int viewEnd, int boxStart, int boxEnd, int snapPreference)
         {
@@ -138,11 +95,6 @@ namespace Android.Support.V7.Widget
                     }
                     return 0;
             }
-        }
-
-        protected virtual float CalculateSpeedPerPixel(DisplayMetrics displayMetrics)
-        {
-            return 25f / displayMetrics.DensityDpi;
         }
     }
 }

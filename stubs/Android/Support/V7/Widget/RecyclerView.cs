@@ -15,7 +15,6 @@ namespace Android.Support.V7.Widget
         public const int NoPosition = -1;
         public const long NoId = -1;
         public const int ScrollStateIdle = 0;
-        public const int ScrollStateDragging = 1;
         public const int ScrollStateSettling = 2;
 
         private readonly List<ItemDecoration> _decorations = new List<ItemDecoration>();
@@ -101,11 +100,6 @@ namespace Android.Support.V7.Widget
             _scrollListeners.Add(listener);
         }
 
-        public void RemoveOnScrollListener(OnScrollListener listener)
-        {
-            _scrollListeners.Remove(listener);
-        }
-
         public void ScrollToPosition(int position)
         {
             _layout?.ScrollToPosition(position);
@@ -129,13 +123,7 @@ namespace Android.Support.V7.Widget
             return null;
         }
 
-        public int GetChildAdapterPosition(Android.Views.View child)
-        {
-            var holder = GetChildViewHolder(child);
-            return holder != null ? holder.AdapterPosition : NoPosition;
-        }
-
-        internal void ScrollTo(int position)
+        internal void ScrollToItem(int position)
         {
             if (_adapter == null)
             {
@@ -153,7 +141,7 @@ namespace Android.Support.V7.Widget
             {
                 listener.OnScrollStateChanged(this, ScrollStateSettling);
             }
-            ScrollTo(scroller.TargetPosition);
+            ScrollToItem(scroller.TargetPosition);
             int dy = FirstVisiblePosition - from;
             foreach (var listener in _scrollListeners.ToList())
             {
@@ -204,7 +192,6 @@ namespace Android.Support.V7.Widget
             foreach (var holder in _attached)
             {
                 _holders.Remove(holder.ItemView);
-                _adapter?.OnViewRecycled(holder);
                 GetRecycledViewPool().PutRecycledView(holder);
             }
             _attached.Clear();
@@ -233,17 +220,25 @@ namespace Android.Support.V7.Widget
                 {
                     types[position] = _adapter.GetItemViewType(position);
                 }
+                // Holders stay with their item: by stable id when the adapter has them, else by position.
                 var holders = new ViewHolder[count];
-                var spare = new List<ViewHolder>();
-                for (int i = 0; i < _attached.Count; i++)
+                var spare = new List<ViewHolder>(_attached);
+                for (int position = 0; position < count; position++)
                 {
-                    if (i < count && _attached[i].ItemViewType == types[i])
+                    ViewHolder kept = null;
+                    if (_adapter.HasStableIds)
                     {
-                        holders[i] = _attached[i];
+                        long id = _adapter.GetItemId(position);
+                        kept = spare.FirstOrDefault(h => h.ItemId == id && h.ItemViewType == types[position]);
                     }
-                    else
+                    else if (position < _attached.Count && _attached[position].ItemViewType == types[position])
                     {
-                        spare.Add(_attached[i]);
+                        kept = _attached[position];
+                    }
+                    if (kept != null)
+                    {
+                        spare.Remove(kept);
+                        holders[position] = kept;
                     }
                 }
                 _attached.Clear();
@@ -281,7 +276,6 @@ namespace Android.Support.V7.Widget
                 }
                 foreach (var holder in spare)
                 {
-                    _adapter.OnViewRecycled(holder);
                     GetRecycledViewPool().PutRecycledView(holder);
                 }
                 if (FirstVisiblePosition >= count)
@@ -323,10 +317,6 @@ namespace Android.Support.V7.Widget
             {
             }
 
-            protected Adapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-            {
-            }
-
             public abstract int ItemCount { get; }
 
             public bool HasStableIds { get; set; }
@@ -345,10 +335,6 @@ namespace Android.Support.V7.Widget
                 return NoId;
             }
 
-            public virtual void OnViewRecycled(ViewHolder holder)
-            {
-            }
-
             public ViewHolder CreateViewHolder(ViewGroup parent, int viewType)
             {
                 var holder = OnCreateViewHolder(parent, viewType);
@@ -359,10 +345,7 @@ namespace Android.Support.V7.Widget
             public void BindViewHolder(ViewHolder holder, int position)
             {
                 holder.Position = position;
-                if (HasStableIds)
-                {
-                    holder.ItemId = GetItemId(position);
-                }
+                holder.ItemId = HasStableIds ? GetItemId(position) : NoId;
                 OnBindViewHolder(holder, position);
             }
 
@@ -381,31 +364,6 @@ namespace Android.Support.V7.Widget
                     observer.OnItemChanged(position);
                 }
             }
-
-            public void NotifyItemRangeChanged(int positionStart, int itemCount)
-            {
-                NotifyDataSetChanged();
-            }
-
-            public void NotifyItemInserted(int position)
-            {
-                NotifyDataSetChanged();
-            }
-
-            public void NotifyItemRangeInserted(int positionStart, int itemCount)
-            {
-                NotifyDataSetChanged();
-            }
-
-            public void NotifyItemRemoved(int position)
-            {
-                NotifyDataSetChanged();
-            }
-
-            public void NotifyItemRangeRemoved(int positionStart, int itemCount)
-            {
-                NotifyDataSetChanged();
-            }
         }
 
         public abstract class ViewHolder : Java.Lang.Object
@@ -419,18 +377,13 @@ namespace Android.Support.V7.Widget
 
             public Android.Views.View ItemView { get; }
 
-            public int ItemViewType { get; internal set; }
-
-            public long ItemId { get; internal set; } = NoId;
-
-            public int AdapterPosition => Position;
-
-            public int LayoutPosition => Position;
+            internal int ItemViewType;
+            internal long ItemId = NoId;
         }
 
         public class State : Java.Lang.Object
         {
-            public int ItemCount { get; internal set; }
+            internal int ItemCount;
         }
 
         public new class LayoutParams : ViewGroup.MarginLayoutParams
@@ -484,7 +437,7 @@ namespace Android.Support.V7.Widget
                 list.Add(scrap);
             }
 
-            public ViewHolder GetRecycledView(int viewType)
+            internal ViewHolder GetRecycledView(int viewType)
             {
                 if (_scrap.TryGetValue(viewType, out var list) && list.Count > 0)
                 {
@@ -532,16 +485,7 @@ namespace Android.Support.V7.Widget
             {
             }
 
-            public int ChildCount => Owner?.ChildCount ?? 0;
-
-            public int ItemCount => Owner?.GetAdapter()?.ItemCount ?? 0;
-
             public int PaddingTop => Owner?.PaddingTop ?? 0;
-
-            public Android.Views.View GetChildAt(int index)
-            {
-                return Owner?.GetChildAt(index);
-            }
 
             public virtual bool SupportsPredictiveItemAnimations()
             {
@@ -550,7 +494,7 @@ namespace Android.Support.V7.Widget
 
             public virtual void ScrollToPosition(int position)
             {
-                Owner?.ScrollTo(position);
+                Owner?.ScrollToItem(position);
             }
 
             public virtual void SmoothScrollToPosition(RecyclerView recyclerView, State state, int position)
@@ -569,24 +513,6 @@ namespace Android.Support.V7.Widget
             public int GetDecoratedTop(Android.Views.View child)
             {
                 return child.Top;
-            }
-
-            public Android.Views.View FindViewByPosition(int position)
-            {
-                if (Owner == null)
-                {
-                    return null;
-                }
-                for (int i = 0; i < Owner.ChildCount; i++)
-                {
-                    var child = Owner.GetChildAt(i);
-                    var holder = Owner.GetChildViewHolder(child);
-                    if (holder != null && holder.AdapterPosition == position)
-                    {
-                        return child;
-                    }
-                }
-                return null;
             }
         }
     }

@@ -35,13 +35,6 @@ namespace Android.Support.V7.Widget
             set => _query.Hint = value;
         }
 
-        public string Query => _query.Text;
-
-        public void SetQuery(string query, bool submit)
-        {
-            _query.Text = query;
-        }
-
         private void OnQueryTextChanged()
         {
             var text = _query.Text ?? "";

@@ -331,7 +331,7 @@ namespace BackendLibrary {
             requestUrl = "https://www.googleapis.com/plus/v1/people/me?access_token=" + token;
             break;
         }
-        var stringResult = await wc.DownloadStringTaskAsync(requestUrl);
+        var stringResult = await wc.DownloadStringTaskAsync(Server.OutsideUrl(requestUrl));
        
         // The cast requires a JSON object at the top level; an array or other kind of value throws
         // and goes to the outer catch.

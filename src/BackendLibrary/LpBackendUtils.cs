@@ -1256,7 +1256,7 @@ namespace BackendLibrary
             // The request is limited to a box around the process's center coordinates; the four
             // values fill the bounds parameter.
             LpBackend.Instance.DOEngine.GetCenterCoordinate(process, out lt1, out lg1, out lt2, out lg2);
-            client.DownloadStringAsync(new Uri(string.Format("http://maps.googleapis.com/maps/api/geocode/json?address=" +HttpUtility.UrlEncode(text) + "&bounds={0},{1}|{2},{3}", lt1, lg1, lt2, lg2)));
+            client.DownloadStringAsync(new Uri(Backend.ModelFolder.Server.OutsideUrl(string.Format("http://maps.googleapis.com/maps/api/geocode/json?address=" +HttpUtility.UrlEncode(text) + "&bounds={0},{1}|{2},{3}", lt1, lg1, lt2, lg2))));
 
 
             var returnResult = new List<Place>();

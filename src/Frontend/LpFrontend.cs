@@ -394,17 +394,17 @@ namespace Frontend
 
         public void ShowTechsupportScreen()
         {
-            ShowScreenNotAvailable("Techsupport");
+            StartScreen(typeof(TechSupportActivity));
         }
 
         public void ShowSlideshowScreen()
         {
-            ShowScreenNotAvailable("Slideshow");
+            StartScreen(typeof(SlideshowActivity));
         }
 
         public void ShowSocialLoginScreen(bool backNavigationEnabled)
         {
-            ShowScreenNotAvailable("Social login");
+            StartScreen(typeof(SocialLoginActivity), intent => intent.PutExtra(SocialLoginActivity.BackNavigationEnabledExtra, backNavigationEnabled));
         }
 
         public void RestartApplication()
@@ -565,7 +565,14 @@ namespace Frontend
 
         public void UpdateMulticodeCount(Present present)
         {
-            ShowScreenNotAvailable("Multicode count");
+            RunOnMainThread(() =>
+            {
+                foreach (var activity in BaseActivity.GetAliveActivities())
+                {
+                    (activity as CardActivity)?.UpdateMulticodeCount();
+                    (activity as MulticodeCartActivity)?.UpdateMulticodeCount();
+                }
+            });
         }
 
         #endregion
@@ -603,7 +610,12 @@ namespace Frontend
 
         public void ShowSumInputScreen(bool showDot, string text, LoyaltyCard card)
         {
-            ShowScreenNotAvailable("Sum input");
+            StartScreen(typeof(SumInputActivity), intent =>
+            {
+                intent.PutExtra(Consts.SumInputActivityDot, showDot);
+                intent.PutExtra(Consts.SumInputActivityText, text);
+                intent.PutExtra(Consts.SumInputActivityCardId, card.Id);
+            });
         }
 
         public void ShowBonusCardValidationScreen(string textToShowOnValidationScreen, string sumString, string qrString, string sumText)
@@ -661,7 +673,7 @@ namespace Frontend
 
         public void ShowPayWithPointsCardScreen(PayWithPointsCard payWithPointsCard)
         {
-            ShowScreenNotAvailable("Pay with points");
+            StartScreen(typeof(CardActivity), intent => intent.PutExtra(Consts.CardId, payWithPointsCard.Id));
         }
 
         public void ShowPayWithPointsCardValidationScreen(PayWithPointsCard payWithPointsCard, string textToShowOnValidationScreen, string qrCodeString)
@@ -671,7 +683,7 @@ namespace Frontend
 
         public void ShowPresentScreen(Present present)
         {
-            ShowScreenNotAvailable("Present");
+            StartScreen(typeof(CardActivity), intent => intent.PutExtra(Consts.CardId, present.Id));
         }
 
         public void ShowPresentValidationScreen(Present present, string textToShowOnValidationScreen, string qrCodeString, bool needToShowQRCode, string digitalValidationCode)
@@ -697,12 +709,12 @@ namespace Frontend
 
         public void ShowOfferScreen(Offer offer)
         {
-            ShowScreenNotAvailable("Offer");
+            StartScreen(typeof(CardActivity), intent => intent.PutExtra(Consts.CardId, offer.Id));
         }
 
         public void ShowPayBySmsCardScreen(PayBySmsCard payBySmsCard)
         {
-            ShowScreenNotAvailable("Pay by SMS");
+            StartScreen(typeof(CardActivity), intent => intent.PutExtra(Consts.CardId, payBySmsCard.Id));
         }
 
         public void ShowMakeCallCardScreen(MakeCallCard makeCallCard)
@@ -750,17 +762,21 @@ namespace Frontend
 
         public void ShowFormScreen(int id, long version)
         {
-            ShowScreenNotAvailable("Form");
+            StartScreen(typeof(NativeFormActivity), intent =>
+            {
+                intent.PutExtra(NativeFormActivity.FormIdExtra, id);
+                intent.PutExtra(NativeFormActivity.FormVersionExtra, version);
+            });
         }
 
         public void ShowMulticodeCartScreen()
         {
-            ShowScreenNotAvailable("Multicode cart");
+            StartScreen(typeof(MulticodeCartActivity));
         }
 
         public void ShowPresentRedeemSelectionMessage(int presentId)
         {
-            ShowScreenNotAvailable("Present redeem selection");
+            ShowDialogFragment(() => PresentRedeemSelectionFragment.NewInstance(presentId));
         }
 
         #endregion
@@ -831,7 +847,7 @@ namespace Frontend
 
         public void ShowInviteFriendPostMessage(SocialAccount.SocialNetworkType type, InviteFriendCard card)
         {
-            ShowScreenNotAvailable("Invite friend post");
+            ShowDialogFragment(() => InviteFriendPostFragment.NewInstance(type, card.Id));
         }
 
         /// <summary>
@@ -997,122 +1013,56 @@ namespace Frontend
 
         public IMessageWithTextField CreateMessageWithTextField(Message message)
         {
-            return new MessageNotAvailable(message, "Message with a text field");
+            return MessageDialogFragment.NewInstance(message.Id);
         }
 
         public IMessageSelectAnswer CreateMessageWithSelection(Message message)
         {
-            return new MessageNotAvailable(message, "Message with a selection");
+            return MessageDialogFragment.NewInstance(message.Id);
         }
 
         public IMessageWithCheckBox CreateMessageWithCheckBox(Message message)
         {
-            return new MessageNotAvailable(message, "Message with a check box");
+            return MessageDialogFragment.NewInstance(message.Id);
         }
 
         public IMessageWithStarsAndTextField CreateFeedbackMessage(Message message)
         {
-            return new MessageNotAvailable(message, "Feedback message");
+            return MessageDialogFragment.NewInstance(message.Id);
         }
 
         public IPlainMessage CreatePlainTextMessage(Message message)
         {
-            return new MessageNotAvailable(message, "Message");
+            // The payment dialogs of the commit show these two.
+            switch (message.LogicType)
+            {
+                case MessageLogicType.CVVHint:
+                    return new MainThreadMessage(CVVHintFragment.NewInstance(0, message.Id));
+                case MessageLogicType.DeleteBankCard:
+                    return new MainThreadMessage(ChoosePayingCardFragment.NewInstance(0, message.Id));
+                default:
+                    return MessageDialogFragment.NewInstance(message.Id);
+            }
         }
 
         public IMessageWithPoints CreatePointsOnlyMessage(Message serverMessage)
         {
-            return new MessageNotAvailable(serverMessage, "Points message");
+            return MessageDialogFragment.NewInstance(serverMessage.Id);
         }
 
         public IMessageWithPoints CreatePointsWithTextMessage(Message serverMessage)
         {
-            return new MessageNotAvailable(serverMessage, "Points message");
+            return MessageDialogFragment.NewInstance(serverMessage.Id);
         }
 
         public ISmartSelectCityMessage CreateSmartSelectDistrictMessage(ApplicationMessage message)
         {
-            return new MessageNotAvailable(message, "District selection");
+            return SmartSelectDistrictFragment.NewInstance(message.Id);
         }
 
         public IMessage CreateHtmlMessage(ApplicationMessage message)
         {
-            return new MessageNotAvailable(message, "HTML message");
-        }
-
-        /// <summary>
-        /// Stands for the message dialogs this build does not have yet: showing it tells the user
-        /// and ends the message's showing, so the queue goes on.
-        /// </summary>
-        private class MessageNotAvailable : IPlainMessage, IMessageWithTextField, IMessageSelectAnswer, IMessageWithCheckBox,
-            IMessageWithStarsAndTextField, IMessageWithPoints, ISmartSelectCityMessage
-        {
-            private readonly Message _message;
-            private readonly string _dialogName;
-
-            public MessageNotAvailable(Message message, string dialogName)
-            {
-                _message = message;
-                _dialogName = dialogName;
-            }
-
-            public void ShowMessage()
-            {
-                ShowScreenNotAvailable(_dialogName + " \"" + _message.Text + "\"");
-                LpBackend.Instance.OnMessageEndShowing(_message.Id);
-            }
-
-            public string GetTextFieldAnswer()
-            {
-                return null;
-            }
-
-            public string GetSelectorAnswer()
-            {
-                return null;
-            }
-
-            public bool GetCheckBoxState()
-            {
-                return false;
-            }
-
-            public int GetRatingNumber()
-            {
-                return 0;
-            }
-
-            public int GetSelectedOutletId()
-            {
-                return -1;
-            }
-
-            public bool CanAutoDetectLocation()
-            {
-                return false;
-            }
-
-            public void DetectLocation()
-            {
-            }
-
-            public bool IsLocationInPolygon(List<BackendLibrary.Backend.ModelFolder.Internal.DistrictPolygonPoint> districtPolygonPoints, double latitude, double longitude)
-            {
-                return false;
-            }
-
-            public void UpdateAutoDetectionCityText(string name)
-            {
-            }
-
-            public void ShowFullDistrictsList(string text)
-            {
-            }
-
-            public string GetSelectedAnswer()
-            {
-                return null;
-            }
+            return MessageDialogFragment.NewInstance(message.Id);
         }
 
         #endregion
@@ -1128,32 +1078,32 @@ namespace Frontend
 
         public void ShowFirstPresentHintOnMainScreen(Hint hint)
         {
-            ShowScreenNotAvailable("First present hint");
+            ShowDialogFragment(() => HintFragment.NewInstance(Consts.DialogIds.HINT_FIRST_PRESENT_MAINSCREEN, hint));
         }
 
         public void ShowBonusCardHintOnMainScreen(Hint hint)
         {
-            ShowScreenNotAvailable("Bonus card hint");
+            ShowDialogFragment(() => HintFragment.NewInstance(Consts.DialogIds.HINT_BONUSCARD_MAINSCREEN, hint));
         }
 
         public void ShowGetPresentHintOnPresentScreen(int cardId, Hint hint)
         {
-            ShowScreenNotAvailable("Get present hint");
+            ShowDialogFragment(() => HintFragment.NewInstance(Consts.DialogIds.HINT_GET_PRESENT_SCREEN, hint, cardId));
         }
 
         public void ShowValidateBonusCardHintOnSumInputScreen(Hint hint)
         {
-            ShowScreenNotAvailable("Validate bonus card hint");
+            ShowDialogFragment(() => HintFragment.NewInstance(Consts.DialogIds.HINT_BONUSCARD_SUM_SCREEN, hint));
         }
 
         public void ShowExitPresentValidationHintOnMainScreen(Hint hint)
         {
-            ShowScreenNotAvailable("Exit present validation hint");
+            ShowDialogFragment(() => HintFragment.NewInstance(Consts.DialogIds.HINT_EXIT_PRESENT_VALIDATION_SCREEN, hint));
         }
 
         public void ShowDigitalQrCodeButtonHintOnLoyaltyCardScreen(Hint hint)
         {
-            ShowScreenNotAvailable("Digital QR code button hint");
+            ShowDialogFragment(() => HintFragment.NewInstance(Consts.DialogIds.HINT_AUTO_LOYALTY_CARD_SCREEN, hint));
         }
 
         public void ShowDOHintOnMainScreen()
@@ -1170,20 +1120,24 @@ namespace Frontend
 
         public void RemoveAllHintsFromSumInputScreen()
         {
+            DismissFragments<HintFragment>();
         }
 
         public void RemoveAllHintsFromMainScreen()
         {
             DismissFragments<DigitalOrderingHintFragment>();
+            DismissFragments<HintFragment>();
         }
 
         public void RemoveAllHintsFromPresentScreen()
         {
             DismissFragments<PresentScreenHintFragment>();
+            DismissFragments<HintFragment>();
         }
 
         public void RemoveAllHintsFromLoyaltyValidationScreen()
         {
+            DismissFragments<HintFragment>();
         }
 
         #endregion
@@ -1192,22 +1146,22 @@ namespace Frontend
 
         public void ShowDeliveryOrMenuScreen()
         {
-            ShowScreenNotAvailable("Delivery menu");
+            StartScreen(typeof(Activities.Delivery.DeliveryMainActivity));
         }
 
         public void ShowDeliveryCategoryScreen(MenuCategory category)
         {
-            ShowScreenNotAvailable("Delivery category");
+            StartScreen(typeof(Activities.Delivery.DeliveryMainActivity), intent => intent.PutExtra(Consts.DeliveryCategoryId, category.Id));
         }
 
         public void ShowDeliveryItemScreen(MenuCard menuItem)
         {
-            ShowScreenNotAvailable("Delivery item");
+            StartScreen(typeof(Activities.Delivery.DeliveryItemActivity), intent => intent.PutExtra(Consts.DeliveryMenuItemId, menuItem.Id));
         }
 
         public void ShowDeliveryCartScreen()
         {
-            ShowScreenNotAvailable("Delivery cart");
+            StartScreen(typeof(Activities.Delivery.DeliveryCartActivity));
         }
 
         public void ShowDeliveryOrderFormScreen(List<Question> questions, string text)
@@ -1218,21 +1172,22 @@ namespace Frontend
 
         public void ShowDeliveryCartPanel()
         {
-            ShowScreenNotAvailable("Delivery cart panel");
+            RunOnMainThread(() => BaseActivity.GetAliveActivities().OfType<Activities.Delivery.DeliveryBaseActivity>().ToList().ForEach(activity => activity.ShowCartPanel(true)));
         }
 
         public void HideDeliveryCartPanel()
         {
+            RunOnMainThread(() => BaseActivity.GetAliveActivities().OfType<Activities.Delivery.DeliveryBaseActivity>().ToList().ForEach(activity => activity.ShowCartPanel(false)));
         }
 
         public void ShowDeliveryAddToCartControl()
         {
-            ShowScreenNotAvailable("Delivery add to cart");
+            RunOnMainThread(() => BaseActivity.GetAliveActivities().OfType<Activities.Delivery.DeliveryItemActivity>().ToList().ForEach(activity => activity.ShowAddRemoveControl(false)));
         }
 
         public void ShowDeliveryAddRemoveControl()
         {
-            ShowScreenNotAvailable("Delivery add or remove");
+            RunOnMainThread(() => BaseActivity.GetAliveActivities().OfType<Activities.Delivery.DeliveryItemActivity>().ToList().ForEach(activity => activity.ShowAddRemoveControl(true)));
         }
 
         #endregion
@@ -1251,22 +1206,22 @@ namespace Frontend
 
         public void ShowGiftCertificateFormScreen(GiftCertificateItem giftCertificateItem, GiftCertificateImage certificateImage, string email)
         {
-            ShowScreenNotAvailable("Gift certificate form");
+            GiftCertificateFormFragment.Show(giftCertificateItem, certificateImage, email);
         }
 
         public void OnIncorrectEmailOnGiftCertificateFormScreen()
         {
-            ShowScreenNotAvailable("Gift certificate form");
+            GiftCertificateFormFragment.ShowIncorrectEmail();
         }
 
         public void ShowBankCardsListScreen()
         {
-            ShowScreenNotAvailable("Bank cards");
+            StartScreen(typeof(Activities.Payments.BankCardsListActivity));
         }
 
         public void ShowBankCardInputInfomationScreen()
         {
-            ShowScreenNotAvailable("Bank card input");
+            StartScreen(typeof(Activities.Payments.BankCardInputActivity));
         }
 
         public void OpenPaymentProcessingWebPage(string html, bool needToRememberCard, string url = null)
@@ -1281,7 +1236,12 @@ namespace Frontend
 
         public void ShowPaymentStartScreen(decimal amount, bool isSumEditable, string description)
         {
-            ShowScreenNotAvailable("Payment");
+            StartScreen(typeof(Activities.Payments.PaymentStartActivity), intent =>
+            {
+                intent.PutExtra(Consts.Amount, amount.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                intent.PutExtra(Consts.IsSumEditable, isSumEditable);
+                intent.PutExtra(Consts.Description, description);
+            });
         }
 
         /// <summary>
@@ -1299,12 +1259,12 @@ namespace Frontend
 
         public void ShowBillingsListScreen()
         {
-            ShowScreenNotAvailable("Bills");
+            StartScreen(typeof(Activities.Payments.BillsListActivity));
         }
 
         public void ShowBillScreen(Bill bill)
         {
-            ShowScreenNotAvailable("Bill");
+            StartScreen(typeof(Activities.Payments.BillActivity), intent => intent.PutExtra(Activities.Payments.BillActivity.BillId, bill.Id));
         }
 
         #endregion
@@ -1313,27 +1273,47 @@ namespace Frontend
 
         public void ShowExternalRegistrationStartScreen()
         {
-            ShowScreenNotAvailable("Registration");
+            StartScreen(typeof(ExternalRegistrationStartActivity));
         }
 
         public void ShowExternalRegistrationFormScreen(string phoneNumber)
         {
-            ShowScreenNotAvailable("Registration form");
+            StartScreen(typeof(ExternalRegistrationFormActivity), intent => intent.PutExtra(ExternalRegistrationStartActivity.PhoneExtra, phoneNumber));
         }
 
         public void ShowSmsAuthorizationScreen(string phone)
         {
-            ShowScreenNotAvailable("SMS authorization");
+            StartScreen(typeof(SmsAuthorizationActivity), intent => intent.PutExtra(ExternalRegistrationStartActivity.PhoneExtra, phone));
         }
 
         public void SetTextFieldError(string error, BackendLibrary.UserInterface.TextFieldErrorType type)
         {
-            ShowScreenNotAvailable("Registration form");
+            if (type == BackendLibrary.UserInterface.TextFieldErrorType.BankCardPanError || type == BackendLibrary.UserInterface.TextFieldErrorType.BankCardDateError
+                || type == BackendLibrary.UserInterface.TextFieldErrorType.BankCardCvvError)
+            {
+                Activities.Payments.BankCardInputActivity.ShowFieldError(error, type);
+                return;
+            }
+            RunOnMainThread(() =>
+            {
+                foreach (var activity in BaseActivity.GetAliveActivities())
+                {
+                    (activity as ExternalRegistrationStartActivity)?.ShowFieldError(error, type);
+                    (activity as ExternalRegistrationFormActivity)?.ShowFieldError(error, type);
+                    (activity as SmsAuthorizationActivity)?.ShowFieldError(error, type);
+                }
+            });
         }
 
         public void RestartSmsAuthorizationTimer()
         {
-            ShowScreenNotAvailable("SMS authorization");
+            RunOnMainThread(() =>
+            {
+                foreach (var activity in BaseActivity.GetAliveActivities().OfType<SmsAuthorizationActivity>())
+                {
+                    activity.RestartTimer();
+                }
+            });
         }
 
         #endregion
@@ -1342,7 +1322,7 @@ namespace Frontend
 
         public void ShowDOProcessesScreen()
         {
-            ShowScreenNotAvailable("Ordering processes");
+            StartScreen(typeof(DigitalOrderingProcessesActivity));
         }
 
         public void ShowDOMainScreen()
@@ -1367,12 +1347,12 @@ namespace Frontend
 
         public void ShowDOCartScreen()
         {
-            ShowScreenNotAvailable("Ordering cart");
+            StartScreen(typeof(DigitalOrderingCartActivity));
         }
 
         public void ShowDOCheckoutScreen()
         {
-            ShowScreenNotAvailable("Ordering checkout");
+            StartScreen(typeof(DigitalOrderingCheckoutActivity));
         }
 
         /// <summary>

@@ -32,6 +32,11 @@ namespace Server
         /// </summary>
         public bool Verbose { get; set; }
 
+        /// <summary>
+        /// Every request and its status on the console (setting FENLENEX_SERVER_TRACE=1).
+        /// </summary>
+        public bool Trace { get; set; }
+
         public LoyaltyServer Loyalty { get; private set; }
         public PaymentServer PaymentServer { get; private set; }
         public DigitalOrderingServer DigitalOrdering { get; private set; }
@@ -52,6 +57,7 @@ namespace Server
         private Host(Catalogue catalogue)
         {
             Verbose = true;
+            Trace = Environment.GetEnvironmentVariable("FENLENEX_SERVER_TRACE") == "1";
             Catalogue = catalogue;
             State = new State();
             State.PartnerInfoVersion = catalogue.Partner.Version;
@@ -164,6 +170,10 @@ namespace Server
             {
                 var exchange = Exchange.FromListener(context);
                 Handle(exchange);
+                if (Trace)
+                {
+                    Console.WriteLine("[server] " + exchange.Method + " " + exchange.Path + " -> " + exchange.Status);
+                }
                 exchange.WriteTo(context.Response);
             }
             catch (Exception e)

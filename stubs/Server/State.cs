@@ -42,7 +42,7 @@ namespace Server
         private int _nextBankCardId = 801;
         private long _nextFilledFormId = 60001;
         private int _nextCertificateId = 1;
-        private readonly Random _random = new Random(20231224);
+        private readonly Random _random = new Random();
 
         public long PartnerInfoVersion;
         public long ProcessesVersion;
@@ -153,8 +153,7 @@ namespace Server
         public string DeviceToken;
         public string RateAppAnswer;
         public long LastSyncServerTimestamp;
-        public long ToldProcessesVersion = -1;
-        public long ToldPartnerInfoVersion = -1;
+        public long FetchedProcessesVersion = -1;
         public string Best2PayToken;
         public readonly Dictionary<string, string> UrlTokens = new Dictionary<string, string>();
         public int DoRegionId;
@@ -204,6 +203,7 @@ namespace Server
         public bool Accepted;
         public string ErrorCause;
         public int PointsChange;
+        public bool AwaitingAmount;
         public string Source;
         public long Time;
     }

@@ -26,6 +26,7 @@ namespace Frontend.Fragments
             var imageView = new ImageView(inflater.Context);
             imageView.Id = Resource.Id.slide_image;
             imageView.SetScaleType(ImageView.ScaleType.CenterCrop);
+            imageView.SetImageResource(Activities.SlideshowActivity.GetSlideImageId(inflater.Context, Arguments.GetInt(Consts.SlideshowFragmentElementId)));
             return imageView;
         }
     }

@@ -118,6 +118,7 @@ namespace Android.Content
 
         public string GetStringExtra(string name) => extras?.GetString(name);
         public int GetIntExtra(string name, int defaultValue) => extras == null ? defaultValue : extras.GetInt(name, defaultValue);
+        public long GetLongExtra(string name, long defaultValue) => extras == null ? defaultValue : extras.GetLong(name, defaultValue);
         public bool GetBooleanExtra(string name, bool defaultValue) => extras == null ? defaultValue : extras.GetBoolean(name, defaultValue);
         public byte[] GetByteArrayExtra(string name) => extras?.GetByteArray(name);
         public string[] GetStringArrayExtra(string name) => extras?.GetStringArray(name);

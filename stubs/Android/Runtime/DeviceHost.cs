@@ -194,6 +194,8 @@ namespace Android.Runtime
         public static void UseDataDir(string path)
         {
             if (string.IsNullOrEmpty(path))
+                path = System.Environment.GetEnvironmentVariable(DataSetting);
+            if (string.IsNullOrEmpty(path))
                 path = "device-data";
             path = System.IO.Path.GetFullPath(path);
             System.IO.Directory.CreateDirectory(path);

@@ -106,6 +106,14 @@ namespace Server.Loyalty
             return false;
         }
 
+        /// <summary>
+        /// A catalogue text with the client's ids put in ({clientId}, {publicId}).
+        /// </summary>
+        private static string Personal(Client client, string text)
+        {
+            return (text ?? "").Replace("{clientId}", client.Id).Replace("{publicId}", client.PublicId.ToString(CultureInfo.InvariantCulture));
+        }
+
         public long Version(Client client, SeedCard card)
         {
             int revision;
@@ -224,7 +232,7 @@ namespace Server.Loyalty
                         element.Add(new XElement("trigger", X.T("navigating-url", card.TriggerUrl ?? ""), X.T("html-regex", card.TriggerHtml ?? "")));
                     }
                     element.Add(new XElement("buttons", (card.Buttons ?? new List<SeedButton>()).Select(button => new XElement("open-url-button", X.A("priority", button.Priority),
-                        X.T("text", button.Text), X.T("url", button.Url), button.Id == null ? null : X.T("id", button.Id)))));
+                        X.T("text", button.Text), X.T("url", Personal(client, button.Url)), button.Id == null ? null : X.T("id", button.Id)))));
                     break;
                 case "make-call":
                     element.Add(new XElement("buttons", (card.Buttons ?? new List<SeedButton>()).Select(button => new XElement("call-button", X.A("priority", button.Priority),
@@ -249,10 +257,10 @@ namespace Server.Loyalty
                     break;
                 case "pay-by-sms":
                     element.Add(X.T("payment-button-text", card.ButtonText), X.T("sms-payment-details", card.SmsDetails), X.V("default-sum", card.DefaultSum),
-                        new XElement("sms", X.A("phone", card.SmsPhone), X.A("text", (card.SmsPaymentText ?? "").Replace("{publicId}", client.PublicId.ToString()))));
+                        new XElement("sms", X.A("phone", card.SmsPhone), X.A("text", Personal(client, card.SmsPaymentText))));
                     break;
                 case "show-qr-code":
-                    element.Add(X.T("qr-code", (card.QrCode ?? "").Replace("{publicId}", client.PublicId.ToString())), X.T("text", card.Text));
+                    element.Add(X.T("qr-code", Personal(client, card.QrCode)), X.T("text", card.Text));
                     break;
                 case "form":
                     element.Add(X.T("header", card.Header), X.T("submit-button", card.SubmitButton), X.T("form-processing-text", card.ProcessingText),

@@ -338,7 +338,6 @@ namespace Server.Loyalty
         private XElement GetPartnerInfo(Client client)
         {
             var p = Catalogue.Partner;
-            client.ToldPartnerInfoVersion = State.PartnerInfoVersion;
             var response = X.Response("get-partner-info", X.A("version", State.PartnerInfoVersion),
                 X.T("application-name", p.ApplicationName),
                 X.T("text-about-app", p.TextAboutApp),
@@ -643,7 +642,7 @@ namespace Server.Loyalty
             var menu = Catalogue.Menu;
             var option = X.Attr(request.Element("delivery-option"), "type") ?? "delivery";
             var payment = X.Attr(request.Element("selected-payment-option"), "value") ?? "";
-            var order = new DeliveryOrder { Id = State.NewOrderId(), ClientId = client.Id, Option = option, PaymentOption = payment, Created = State.Now };
+            var order = new DeliveryOrder { ClientId = client.Id, Option = option, PaymentOption = payment, Created = State.Now };
             var items = menu.Categories.SelectMany(category => category.Items).ToList();
             foreach (var element in request.Descendants("menu-item"))
             {
@@ -690,6 +689,7 @@ namespace Server.Loyalty
                 }
                 order.DeliveryCost = menu.FreeDeliveryFrom > 0 && sum >= menu.FreeDeliveryFrom ? 0 : menu.DeliveryCost;
             }
+            order.Id = State.NewOrderId();
             order.Total = sum + order.DeliveryCost;
             order.Status = payment == "bank-card-app" ? "awaiting-payment" : "accepted";
             State.DeliveryOrders.Add(order);

@@ -65,9 +65,8 @@ namespace Server.Loyalty
             {
                 response.Add(new XElement("update-geofences"));
             }
-            if (targets.Any(t => t.Card.Type == "menu" && t.Card.DigitalOrdering) && client.ToldProcessesVersion != State.ProcessesVersion)
+            if (targets.Any(t => t.Card.Type == "menu" && t.Card.DigitalOrdering) && client.FetchedProcessesVersion != State.ProcessesVersion)
             {
-                client.ToldProcessesVersion = State.ProcessesVersion;
                 response.Add(new XElement("update-digital-ordering-processes"));
             }
 

@@ -241,6 +241,18 @@ namespace Server.Loyalty
                     return new CashierResult { Accepted = false, Message = "Unknown code" };
                 }
                 var result = new CashierResult { PublicId = client.PublicId, Type = code.Type, CardId = code.CardId };
+                if (code.Used && code.Use.AwaitingAmount && amount > 0)
+                {
+                    code.Use.AwaitingAmount = false;
+                    code.Use.PurchaseAmount = amount;
+                    client.Visits--;
+                    ApplyBonusCard(client, code.Use);
+                    result.Accepted = code.Use.Accepted;
+                    result.Message = code.Use.Accepted ? "Accepted" : code.Use.ErrorCause;
+                    result.PointsChange = code.Use.PointsChange;
+                    result.Points = client.Points;
+                    return result;
+                }
                 if (code.Used)
                 {
                     result.Message = _loyalty.R(client, "USE_CODE_USED");
@@ -310,6 +322,15 @@ namespace Server.Loyalty
         private void ApplyBonusCard(Client client, UseRecord record)
         {
             var card = Catalogue.BonusCard;
+            if (record.PurchaseAmount == 0 && record.Source == "app")
+            {
+                // The sum is entered at the cashier's terminal (multicode orders); the points come
+                // when it scans the code.
+                client.Visits++;
+                record.AwaitingAmount = true;
+                record.Accepted = true;
+                return;
+            }
             if (record.PurchaseAmount < card.Min || record.PurchaseAmount > card.Max)
             {
                 record.ErrorCause = _loyalty.R(client, "USE_WRONG_SUM");

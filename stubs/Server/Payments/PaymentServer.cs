@@ -348,7 +348,7 @@ namespace Server.Payments
                 }
                 if (outcome != null)
                 {
-                    payment.Status = outcome.Paid ? "SUCCEEDED" : "ERROR";
+                    payment.Status = outcome.Paid ? "SUCCEEDED" : "NOT_ALLOWED";
                     payment.Message = outcome.Paid ? R(client, "PAYMENT_DONE", _host.Loyalty.Money(payment.Amount)) : outcome.Message;
                     if (outcome.Paid)
                     {
@@ -364,7 +364,7 @@ namespace Server.Payments
 
         private int OrderIdOf(Payment payment)
         {
-            var order = Child(payment.Handler, "order-id") ?? Child(payment.Handler, "certificate-id");
+            var order = Child(payment.Handler, "order-id");
             return order == null ? payment.GateOrderId : X.Int(order);
         }
 

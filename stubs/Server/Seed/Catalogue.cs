@@ -491,7 +491,6 @@ namespace Server.Seed
     public class SeedMenu
     {
         public long Version { get; set; }
-        public string Type { get; set; }
         public string Header { get; set; }
         public string DeliveryFormText { get; set; }
         public string PickupFormText { get; set; }

@@ -37,7 +37,7 @@ namespace BackendLibrary.Backend.Network.Responses
 
                 fieldModel.LinkedQuestionId = field.Attribute("linked-question-id") != null ? int.Parse(field.GetAttributeValue("linked-question-id")) : -1;
 
-                if (field.Contains("answer"))
+                if (field.Contains("answers"))
                 {
                     List<Answer> answers = new List<Answer>();
                     foreach (var answer in field.GetElementsList("answers", "answer"))

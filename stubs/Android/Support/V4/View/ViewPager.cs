@@ -22,6 +22,7 @@ namespace Android.Support.V4.View
         private Java.Lang.Object _currentObject;
         private int _currentObjectPosition = -1;
         private bool _populatePosted;
+        private readonly System.Collections.Generic.List<IOnPageChangeListener> _pageChangeListeners = new System.Collections.Generic.List<IOnPageChangeListener>();
 
         public ViewPager(Context context) : base(context)
         {
@@ -70,8 +71,21 @@ namespace Android.Support.V4.View
             {
                 return;
             }
+            var oldItem = _currentItem;
             _currentItem = Math.Max(0, Math.Min(item, _adapter.Count - 1));
             Populate();
+            if (oldItem != _currentItem)
+            {
+                foreach (var listener in _pageChangeListeners.ToArray())
+                {
+                    listener.OnPageSelected(_currentItem);
+                }
+            }
+        }
+
+        public void AddOnPageChangeListener(IOnPageChangeListener listener)
+        {
+            _pageChangeListeners.Add(listener);
         }
 
         // Keeps exactly the current page instantiated.

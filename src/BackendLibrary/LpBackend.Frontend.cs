@@ -44,9 +44,9 @@ namespace BackendLibrary
         }
 
         /// <summary>
-        /// The main screen, top to bottom: the loyalty cards, the orders in progress, the pending
-        /// feedback request, then each section shown with its header, its first cards and its
-        /// child sections.
+        /// The main screen, top to bottom: the orders in progress, the pending feedback request,
+        /// then each section shown with its header, its first cards (the loyalty cards are in their
+        /// section) and its child sections.
         /// </summary>
         public List<IMainScreenElement> GetMainScreenCards()
         {
@@ -59,14 +59,6 @@ namespace BackendLibrary
 
             lock (Model.Lock)
             {
-                if (model.BonusCard != null)
-                {
-                    elements.Add(model.BonusCard);
-                }
-                if (model.DiscountCard != null)
-                {
-                    elements.Add(model.DiscountCard);
-                }
                 if (DOEngine != null && DOEngine.Orders != null)
                 {
                     elements.AddRange(DOEngine.Orders);

@@ -102,7 +102,7 @@ namespace Device
         {
             Do(() =>
             {
-                if (!DeviceHost.Send(() => action(TopRoot())))
+                if (!DeviceHost.Send(() => action(TopRoot()) || DeviceHost.Dialogs.Count == 0 && MenuActionViews(DeviceHost.CurrentActivity).Any(action)))
                     throw new NotOnScreenException("no " + what + " on screen");
             });
         }
@@ -208,6 +208,8 @@ namespace Device
                     var items = Enumerable.Range(0, activity.OptionsMenu.Size()).Select(i => activity.OptionsMenu.GetItem(i)).Where(i => i.IsVisible)
                         .Select(i => Name(activity, i.ItemId) + " \"" + i + "\"");
                     sb.AppendLine("  menu: " + string.Join(", ", items));
+                    foreach (var view in MenuActionViews(activity))
+                        Describe(sb, view);
                 }
             }
             foreach (var dialog in DeviceHost.ExternalApp == null && !DeviceHost.InBackground ? DeviceHost.Dialogs : new List<Dialog>())
@@ -223,6 +225,14 @@ namespace Device
             foreach (var n in DeviceHost.Notifications)
                 sb.AppendLine("notification " + n.Key + ": " + n.Value);
             return sb.ToString();
+        }
+
+        // The views a menu item shows in the action bar in place of its title (the points, a search field).
+        static IEnumerable<View> MenuActionViews(Activity activity)
+        {
+            var menu = activity?.OptionsMenu;
+            return menu == null ? Enumerable.Empty<View>()
+                : Enumerable.Range(0, menu.Size()).Select(i => menu.GetItem(i)).Where(i => i.IsVisible && i.ActionView != null).Select(i => i.ActionView).ToList();
         }
 
         static void Describe(StringBuilder sb, View root)

@@ -107,6 +107,7 @@ namespace Server
             host.Port = port > 0 ? port : PortFromSetting();
             host._listener = new HttpListener();
             host._listener.Prefixes.Add("http://127.0.0.1:" + host.Port + "/");
+            host._listener.Prefixes.Add("http://localhost:" + host.Port + "/");
             host._listener.Start();
             host._running = true;
             host._thread = new Thread(host.Listen) { IsBackground = true, Name = "replacement-servers" };

@@ -59,11 +59,6 @@ namespace Server
         public long NewFilledFormId() { return _nextFilledFormId++; }
         public int NewCertificateId() { return _nextCertificateId++; }
 
-        public int RandomNumber(int min, int maxExclusive)
-        {
-            return _random.Next(min, maxExclusive);
-        }
-
         public string RandomDigits(int length)
         {
             var chars = new char[length];

@@ -96,7 +96,7 @@ namespace Frontend.Fragments
 					{
 						AddTextField(elements, container, applicationMessage != null ? applicationMessage.TextFieldPlaceholder : I18N.FEEDBACK_PLACEHOLDER);
 					}
-					if (applicationMessage != null && applicationMessage.ShowOutlets && LpBackend.Instance.Outlets != null)
+					if (applicationMessage != null && applicationMessage.ShowOutlets && LpBackend.Instance.Outlets != null && LpBackend.Instance.Outlets.Count > 0)
 					{
 						AddChoiceList(elements, container, LpBackend.Instance.Outlets
 							.Select(outlet => new KeyValuePair<int, string>(outlet.Id, outlet.Name + ", " + outlet.Address)));

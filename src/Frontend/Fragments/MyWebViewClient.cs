@@ -339,7 +339,7 @@ namespace Frontend.Fragments
 		/// </summary>
 		public async void OnTriggeredOpenUrlCardPageLoaded(string url, OpenUrlCard card)
 		{
-			string content = await new WebClient ().DownloadStringTaskAsync (url);
+			string content = await new WebClient ().DownloadStringTaskAsync (BackendLibrary.Backend.ModelFolder.Server.OutsideUrl (url));
 
 			if (Regex.IsMatch (content, card.TriggerHtmlRegex))
 			{

@@ -513,6 +513,14 @@ namespace Server.DigitalOrdering
             order.Total = Math.Round(total, 2);
             order.GiftPoints = points;
             client.Points -= points;
+            foreach (var gift in order.Gifts)
+            {
+                var card = Catalogue.Card(gift.Id);
+                if (card.OneTime || card.Welcome || card.Birthday)
+                {
+                    client.UsedOnce.Add(card.Id);
+                }
+            }
             var payNow = order.Total > 0 && (paymentType == "BANK_CARD_APP" || paymentType == "APPLE_PAY" || paymentType == "ANDROID_PAY");
             order.StatusString = payNow ? _host.Loyalty.R(client, "DO_STATUS_AWAITING_PAYMENT") : _host.Loyalty.R(client, "DO_STATUS_ACCEPTED");
             if (!payNow)
@@ -708,9 +716,13 @@ namespace Server.DigitalOrdering
                 {
                     order.State = "DELETED";
                     var client = State.Client(order.ClientId);
-                    if (client != null && order.GiftPoints > 0)
+                    if (client != null)
                     {
                         client.Points += order.GiftPoints;
+                        foreach (var gift in order.Gifts)
+                        {
+                            client.UsedOnce.Remove(gift.Id);
+                        }
                     }
                 }
                 else

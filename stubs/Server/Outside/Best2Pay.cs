@@ -16,7 +16,7 @@ namespace Server.Outside
             _host = host;
         }
 
-        public void Handle(Exchange exchange, string host, string path)
+        public void Handle(Exchange exchange, string path)
         {
             switch (path)
             {
@@ -25,7 +25,7 @@ namespace Server.Outside
                     return;
                 case "payment/register":
                 case "payment/pay":
-                    HostedPage(exchange, host, path);
+                    HostedPage(exchange, path);
                     return;
                 default:
                     exchange.NotFound();
@@ -86,7 +86,7 @@ namespace Server.Outside
         /// payment/register and payment/pay: the hosted pages a loyalty card opens with the client's
         /// login and its encrypted token (get-best2pay-token).
         /// </summary>
-        private void HostedPage(Exchange exchange, string host, string path)
+        private void HostedPage(Exchange exchange, string path)
         {
             var login = exchange.Q("login");
             string token;

@@ -49,7 +49,7 @@ namespace Server.Outside
                     return;
                 case "test.best2pay.net":
                 case "pay.best2pay.net":
-                    _best2Pay.Handle(exchange, host, path);
+                    _best2Pay.Handle(exchange, path);
                     return;
                 case "m.demomoney.yandex.ru":
                 case "m.money.yandex.ru":
@@ -71,7 +71,7 @@ namespace Server.Outside
                     return;
                 case "www.tripadvisor.com":
                 case "www.tripadvisor.ru":
-                    Pages.Tripadvisor(exchange, path);
+                    Pages.Tripadvisor(exchange);
                     return;
                 case "api.vk.com":
                     social.Vk(exchange, path.StartsWith("method/") ? path.Substring(7) : path);

@@ -10,7 +10,6 @@ namespace Server.Outside
     internal class Pages
     {
         private readonly Host _host;
-        private readonly List<string> _reviews = new List<string>();
 
         public Pages(Host host)
         {
@@ -42,26 +41,16 @@ namespace Server.Outside
         /// <summary>
         /// The review site: a review form; the page after sending thanks for the review.
         /// </summary>
-        public void Tripadvisor(Exchange exchange, string path)
+        public void Tripadvisor(Exchange exchange)
         {
             if (exchange.Method == "POST")
             {
-                var form = Exchange.ParsePairs(exchange.BodyText, true);
-                lock (_reviews)
-                {
-                    _reviews.Add(path + ": " + Exchange.Get(form, "rating") + " " + Exchange.Get(form, "text"));
-                }
                 exchange.Html(Page("Review submitted", "<p>Thank you for your review! Your review has been submitted and will appear after moderation.</p>"));
                 return;
             }
             exchange.Html(Page("Write a review", "<p>Rate your visit to Fenlenex Coffee House.</p>"
                 + "<form method=\"post\"><input type=\"text\" name=\"rating\" value=\"5\"/><input type=\"text\" name=\"text\" value=\"Great coffee and friendly staff.\"/>"
                 + "<input type=\"submit\" value=\"Submit your review\"/></form>"));
-        }
-
-        public List<string> Reviews
-        {
-            get { lock (_reviews) { return _reviews.ToList(); } }
         }
 
         /// <summary>

@@ -155,11 +155,6 @@ namespace Server.Payments
             }
         }
 
-        public List<GatewayOutcome> Outcomes
-        {
-            get { lock (_lock) { return _outcomes.Values.ToList(); } }
-        }
-
         public string SaveCard(string prefix, string pan, int month, int year, bool need3DS = false)
         {
             lock (_lock)

@@ -13,7 +13,6 @@ namespace Server.Seed
         public const string FileName = "catalogue.json";
 
         public int PartnerId { get; set; }
-        public string ServerName { get; set; }
         public bool MultiCity { get; set; }
         public bool MultiLanguage { get; set; }
         public string DefaultLanguage { get; set; }

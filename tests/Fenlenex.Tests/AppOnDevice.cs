@@ -1,0 +1,154 @@
+// Test harness: the replacement server in this process, the app on the stand-in device in a process of its own,
+// driven by the device's typed commands as a person would drive it.
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+namespace Fenlenex.Tests
+{
+    public sealed class AppOnDevice : IDisposable
+    {
+        const string Prompt = "\n> ";
+        readonly Process _device;
+        readonly StringBuilder _output = new StringBuilder();
+        readonly bool _ownServer;
+        int _read;
+
+        public Server.Host Server { get; }
+        public string DataDir { get; }
+        public string Screen { get; private set; }
+
+        /// <summary>Starts a fresh server (unless one is given) and the app from its launcher on a device with the given data folder.</summary>
+        public AppOnDevice(Server.Host server = null, string dataDir = null)
+        {
+            _ownServer = server == null;
+            Server = server ?? global::Server.Host.Start(FreePort());
+            Server.Verbose = false;
+            DataDir = dataDir ?? Directory.CreateTempSubdirectory("fenlenex-device-").FullName;
+            var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Device.dll") + "\"")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false,
+                WorkingDirectory = DataDir
+            };
+            start.Environment["FENLENEX_SERVER_URL"] = Server.BaseUrl;
+            start.Environment["FENLENEX_OUTSIDE_URL"] = Server.BaseUrl;
+            start.Environment["FENLENEX_DEVICE_DATA"] = DataDir;
+            _device = Process.Start(start);
+            _device.ErrorDataReceived += (sender, e) => { };
+            _device.BeginErrorReadLine();
+            new Thread(ReadOutput) { IsBackground = true }.Start();
+            Screen = NextReply("the app's start");
+        }
+
+        /// <summary>The first launch as a person makes it: English, the first city, up to the main screen.</summary>
+        public static AppOnDevice FirstLaunch(Server.Host server = null)
+        {
+            var app = new AppOnDevice(server);
+            app.WaitFor("Choose your language");
+            app.Do("pick choice_list 0");
+            app.Do("tap dialog_positive_button");
+            app.WaitFor("Choose your city");
+            app.Do("pick choice_list 0");
+            app.Do("tap dialog_positive_button");
+            app.WaitFor("activity MainScreenActivity");
+            return app;
+        }
+
+        /// <summary>Runs one device command and returns the screen it leaves; a refused command or a crash fails the test.</summary>
+        public string Do(string command)
+        {
+            _device.StandardInput.WriteLine(command);
+            _device.StandardInput.Flush();
+            Screen = NextReply(command);
+            if (Screen.Contains("the app crashed") || Screen.StartsWith("? ") || Screen.Contains("\n? "))
+            {
+                throw new InvalidOperationException("'" + command + "' failed:\n" + Screen);
+            }
+            return Screen;
+        }
+
+        public string WaitFor(string text) => Do("waitfor " + text);
+
+        /// <summary>Ends the app as a person closing it would, and starts it again on the same data folder and server.</summary>
+        public AppOnDevice Restart()
+        {
+            Quit();
+            return new AppOnDevice(Server, DataDir);
+        }
+
+        string NextReply(string what)
+        {
+            var deadline = DateTime.UtcNow.AddSeconds(90);
+            while (DateTime.UtcNow < deadline)
+            {
+                lock (_output)
+                {
+                    var all = _output.ToString();
+                    var end = all.IndexOf(Prompt, _read, StringComparison.Ordinal);
+                    if (end >= 0)
+                    {
+                        var reply = all.Substring(_read, end - _read);
+                        _read = end + Prompt.Length;
+                        return reply;
+                    }
+                    if (_device.HasExited)
+                    {
+                        throw new InvalidOperationException("the device ended during " + what + ":\n" + all.Substring(_read));
+                    }
+                }
+                Thread.Sleep(20);
+            }
+            throw new TimeoutException("no answer to " + what);
+        }
+
+        void ReadOutput()
+        {
+            var buffer = new char[4096];
+            int n;
+            while ((n = _device.StandardOutput.Read(buffer, 0, buffer.Length)) > 0)
+            {
+                lock (_output)
+                {
+                    _output.Append(buffer, 0, n);
+                }
+            }
+        }
+
+        void Quit()
+        {
+            if (!_device.HasExited)
+            {
+                _device.StandardInput.WriteLine("quit");
+                if (!_device.WaitForExit(10000))
+                {
+                    _device.Kill(true);
+                }
+            }
+        }
+
+        static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        public void Dispose()
+        {
+            Quit();
+            if (_ownServer)
+            {
+                Server.Stop();
+            }
+        }
+    }
+}

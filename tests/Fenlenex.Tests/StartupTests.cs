@@ -1,0 +1,29 @@
+using System.Linq;
+using Xunit;
+
+namespace Fenlenex.Tests
+{
+    public class StartupTests
+    {
+        [Fact]
+        public void FirstLaunchRegistersAndShowsThePartnersCards()
+        {
+            using var app = AppOnDevice.FirstLaunch();
+            app.WaitFor("Welcome cappuccino");
+            var client = Assert.Single(app.Server.Clients);
+            Assert.False(string.IsNullOrEmpty(client.Id));
+        }
+
+        [Fact]
+        public void ALaterLaunchKeepsTheClientAndItsPoints()
+        {
+            using var first = AppOnDevice.FirstLaunch();
+            var client = Assert.Single(first.Server.Clients);
+            client.Points = 345;
+            using var again = first.Restart();
+            again.WaitFor("activity MainScreenActivity");
+            again.WaitFor("345");
+            Assert.Single(again.Server.Clients);
+        }
+    }
+}

@@ -166,6 +166,8 @@ namespace Frontend
                     () => LpBackend.Instance.OnClickedInfoButtonOnMainScreen());
                 AddNavigationRow(drawerContainer, Resource.Id.menu_settings, FontsLoader.IconFontSymbols.Settings, I18N.NAVIGATION_SETTINGS,
                     () => LpBackend.Instance.Frontend.ShowSettingsScreen());
+                AddNavigationRow(drawerContainer, Resource.Id.menu_techsupport, FontsLoader.IconFontSymbols.TechSupport, I18N.NAVIGATION_TECHSUPPORT,
+                    () => LpBackend.Instance.Frontend.ShowTechsupportScreen());
                 if (LpBackend.Instance.PlatformConfiguration.IsDebugConfiguration)
                 {
                     AddNavigationRow(drawerContainer, Resource.Id.menu_debug, FontsLoader.IconFontSymbols.Debug, "Debug",

@@ -78,7 +78,8 @@ namespace BackendLibrary
         }
 
         /// <summary>
-        /// One section on its own screen: its header, all its cards and its child sections.
+        /// One section on its own screen: its header (a child section has none), all its cards and
+        /// its child sections.
         /// </summary>
         public List<IMainScreenElement> GetFullSectionScreenCards(int sectionId)
         {
@@ -91,7 +92,10 @@ namespace BackendLibrary
 
             lock (Model.Lock)
             {
-                elements.Add(section);
+                if (section.GetScreenCardType(ApplicationScreenType.FullSectionScreen) == MainScreenElementType.SectionHeaderElement)
+                {
+                    elements.Add(section);
+                }
                 elements.AddRange(section.Cards);
                 var parentSection = section as ParentSection;
                 if (parentSection != null)

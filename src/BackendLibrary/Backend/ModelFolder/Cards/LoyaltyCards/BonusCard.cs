@@ -89,6 +89,11 @@ namespace BackendLibrary.Backend.ModelFolder.Cards.LoyaltyCards
                     {
                         present.AvailableCount = Math.Max(0, present.AvailableCount - present.MulticodeCount);
                     }
+                    if (present.MoveToHiddenAfterUse && model.ShownCards.Contains(present))
+                    {
+                        model.MoveCardFromShownToHidden(present);
+                        model.SortSections();
+                    }
                 }
             }
             OnValidated();

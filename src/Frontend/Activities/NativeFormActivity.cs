@@ -42,7 +42,7 @@ namespace Frontend.Activities
 			FindViewById<TextView>(Resource.Id.form_header).Text = _form.Header;
 
 			var formRoot = FindViewById<LinearLayout>(Resource.Id.input_form_root);
-			foreach (var field in (_form.Fields ?? new List<Field>()).OrderBy(field => field.Priority))
+			foreach (var field in (_form.Fields ?? new List<Field>()).OrderByDescending(field => field.Priority))
 			{
 				var control = CreateControl(field);
 				formRoot.AddView(control);

@@ -13,9 +13,10 @@ namespace Frontend.Activities
 {
 	/// <summary>
 	/// The welcome slideshow of the first launch: the slides are the drawables slideshow_1,
-	/// slideshow_2, … of the app. After the last one (or Back) the first launch goes on.
+	/// slideshow_2, … of the app. After the last one (or Back) the first launch goes on; the
+	/// screen leaves the back stack when the next one opens.
 	/// </summary>
-	[Activity(Theme = "@style/SyveTorTheme", ScreenOrientation = ScreenOrientation.Portrait)]
+	[Activity(Theme = "@style/SyveTorTheme", ScreenOrientation = ScreenOrientation.Portrait, NoHistory = true)]
 	public class SlideshowActivity : BaseActivity
 	{
 		private ViewPager _pager;
@@ -71,7 +72,6 @@ namespace Frontend.Activities
 
 		private void EndSlideshow()
 		{
-			Finish();
 			EngineUtils.NavigateFromLoadingScreen();
 		}
 

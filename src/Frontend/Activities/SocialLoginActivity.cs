@@ -22,7 +22,7 @@ namespace Frontend.Activities
 	/// a network's sign-in page opens in the web view and its token goes to the backend, which
 	/// reads the profile and opens the main screen.
 	/// </summary>
-	[Activity(Theme = "@style/SyveTorTheme", ScreenOrientation = ScreenOrientation.Portrait)]
+	[Activity(Theme = "@style/SyveTorTheme", ScreenOrientation = ScreenOrientation.Portrait, NoHistory = true)]
 	public class SocialLoginActivity : BaseActivity
 	{
 		public const string BackNavigationEnabledExtra = "BACK_NAVIGATION_ENABLED";
@@ -105,7 +105,6 @@ namespace Frontend.Activities
 			}
 			_webView.Visibility = ViewStates.Gone;
 			LpBackend.Instance.LoadPersonalDataFromSocialNetwork(_signingInTo, token, _backNavigationEnabled);
-			Finish();
 			return true;
 		}
 

@@ -239,6 +239,7 @@ namespace Frontend.Fragments
 
 			if (LpBackend.Instance.IsLoggedIn (SocialNetworkType.Vkontakte)) {
 				_dialog.Dismiss ();
+				_actionType = WebViewDialogFragment.ActionType.ActionFinished;
 				LpBackend.Instance.OnClickedSocialNetworkButtonOnInviteFriendScreen (SocialNetworkType.Vkontakte, _cardId);
 			} else {
 				_view.Visibility = ViewStates.Visible;
@@ -292,6 +293,7 @@ namespace Frontend.Fragments
 
 			if (LpBackend.Instance.IsLoggedIn (SocialNetworkType.Facebook)) {
 				_dialog.Dismiss ();
+				_actionType = WebViewDialogFragment.ActionType.ActionFinished;
 				LpBackend.Instance.OnClickedSocialNetworkButtonOnInviteFriendScreen (SocialNetworkType.Facebook, _cardId);
 			} else {
 				_view.Visibility = ViewStates.Visible;

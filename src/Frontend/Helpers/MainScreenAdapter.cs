@@ -92,6 +92,19 @@ namespace Frontend.Helpers
             return -1;
         }
 
+        /// <summary>
+        /// The tap opens the card whether it lands on the item or on the card's own frame.
+        /// </summary>
+        private void SetCardClick(AdapterViewHolder viewHolder, int kind, int id)
+        {
+            SetClick(viewHolder.ItemView, kind, id);
+            var cardView = viewHolder.FindViewById<View>(Resource.Id.cardView);
+            if (cardView != null)
+            {
+                SetClick(cardView, kind, id);
+            }
+        }
+
         private void SetClick(View view, int kind, int id)
         {
             view.SetTag(Resource.Id.ItemTypeKey, kind);
@@ -114,7 +127,7 @@ namespace Frontend.Helpers
                 LoadImageAsynchronously(imageView, card.Id, viewHolder, card.PreviewImage.Image,
                     card.Id + " " + card.Version + " " + 1, SectionWideRowWidth, SectionWideRowWidth / 3);
             }
-            SetClick(viewHolder.ItemView, CardItem, card.Id);
+            SetCardClick(viewHolder, CardItem, card.Id);
         }
 
         public override void ProceedWithWideCardElement(AdapterViewHolder viewHolder, IMainScreenElement element)
@@ -133,13 +146,13 @@ namespace Frontend.Helpers
             {
                 var card = element as AbstractCard;
                 PopulateCardContent(viewHolder, card, width, CardImageHeight);
-                SetClick(viewHolder.ItemView, CardItem, card.Id);
+                SetCardClick(viewHolder, CardItem, card.Id);
             }
             else if (element is AbstractSection)
             {
                 var section = element as AbstractSection;
                 PopulateCardContent(viewHolder, section, width, CardImageHeight);
-                SetClick(viewHolder.ItemView, SectionItem, section.Id);
+                SetCardClick(viewHolder, SectionItem, section.Id);
             }
         }
 
@@ -211,7 +224,7 @@ namespace Frontend.Helpers
             }
 
             viewHolder.FindViewById<TextView>(Resource.Id.previewText).Text = bill.PreviewText;
-            SetClick(viewHolder.ItemView, BillItem, bill.Id);
+            SetCardClick(viewHolder, BillItem, bill.Id);
         }
 
         public override void ProceedWithButtonTextElement(AdapterViewHolder viewHolder, IMainScreenElement dataItem)
@@ -246,7 +259,7 @@ namespace Frontend.Helpers
             }
 
             PopulateMenuCardContent(viewHolder, menuCard, SectionRowWidth, CardImageHeight);
-            SetClick(viewHolder.ItemView, MenuItem, menuCard.Id);
+            SetCardClick(viewHolder, MenuItem, menuCard.Id);
         }
 
         public override void ProceedWithDeliveryCardTextElement(AdapterViewHolder viewHolder, IMainScreenElement dataItem)
@@ -261,7 +274,7 @@ namespace Frontend.Helpers
             bool priceInPoints;
             viewHolder.FindViewById<TextView>(Resource.Id.tvPrice).Text = menuCard.GetPriceTextToShow(out priceInPoints);
             viewHolder.FindViewById<CompoundButton>(Resource.Id.cbSelect).Checked = menuCard.OrderCount > 0;
-            SetClick(viewHolder.ItemView, MenuItem, menuCard.Id);
+            SetCardClick(viewHolder, MenuItem, menuCard.Id);
         }
 
         public override void ProceedWithDigitalOrderingStatusCard(AdapterViewHolder viewHolder, IMainScreenElement dataItem)
@@ -275,7 +288,7 @@ namespace Frontend.Helpers
             viewHolder.FindViewById<TextView>(Resource.Id.orderNumberText).Text = order.GetFormattedNumber();
             viewHolder.FindViewById<TextView>(Resource.Id.gloStatus).SetIconFontSymbol(FontsLoader.IconFontSymbols.Timer);
             viewHolder.FindViewById<TextView>(Resource.Id.orderStatusText).Text = order.StatusString;
-            SetClick(viewHolder.ItemView, OrderItem, order.OrderId);
+            SetCardClick(viewHolder, OrderItem, order.OrderId);
         }
 
         public override void OnClick(View v)

@@ -156,6 +156,7 @@ namespace Android.Runtime
             new InstalledApp("com.android.vending", new[] { Android.Content.Intent.ActionView }, new[] { "market" }, null),
             new InstalledApp("com.android.maps", new[] { Android.Content.Intent.ActionView }, new[] { "geo", "google.navigation" }, null),
             new InstalledApp("com.android.settings", new[] { Android.Provider.Settings.ActionWirelessSettings }, null, null),
+            new InstalledApp("com.google.android.gsf", null, null, null),
         };
 
         /// <summary>The app under test; its folder holds Resources/ and Properties/AndroidManifest.xml.</summary>

@@ -213,6 +213,13 @@ namespace Android.Widget
                 AdapterChanged();
             }
         }
+
+        /// <summary>As on Android, a spinner with items keeps one selected: a negative position leaves the selection as it is.</summary>
+        public override void SetSelection(int position)
+        {
+            if (position >= 0 || Count == 0)
+                base.SetSelection(position);
+        }
     }
 
     public class Spinner : AbsSpinner

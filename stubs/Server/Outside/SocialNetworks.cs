@@ -25,6 +25,7 @@ namespace Server.Outside
 
         private readonly object _lock = new object();
         private readonly HashSet<string> _members = new HashSet<string>();
+        private readonly List<KeyValuePair<string, string>> _wallPosts = new List<KeyValuePair<string, string>>();
 
         /// <summary>
         /// The login the sign-in pages offer (the person at the device signs in as this user).
@@ -154,6 +155,23 @@ namespace Server.Outside
             }
         }
 
+        /// <summary>
+        /// The wall posts made through the APIs: network ("vk", "fb") and text.
+        /// </summary>
+        public List<KeyValuePair<string, string>> WallPosts
+        {
+            get { lock (_lock) { return _wallPosts.ToList(); } }
+        }
+
+        private string AddWallPost(string network, string text)
+        {
+            lock (_lock)
+            {
+                _wallPosts.Add(new KeyValuePair<string, string>(network, text));
+                return _wallPosts.Count.ToString(CultureInfo.InvariantCulture);
+            }
+        }
+
         public List<string> Groups(string network, string userId)
         {
             var prefix = Normalize(network) + "|" + userId + "|";
@@ -239,6 +257,9 @@ namespace Server.Outside
                 case "groups.isMember":
                     exchange.Json(new JObject { ["response"] = IsMember("vk", profile.Id, exchange.Q("group_id")) ? 1 : 0 });
                     return;
+                case "wall.post":
+                    exchange.Json(new JObject { ["response"] = new JObject { ["post_id"] = long.Parse(AddWallPost("vk", exchange.Q("message"))) } });
+                    return;
                 default:
                     exchange.Json(new JObject { ["error"] = new JObject { ["error_code"] = 3, ["error_msg"] = "Unknown method passed" } });
                     return;
@@ -247,7 +268,8 @@ namespace Server.Outside
 
         public void Facebook(Exchange exchange, string path)
         {
-            var profile = Profile(exchange.Q("access_token"));
+            var form = exchange.FormValues();
+            var profile = Profile(exchange.Q("access_token") ?? Exchange.Get(form, "access_token"));
             if (profile == null)
             {
                 exchange.Json(new JObject { ["error"] = new JObject { ["message"] = "Invalid OAuth access token.", ["type"] = "OAuthException", ["code"] = 190 } }, 400);
@@ -267,6 +289,11 @@ namespace Server.Outside
                     me["email"] = profile.Email;
                 }
                 exchange.Json(me);
+                return;
+            }
+            if (path == "me/feed" && exchange.Method == "POST")
+            {
+                exchange.Json(new JObject { ["id"] = profile.Id + "_" + AddWallPost("fb", Exchange.Get(form, "message")) });
                 return;
             }
             if (path == "me/groups")

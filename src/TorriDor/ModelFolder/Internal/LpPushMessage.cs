@@ -77,6 +77,7 @@ namespace TorriDor.ModelFolder.Internal
 		/// Hash stays null and Timestamp stays zero here, so this constructor cannot be used for
 		/// the resend check.
 		/// </summary>
+		[Newtonsoft.Json.JsonConstructor]
 		public LpPushMessage(string message, string type, long pushId, long ttl, int cardId, string img)
 		{
 			Message = message;

@@ -117,6 +117,7 @@ namespace BackendLibrary
 
                 #region Check zip code
 
+                TemporarySaveDeliveryForm(questions, answers);
                 foreach (var question in questions)
                 {
                     // Zip answers are checked only when a zip list is configured and the field was
@@ -128,7 +129,7 @@ namespace BackendLibrary
                         {
                             // The entered answer must convert to an integer that is in the allowed
                             // list. For example, "12345" passes only if 12345 is in Menu.ZipCodes.
-                            var answerValue = Convert.ToInt32(question.EnteredAnswer);
+                            var answerValue = Convert.ToInt32(question.EnteredAnswer.ToString());
                             if (!Menu.ZipCodes.Contains(answerValue))
                             {
                                 ApplicationMessage.CreateOkMessage(MessageLogicType.DeliveryUnvailableZipCode, I18N.DELIVERY_UNVAILABLE_ZIP_CODE);

@@ -582,6 +582,11 @@ namespace BackendLibrary
             {
                 Frontend.CheckDeviceAutoStartSettings();
                 Frontend.CheckGeofencePermission();
+                if (Engine.NeedToAskPhoneConfirmation)
+                {
+                    Engine.NeedToAskPhoneConfirmation = false;
+                    Frontend.ShowPhoneConfirmationEnterPhoneScreen(Engine.Instance.Model.PhoneConfirmation.TextWhyConfirm);
+                }
                 // For partner 1579 the main screen shows no hints or queued messages.
                 if (Engine.Instance.PersistenceFields.PartnerId == 1579)
                 {

@@ -1008,7 +1008,13 @@ namespace Frontend
 
         public void ShowPhoneConfirmationEnterCodeScreen()
         {
-            ShowDialogFragment(() => RestorePointsInputFragment.NewInstance(RestorePointsInputFragment.FragmentType.ConfirmPhoneEnterCode));
+            ShowDialogFragment(() =>
+            {
+                // The code step takes the place of the phone step, which stays open only while the phone is refused.
+                var codeStep = RestorePointsInputFragment.NewInstance(RestorePointsInputFragment.FragmentType.ConfirmPhoneEnterCode);
+                ((Context as BaseActivity)?.SupportFragmentManager.FindFragmentByTag(codeStep.Class.SimpleName) as Android.Support.V4.App.DialogFragment)?.Dismiss();
+                return codeStep;
+            });
         }
 
         public IMessageWithTextField CreateMessageWithTextField(Message message)

@@ -3,7 +3,10 @@ using Android.Content;
 using Android.OS;
 using Android.Views;
 using Android.Webkit;
+using BackendLibrary.Backend.ModelFolder.Cards.Coupons;
+using BackendLibrary.SocialNetworks.Vkontakte;
 using Frontend.Fragments;
+using TorriDor.Modules.SocialNetworks.Instagram;
 using Frontend.Helpers;
 
 namespace Frontend.Fragments.WebViewDialogFragment
@@ -85,6 +88,25 @@ namespace Frontend
             }
 
             return view;
+        }
+
+        /// <summary>
+        /// Leaving the page of a group or follow card once signed in: whether the client joined is
+        /// checked now (MyWebViewClient's flags tell that the page was shown signed in).
+        /// </summary>
+        public override void OnDestroyView()
+        {
+            base.OnDestroyView();
+            var card = BackendLibrary.LpBackend.Instance.GetCard(Arguments.GetInt(Consts.MessageCardId, -1));
+            if (_webViewClient != null && _webViewClient.FlagCheckVkontakteLike && card is FollowGroupVkontakteCard)
+            {
+                var vkCard = (FollowGroupVkontakteCard)card;
+                VkontakteLike.CheckUserJoinedVkontakte(vkCard.Link, vkCard.SuccessMessage, vkCard.Id, BackendLibrary.LpBackend.Instance.VkontakteAccount, true);
+            }
+            else if (_webViewClient != null && _webViewClient.FlagCheckInstagram && card is FollowInstagramCard)
+            {
+                InstagramUtils.CheckFollow((FollowInstagramCard)card);
+            }
         }
 
         /// <summary>

@@ -76,6 +76,31 @@ namespace Fenlenex.Tests
 
         public string WaitFor(string text) => Do("waitfor " + text);
 
+        /// <summary>Taps the item of a card list (the main screen's by default) that shows this title.</summary>
+        public string TapCard(string title, string list = "carousel")
+        {
+            var lines = Do("screen").Split('\n');
+            var listLine = Array.FindIndex(lines, line => line.Contains("#" + list + " ") || line.EndsWith("#" + list));
+            if (listLine < 0)
+            {
+                throw new InvalidOperationException("no list '" + list + "' on screen:\n" + Screen);
+            }
+            var itemIndent = new string(' ', lines[listLine].Length - lines[listLine].TrimStart().Length + 2);
+            var item = -1;
+            for (var i = listLine + 1; i < lines.Length && lines[i].StartsWith(itemIndent); i++)
+            {
+                if (lines[i][itemIndent.Length] != ' ' && !lines[i].Contains("#sectionHeaderShowMoreButton"))
+                {
+                    item++;
+                }
+                if (lines[i].Contains("\"" + title + "\""))
+                {
+                    return Do("pick " + list + " " + item);
+                }
+            }
+            throw new InvalidOperationException("no card '" + title + "' in " + list + ":\n" + Screen);
+        }
+
         /// <summary>Ends the app as a person closing it would, and starts it again on the same data folder and server.</summary>
         public AppOnDevice Restart()
         {

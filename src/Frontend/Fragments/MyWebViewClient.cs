@@ -173,7 +173,7 @@ namespace Frontend.Fragments
 					)
 					{
 						_dialog.Dismiss();
-						LpBackend.Instance.OnOpenUrlCardTriggered(openUrlCard.Id, null);
+						LpBackend.Instance.OnOpenUrlCardTriggered(openUrlCard.Id, view.Url);
 					}
 				}
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using BackendLibrary.Backend.ModelFolder;
 using BackendLibrary.Backend.ModelFolder.Questions;
 using BackendLibrary.QuestionProxy;
@@ -41,12 +42,13 @@ namespace Frontend.Helpers
                     Question q = null;
                     // Searching question with specified Id to convert text answer to answer Id
                     var searchPool = new List<Question>();
-                    // Looks in personal info questions and, only when a menu is loaded, in
-                    // delivery questions.
+                    // Looks in personal info questions, only when a menu is loaded in delivery
+                    // questions, then in the form cards' questions.
                     if (BackendLibrary.LpBackend.Instance.PersonalInfoQuestions != null)
                         searchPool.AddRange(BackendLibrary.LpBackend.Instance.PersonalInfoQuestions);
                     if (BackendLibrary.LpBackend.Instance.Menu != null && BackendLibrary.LpBackend.Instance.DeliveryQuestions != null)
                         searchPool.AddRange(BackendLibrary.LpBackend.Instance.DeliveryQuestions);
+                    searchPool.AddRange(BackendLibrary.Backend.EngineFolder.Engine.Instance.Model.AllCards.OfType<BackendLibrary.Backend.ModelFolder.Cards.Coupons.FormCard>().SelectMany(card => card.FormQuestions));
 
                     
                     foreach (var variable in searchPool)

@@ -535,11 +535,15 @@ namespace Server.DigitalOrdering
                 ["orderId"] = order.Id,
                 ["version"] = order.Version,
                 ["statusString"] = order.StatusString,
-                ["resultText"] = _host.Loyalty.R(client, payNow ? "DO_ORDER_PAY" : "DO_ORDER_ACCEPTED", order.Id)
+                ["resultText"] = _host.Loyalty.R(client, "DO_ORDER_ACCEPTED", order.Id) // the app shows it once the order is accepted (after the payment when paid now)
             };
             if (delivery && process.StatusPhone != null)
             {
                 reply["deliveryServicePhone"] = new JObject { ["dialFormat"] = process.StatusPhone, ["visibleFormat"] = process.StatusPhoneShown ?? process.StatusPhone };
+            }
+            if (order.PosId != null)
+            {
+                order.Version++; // it reached the point of sale after the acceptance: a new version for the app's orders poll
             }
             return reply;
         }

@@ -53,6 +53,11 @@ namespace BackendLibrary.Backend.EngineFolder
 
         public static bool DoNotAskUserAboutPromoCodeAnymore { get; set; }
 
+        /// <summary>
+        /// Set when the first screen opens while the server requires a phone confirmation; the main screen asks once.
+        /// </summary>
+        public static bool NeedToAskPhoneConfirmation { get; set; }
+
         public static ImageServer CurrentImageServer { get; set; }
 
         /// <summary>

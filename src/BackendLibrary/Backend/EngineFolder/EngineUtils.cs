@@ -20,7 +20,9 @@ namespace BackendLibrary.Backend.EngineFolder
         /// <summary>
         /// Leaves the loading screen for the first screen: the external registration while the user
         /// is not authorized with the partner's system, the personal-info form when the partner asks
-        /// for it at first launch and it was not filled yet, otherwise the main screen.
+        /// for it at first launch and it was not filled yet (the sign-in screen first while the partner's
+        /// social authorization is on and no e-mail is known), otherwise the main screen (asking to confirm the phone
+        /// while the server requires it).
         /// </summary>
         public static void NavigateFromLoadingScreen()
         {
@@ -39,10 +41,16 @@ namespace BackendLibrary.Backend.EngineFolder
             if (backend.IsFeatureActive("enter-personal-info-at-first-launch") && !model.IsUserAuthorized
                 && backend.GetPersonalInfoQuestions(WhenShow.FirstLaunch).Any())
             {
+                if (!LpBackendUtils.IsUserRegistered())
+                {
+                    backend.Frontend.ShowSocialLoginScreen(false);
+                    return;
+                }
                 backend.Frontend.ShowPersonalInfoScreen(false, WhenShow.FirstLaunch);
                 return;
             }
 
+            Engine.NeedToAskPhoneConfirmation = model.PhoneConfirmation != null && model.PhoneConfirmation.IsRequired && !model.PhoneConfirmation.IsConfirmed;
             backend.Frontend.ShowMainScreen();
         }
     }

@@ -27,7 +27,7 @@ namespace BackendLibrary.Backend.ModelFolder
         private static Hint TakeHintToShow(HintType type)
         {
             var hint = Hint.GetHintByType(type);
-            if (hint == null || Model.ShownHints.Contains(type))
+            if (hint == null || Model.ShownHints.Contains(type) || IsShowingHintNow)
             {
                 return null;
             }

@@ -18,7 +18,7 @@ namespace BackendLibrary.Backend.ModelFolder.Billing
         /// </summary>
         public static string NvServicePaymentsUrl
         {
-            get { return Server.OutsideUrl("https://payments.nvservice.ru/pay"); }
+            get { return "https://payments.nvservice.ru/pay"; }
         }
 
         [DataMember]

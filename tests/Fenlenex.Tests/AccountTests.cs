@@ -1,0 +1,212 @@
+using System;
+using System.Linq;
+using Xunit;
+
+namespace Fenlenex.Tests
+{
+    /// <summary>Steps many jobs share: the main screen after a first launch, waiting on what the screen or the server shows.</summary>
+    internal static class Steps
+    {
+        /// <summary>A fresh server a test may set up before the app first reaches it.</summary>
+        public static Server.Host NewServer()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var server = Server.Host.Start(port);
+            server.Verbose = false;
+            return server;
+        }
+
+        /// <summary>First launch, the location question answered (deny or grant), the hints closed.</summary>
+        public static AppOnDevice ReadyOnMainScreen(Server.Host server = null, string location = "deny")
+        {
+            var app = AppOnDevice.FirstLaunch(server);
+            app.WaitFor("permission prompt");
+            app.Do("permission " + location);
+            CloseHints(app);
+            return app;
+        }
+
+        public static void CloseHints(AppOnDevice app)
+        {
+            app.WaitFor("hint_container");
+            while (app.Screen.Contains("hint_container"))
+            {
+                app.Do("tap hint_container");
+            }
+        }
+
+        public static void OpenSettings(AppOnDevice app)
+        {
+            app.Do("menu home");
+            app.Do("tap menu_settings");
+            app.WaitFor("activity SettingsActivity");
+        }
+
+        /// <summary>For texts the device's waitfor cannot name (quotes): lets the device run until the screen shows it.</summary>
+        public static void WaitForScreen(AppOnDevice app, string text)
+        {
+            WaitUntil(app, () => app.Screen.Contains(text), text);
+        }
+
+        public static void WaitUntil(AppOnDevice app, Func<bool> condition, string what = null)
+        {
+            for (var i = 0; i < 150 && !condition(); i++)
+            {
+                app.Do("wait 200");
+            }
+            Assert.True(condition(), "waited in vain" + (what == null ? "" : " for " + what) + ":\n" + app.Screen);
+        }
+    }
+
+    public class AccountTests
+    {
+        [Fact]
+        public void TheChosenLanguageAndCityReachTheServerAndTheScreens()
+        {
+            using var app = new AppOnDevice();
+            app.WaitFor("Choose your language");
+            app.Do("pick choice_list 1");
+            app.Do("tap dialog_positive_button");
+            app.WaitFor("Выберите город");
+            app.Do("tap action_button");
+            app.Do("pick choice_list 1");
+            app.Do("tap dialog_positive_button");
+            app.WaitFor("activity MainScreenActivity");
+            app.WaitFor("Delivery");
+            var client = Assert.Single(app.Server.Clients);
+            Assert.Equal(2, client.LanguageId);
+            Assert.Equal(2, client.DistrictId);
+        }
+
+        [Fact]
+        public void ClosingTheLanguageQuestionWithoutAnswerClosesTheApp()
+        {
+            using var app = new AppOnDevice();
+            app.WaitFor("Choose your language");
+            app.Do("back");
+            app.WaitFor("home screen");
+        }
+
+        [Fact]
+        public void TheFirstLaunchAsksForTheProfileUntilTheRequiredNameIsGiven()
+        {
+            using var server = Steps.NewServer();
+            server.Catalogue.Features.Add("enter-personal-info-at-first-launch");
+            using var app = new AppOnDevice(server);
+            app.WaitFor("Choose your language");
+            app.Do("pick choice_list 0");
+            app.Do("tap dialog_positive_button");
+            app.WaitFor("Choose your city");
+            app.Do("pick choice_list 0");
+            app.Do("tap dialog_positive_button");
+            app.WaitFor("activity FormActivity");
+            app.Do("type answers_input[4] anna@example.com");
+            app.Do("tap navigation_button_single");
+            app.WaitFor("Please check the highlighted fields");
+            app.Do("tap dialog_positive_button");
+            app.Do("type answers_input Anna");
+            app.Do("tap navigation_button_single");
+            app.WaitFor("activity MainScreenActivity");
+            var client = Assert.Single(server.Clients);
+            Assert.Equal("Anna", client.Answer(1));
+            Assert.Equal("anna@example.com", client.Answer(5));
+        }
+
+        [Fact]
+        public void ThePhoneIsConfirmedWithTheCodeFromTheSms()
+        {
+            using var server = Steps.NewServer();
+            server.Catalogue.PhoneConfirmation.Required = true;
+            using var app = Steps.ReadyOnMainScreen(server);
+            app.WaitFor("Confirm your phone number to keep your points safe");
+            app.Do("type restore_account_activity_edit_text +7");
+            app.Do("tap dialog_positive_button");
+            app.WaitFor("Please check the highlighted fields");
+            app.Do("tap dialog_positive_button");
+            app.Do("type restore_account_activity_edit_text +79161234567");
+            app.Do("tap dialog_positive_button");
+            app.WaitFor("Enter the code from the SMS");
+            var code = server.LastSmsCode("+79161234567");
+            app.Do("type restore_account_activity_edit_text " + (code == "1111" ? "2222" : "1111"));
+            app.Do("tap dialog_positive_button");
+            app.WaitFor("The code is wrong");
+            Assert.DoesNotContain("Confirm your phone number", app.Screen);
+            var client = Assert.Single(server.Clients);
+            Assert.False(client.PhoneConfirmed);
+            using var again = app.Restart();
+            again.WaitFor("Confirm your phone number to keep your points safe");
+            again.Do("type restore_account_activity_edit_text +79161234567");
+            again.Do("tap dialog_positive_button");
+            again.WaitFor("Enter the code from the SMS");
+            again.Do("type restore_account_activity_edit_text " + server.LastSmsCode("+79161234567"));
+            again.Do("tap dialog_positive_button");
+            Steps.WaitUntil(again, () => client.PhoneConfirmed);
+            Assert.Equal("+79161234567", client.Phone);
+            Assert.DoesNotContain("restore_account_activity", again.Screen);
+        }
+
+        [Fact]
+        public void PointsOfAnOldPhoneMoveHereByTheEmailOfItsProfile()
+        {
+            using var server = Steps.NewServer();
+            var old = new Server.Client { Id = "cl-old-phone", PublicId = 99001, PartnerId = server.Catalogue.PartnerId, LanguageId = 1, DistrictId = 1, Points = 120 };
+            old.Answers[5] = new Server.PersonalAnswer { QuestionId = 5, Type = "edit-email", Value = "anna@example.com" };
+            lock (server.State.Lock)
+            {
+                server.State.Clients[old.Id] = old;
+            }
+            using var app = Steps.ReadyOnMainScreen(server);
+            Steps.OpenSettings(app);
+            app.Do("tap restore_user_label");
+            app.Do("type restore_account_activity_edit_text anna@");
+            app.Do("tap dialog_positive_button");
+            app.WaitFor("Please check the highlighted fields");
+            app.Do("tap dialog_positive_button");
+            app.Do("type restore_account_activity_edit_text bob@example.com");
+            app.Do("tap dialog_positive_button");
+            app.WaitFor("We could not find a guest with this e-mail");
+            app.Do("tap dialog_negative_button");
+            app.Do("type restore_account_activity_edit_text anna@example.com");
+            app.Do("tap dialog_positive_button");
+            app.WaitFor("120 points are moved to this phone");
+            app.Do("tap dialog_positive_button");
+            app.WaitFor("activity MainScreenActivity");
+            Steps.WaitForScreen(app, "text_points \"120\"");
+            Assert.Equal(0, old.Points);
+        }
+
+        [Fact]
+        public void ForgettingTheOldEmailOpensAMailToSupport()
+        {
+            using var app = Steps.ReadyOnMainScreen();
+            Steps.OpenSettings(app);
+            app.Do("tap restore_user_label");
+            app.Do("tap dialog_negative_button");
+            app.WaitFor("Please write to support and we will move your points");
+            app.Do("tap dialog_positive_button");
+            Assert.Contains("com.android.email opened", app.Screen);
+            Assert.Contains("mailto:", app.Screen);
+        }
+
+        [Fact]
+        public void ComingBackFromTheBackgroundRefreshesThePoints()
+        {
+            using var app = Steps.ReadyOnMainScreen();
+            app.Do("background");
+            Assert.Single(app.Server.Clients).Points = 35;
+            app.Do("foreground");
+            Steps.WaitForScreen(app, "text_points \"35\"");
+        }
+
+        [Fact]
+        public void BackOnTheMainScreenClosesTheApp()
+        {
+            using var app = Steps.ReadyOnMainScreen();
+            app.Do("back");
+            app.WaitFor("home screen");
+        }
+    }
+}

@@ -1,0 +1,100 @@
+using System.Linq;
+using Xunit;
+
+namespace Fenlenex.Tests
+{
+    public class FormsAndFeedbackTests
+    {
+        [Fact]
+        public void AFormCardSendsItsAnswersAndEarnsItsPoints()
+        {
+            using var app = Guest.OnMainScreen();
+            app.TapMore("Services");
+            app.TapCard("Your taste: 20 points", "sectionCardsContainerRoot");
+            Assert.Contains("Tell us about your taste", app.Screen);
+            Assert.Contains("Spinner#spinner \"Black\"", app.Screen);
+            app.Do("pick spinner 1");
+            app.Do("tap toggle_button");
+            app.Do("type answers_input Oat ]] milk");
+            app.Do("tap navigation_button_single");
+            Assert.Contains("Please check the highlighted fields", app.Screen);
+            app.Do("tap dialog_positive_button");
+            app.Do("type answers_input Oat milk flat white");
+            app.Do("tap navigation_button_single");
+            app.Acknowledge("Thank you! Your 20 points come with the next update.", "Thank you for your answers! 20 points are yours.");
+            var answers = Assert.Single(app.Client().FormCardAnswers);
+            Assert.Equal(308, answers.CardId);
+            Assert.Equal(new[] { "812", "Oat milk flat white", "true" }, new[] { 81, 83, 82 }.Select(id => answers.Answers[id]));
+            app.WaitForPoints(20);
+        }
+
+        [Fact]
+        public void AnLpformLinkOpensTheServersFormWhichChecksEachFieldBeforeSending()
+        {
+            using var app = Guest.OnMainScreen();
+            app.TapMore("Services");
+            app.TapCard("Join our team", "sectionCardsContainerRoot");
+            Assert.Contains("activity NativeFormActivity \"Join our team\"", app.Screen);
+            var order = new[] { "Your name", "Phone", "Barista", "When can you start?", "We will call you back" }.Select(text => app.Screen.IndexOf(text)).ToList();
+            Assert.Equal(order.OrderBy(i => i), order);
+            Assert.DoesNotContain(-1, order);
+            app.Do("tap navigation_button_single");
+            Assert.Equal(2, app.Screen.Split('\n').Count(line => line.Contains("error=\"Please check the highlighted fields\"")));
+            app.Do("tap dialog_positive_button");
+            app.Do("type answers_input[0] Anna");
+            app.Do("type answers_input[1] +7 (916) 123-45-67");
+            app.Do("tap radio[0]");
+            app.Do("tap navigation_button_single");
+            Assert.Contains("StyledEditText#answers_input \"+7 (916) 123-45-67\" error=", app.Screen);
+            app.Do("tap dialog_positive_button");
+            app.Do("type answers_input[1] +79161234567");
+            app.Do("tap navigation_button_single");
+            app.WaitFor("Thank you! We will call you back within three days.");
+            app.Do("tap dialog_positive_button");
+            Assert.Contains("activity MainScreenActivity", app.Screen);
+            var form = Assert.Single(app.Server.State.FilledForms);
+            Assert.Equal((1, "Anna", "+79161234567", "Barista"), (form.FormId, form.Values[1], form.Values[2], form.Values[3]));
+        }
+
+        [Fact]
+        public void FeedbackNeedsStarsAndALowRatingNeedsARealComment()
+        {
+            using var app = Guest.OnMainScreen();
+            app.TapMore("Services");
+            app.TapCard("Leave feedback", "sectionCardsContainerRoot");
+            Assert.Contains("How was your visit to Fenlenex today?", app.Screen);
+            app.Do("tap dialog_positive_button");
+            Assert.Contains("Please rate your visit", app.Screen);
+            app.Do("tap dialog_positive_button");
+            foreach (var (comment, problem) in new[] { ("", "Please tell us what was wrong"), ("ok!!!!!", "Please write a few words") })
+            {
+                app.Do("type ratingbar 2");
+                app.Do("type input_message " + comment);
+                app.Do("tap dialog_positive_button");
+                Assert.Contains(problem, app.Screen);
+                app.Do("tap dialog_positive_button");
+                Assert.Contains("RatingBar#ratingbar rating=0/5", app.Screen);
+            }
+            app.Do("type ratingbar 2");
+            app.Do("type input_message The coffee was cold");
+            app.Do("pick choice_list 1");
+            app.Do("tap dialog_positive_button");
+            Assert.Contains("toast \"Thank you. We are sorry and will do better.\"", app.Screen);
+            app.Sync();
+            app.WaitForPoints(0);
+            var feedback = Assert.Single(app.Client().Feedbacks);
+            Assert.Equal((2, "The coffee was cold", 2), (feedback.Grade, feedback.Text, feedback.OutletId));
+        }
+
+        [Fact]
+        public void AGoodRatingNeedsNoComment()
+        {
+            using var app = Guest.OnMainScreen();
+            app.TapMore("Services");
+            app.TapCard("Leave feedback", "sectionCardsContainerRoot");
+            app.Do("type ratingbar 4");
+            app.Do("tap dialog_positive_button");
+            Assert.Contains("toast \"Thank you! We are glad you liked it.\"", app.Screen);
+        }
+    }
+}

@@ -1,0 +1,200 @@
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using Xunit;
+
+namespace Fenlenex.Tests
+{
+    /// <summary>The first launch up to a main screen a guest can use: the location prompt answered, the hints read.</summary>
+    internal static class Guest
+    {
+        public static AppOnDevice OnMainScreen(Server.Host server = null)
+        {
+            var app = AppOnDevice.FirstLaunch(server);
+            app.WaitFor("permission prompt");
+            app.Do("permission deny");
+            app.ReadHints();
+            return app;
+        }
+
+        public static void ReadHints(this AppOnDevice app)
+        {
+            while (app.Screen.Contains("#hint_container") || app.Screen.Contains("#presents_free_space"))
+            {
+                app.Do(app.Screen.Contains("#hint_container") ? "tap hint_container" : "tap presents_free_space");
+            }
+        }
+
+        /// <summary>A fresh server whose seed a test may change before the app first talks to it.</summary>
+        public static Server.Host NewServer()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var server = Server.Host.Start(port);
+            server.Verbose = false;
+            return server;
+        }
+
+        public static Server.Client Client(this AppOnDevice app) => Assert.Single(app.Server.Clients);
+
+        public static void SetPoints(this AppOnDevice app, int points)
+        {
+            lock (app.Server.State.Lock)
+            {
+                app.Client().Points = points;
+            }
+        }
+
+        /// <summary>Waits until the toolbar shows these points (waitfor cannot name the quoted field).</summary>
+        public static void WaitForPoints(this AppOnDevice app, int points)
+        {
+            for (var i = 0; i < 150 && !app.Do("wait 200").Contains("TextView#text_points \"" + points + "\""); i++)
+            {
+            }
+            Assert.Contains("TextView#text_points \"" + points + "\"", app.Screen);
+        }
+
+        /// <summary>Answers OK to each of these messages, in whatever order they come.</summary>
+        public static void Acknowledge(this AppOnDevice app, params string[] messages)
+        {
+            var left = messages.ToList();
+            for (var i = 0; i < 150 && left.Count > 0; i++)
+            {
+                var shown = left.FirstOrDefault(message => app.Screen.Contains(message));
+                if (shown == null)
+                {
+                    app.Do("wait 200");
+                    continue;
+                }
+                app.Do("tap dialog_positive_button");
+                left.Remove(shown);
+            }
+            Assert.True(left.Count == 0, "not shown: " + string.Join(", ", left) + "\n" + app.Screen);
+        }
+
+        /// <summary>Taps the More button of the section with this title.</summary>
+        public static void TapMore(this AppOnDevice app, string section)
+        {
+            var lines = app.Do("screen").Split('\n');
+            var header = System.Array.FindIndex(lines, line => line.Contains("#sectionHeaderTitle \"" + section + "\""));
+            Assert.True(header >= 0 && lines[header + 1].Contains("#sectionHeaderShowMoreButton"), "no More button for " + section);
+            var index = lines.Take(header).Count(line => line.Contains("#sectionHeaderShowMoreButton"));
+            app.Do("tap sectionHeaderShowMoreButton[" + index + "]");
+        }
+
+        /// <summary>Home key and back: the app syncs when it comes to the front again.</summary>
+        public static void Sync(this AppOnDevice app)
+        {
+            app.Do("background");
+            app.Do("foreground");
+        }
+    }
+
+    public class MainScreenTests
+    {
+        [Fact]
+        public void TheMainScreenShowsTheSectionsTheirCardsAndThePoints()
+        {
+            using var app = Guest.OnMainScreen();
+            var screen = app.Do("screen");
+            Assert.Contains("TextView#text_points \"0\"", screen);
+            var order = new[] { "\"My cards\"", "\"Bonus card\"", "\"Rewards\"", "\"Welcome cappuccino\"", "\"News and offers\"", "\"Services\"" }
+                .Select(text => screen.IndexOf(text)).ToList();
+            Assert.DoesNotContain(-1, order);
+            Assert.Equal(order.OrderBy(i => i), order);
+            Assert.DoesNotContain("Cinnamon bun", screen);
+        }
+
+        [Fact]
+        public void ASyncBringsTheServersPointsAndNewCards()
+        {
+            using var app = Guest.OnMainScreen();
+            lock (app.Server.State.Lock)
+            {
+                app.Client().Points = 120;
+                app.Client().Unlocked.Add(106);
+            }
+            app.Sync();
+            app.WaitFor("Gift cookie");
+            app.WaitForPoints(120);
+        }
+
+        [Fact]
+        public void MoreShowsTheWholeSection()
+        {
+            using var app = Guest.OnMainScreen();
+            Assert.DoesNotContain("Join our team", app.Do("screen"));
+            app.TapMore("Services");
+            Assert.Contains("activity FullSectionActivity", app.Screen);
+            Assert.Contains("\"Services\"", app.Screen);
+            app.TapCard("Join our team", "sectionCardsContainerRoot");
+            app.WaitFor("activity NativeFormActivity");
+        }
+
+        [Fact]
+        public void AnOfferShowsItsDetailsAndItsButtonCallsOrOpensThePage()
+        {
+            using var app = Guest.OnMainScreen();
+            app.TapCard("Breakfast until 11:00");
+            Assert.Contains("Every weekday until 11:00.", app.Screen);
+            Assert.Contains("dat=tel:+74951234567", app.Do("tap navigation_button_single"));
+            app.Do("back");
+            app.Do("back");
+            app.TapCard("Autumn menu");
+            app.Do("tap navigation_button_single");
+            Assert.Contains("activity WebViewActivity", app.Screen);
+            app.WaitFor("Pumpkin latte 260");
+        }
+
+        [Fact]
+        public void ACallCardWithSeveralNumbersLetsTheGuestChooseOne()
+        {
+            using var app = Guest.OnMainScreen();
+            app.TapMore("Services");
+            app.TapCard("Call a coffee house", "sectionCardsContainerRoot");
+            Assert.Contains("activity MultiBrandListActivity", app.Screen);
+            Assert.Contains("\"Pyatnitskaya\"", app.Screen);
+            Assert.Contains("act=android.intent.action.DIAL dat=tel:+74951234562", app.Do("pick multi_brand_list_container 1"));
+        }
+
+        [Fact]
+        public void TheHintsComeOneAtATimeAndOnlyOnce()
+        {
+            using var app = AppOnDevice.FirstLaunch();
+            app.WaitFor("permission prompt");
+            app.Do("permission deny");
+            Assert.Single(app.Screen.Split('\n'), line => line.Contains("#hint_container"));
+            Assert.Contains("Show your bonus card with every purchase", app.Screen);
+            app.Do("tap hint_container");
+            Assert.Contains("Your welcome cappuccino is waiting for you", app.Screen);
+            app.Do("tap hint_container");
+            Assert.DoesNotContain("#hint_container", app.Screen);
+            using var again = app.Restart();
+            again.WaitFor("activity MainScreenActivity");
+            again.WaitFor("Welcome cappuccino");
+            Assert.DoesNotContain("#hint_container", again.Do("wait 500"));
+        }
+
+        [Fact]
+        public void AboutUsShowsThePartnerAndItsLinksNeedTheInternet()
+        {
+            using var app = Guest.OnMainScreen();
+            app.Do("up");
+            app.Do("tap menu_info");
+            Assert.Contains("activity InfoScreenActivity", app.Screen);
+            Assert.Contains("Fenlenex Coffee House roasts its own beans", app.Screen);
+            Assert.Contains("\"Fenlenex on VK\"", app.Screen);
+            Assert.Contains("dat=tel:+74951234567", app.Do("pick infoScreenContactsContainer 0"));
+            app.Do("back");
+            app.Do("online off");
+            app.Do("pick infoScreenContactsContainer 1");
+            Assert.Contains("An internet connection is needed to continue", app.Screen);
+            Assert.DoesNotContain("com.android.browser", app.Screen);
+            app.Do("tap dialog_positive_button");
+            app.Do("online on");
+            Assert.Contains("dat=https://fenlenex.example/", app.Do("pick infoScreenContactsContainer 1"));
+        }
+    }
+}

@@ -1,0 +1,97 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using BackendLibrary.Backend.EngineFolder;
+using BackendLibrary.Backend.Utils;
+using BackendLibrary.LogFolder;
+using Xunit;
+
+namespace Fenlenex.Tests
+{
+    public class SupportTests
+    {
+        const string RefusedLink = "ftp://fenlenex.example/menu.pdf";
+
+        [Fact]
+        public void SupportOffersACallAndAMailNamingTheClient()
+        {
+            using var app = Steps.ReadyOnMainScreen();
+            var publicId = Assert.Single(app.Server.Clients).PublicId;
+            app.Do("menu home");
+            app.Do("tap menu_techsupport");
+            app.WaitFor("activity TechSupportActivity");
+            Assert.Contains("your ID " + publicId, app.Screen);
+            app.Do("tap call_tech_support");
+            app.Do("tap dialog_positive_button");
+            Assert.Contains("com.android.dialer opened", app.Screen);
+            Assert.Contains("tel:+78005550123", app.Screen);
+            app.Do("back");
+            app.Do("tap write_to_support_button");
+            Assert.Contains("mailto:support@mail.example", app.Screen);
+            Assert.Contains("SUBJECT=Support " + publicId + "-1-", app.Screen);
+        }
+
+        [Fact]
+        public void ErrorLogsGoByMailOnlyEncrypted()
+        {
+            using var app = Steps.ReadyOnMainScreen();
+            LogAnError(app);
+            app.Do("menu home");
+            app.Do("tap menu_techsupport");
+            app.Do("tap send_logs_button");
+            Assert.Contains("mailto:crash-logs@mail.example", app.Screen);
+            var body = Regex.Match(app.Screen, @"find the problem\n\n(\S+)\n\nThe logs help").Groups[1].Value;
+            Assert.DoesNotContain(RefusedLink, app.Screen);
+            Assert.Contains(RefusedLink, Crypto.LpDecryptString(body));
+        }
+
+        [Fact]
+        public void AnErrorReachesTheLogServerAtTheNextUpdate()
+        {
+            using var app = Steps.ReadyOnMainScreen();
+            var publicId = Assert.Single(app.Server.Clients).PublicId;
+            LogAnError(app);
+            app.Do("pick carousel 2");
+            app.WaitFor("activity SpecialCardValidationActivity");
+            app.Do("tap navigation_button_single");
+            Steps.WaitUntil(app, () => app.Server.LogBatches.Any(batch => batch.PublicId == publicId
+                && batch.Logs.Any(log => log.Level == "error" && log.Text.Contains(RefusedLink))));
+        }
+
+        [Fact]
+        public void ACrashIsKeptInTheLogsOverARestart()
+        {
+            var home = Environment.GetEnvironmentVariable("HOME");
+            Environment.SetEnvironmentVariable("HOME", Directory.CreateTempSubdirectory("fenlenex-home-").FullName);
+            try
+            {
+                LpUnhandledExceptionHandler.StartLpUnhandledExceptionHandler("main", "terminating", "System.InvalidOperationException: the cart is gone");
+                LpLogger.DeleteLogs(LpLogger.GetLogs().ToArray());
+                LpLogger.LoadLogs();
+                var crash = Assert.Single(LpLogger.GetLogs(), log => log.Data.Contains("the cart is gone"));
+                Assert.Equal(LogLevel.Error, crash.LogLevel);
+            }
+            finally
+            {
+                LpLogger.DeleteAllLogs();
+                Environment.SetEnvironmentVariable("HOME", home);
+            }
+        }
+
+        /// <summary>A message whose link is no web link: the app refuses it and logs an error.</summary>
+        static void LogAnError(AppOnDevice app)
+        {
+            lock (app.Server.State.Lock)
+            {
+                Assert.Single(app.Server.Clients).Outbox.Add(new Server.OutMessage { Type = "text-with-url", Text = "Our menu as a file", Url = RefusedLink });
+            }
+            app.Do("background");
+            app.Do("foreground");
+            app.WaitFor("Our menu as a file");
+            app.Do("tap dialog_positive_button");
+            app.WaitFor("Sorry, this is not available now");
+            app.Do("tap dialog_positive_button");
+        }
+    }
+}

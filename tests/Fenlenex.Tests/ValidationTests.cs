@@ -1,0 +1,253 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Fenlenex.Tests
+{
+    public class ValidationTests
+    {
+        static AppOnDevice WithoutMulticode(Server.Host server)
+        {
+            server.Catalogue.Features.Remove("multicode");
+            return Guest.OnMainScreen(server);
+        }
+
+        static int BonusCardCodes(AppOnDevice app)
+        {
+            lock (app.Server.State.Lock)
+            {
+                return app.Server.State.DigitalCodes.Values.Count(code => code.CardId == 1);
+            }
+        }
+
+        static string Field(string screen, string id) => Regex.Match(screen, "#" + id + " \"([^\"]*)\"").Groups[1].Value;
+
+        [Fact]
+        public void TheBonusCardTakesThePurchaseSumAndEarnsItsPoints()
+        {
+            using var server = Guest.NewServer();
+            using var app = WithoutMulticode(server);
+            app.TapCard("Bonus card");
+            Assert.Contains("activity SumInputActivity", app.Screen);
+            app.Do("type input_sum_string 400");
+            app.Do("tap navigation_button_single");
+            Assert.Contains("activity SpecialCardValidationActivity", app.Screen);
+            Assert.Contains("ImageView#card_qr_code image=bitmap", app.Screen);
+            app.ReadHints();
+            app.Do("tap navigation_button_single");
+            app.WaitFor("You got 40 points for your purchase of 400.00");
+            app.Do("tap dialog_positive_button");
+            app.WaitForPoints(40);
+            var use = Assert.Single(app.Client().Uses);
+            Assert.Equal(("bonuscard", 40000, 40), (use.Type, use.PurchaseAmount, use.PointsChange));
+        }
+
+        [Fact]
+        public void TheBonusCardRefusesAnEmptyOrOutOfRangeSum()
+        {
+            using var server = Guest.NewServer();
+            using var app = WithoutMulticode(server);
+            app.TapCard("Bonus card");
+            foreach (var sum in new[] { "", "0.99", "50000.01" })
+            {
+                app.Do("type input_sum_string " + sum);
+                app.Do("tap navigation_button_single");
+                Assert.Contains("Enter a sum from 1.00 to 50000.00", app.Screen);
+                app.Do("tap dialog_positive_button");
+                Assert.Contains("activity SumInputActivity", app.Screen);
+            }
+            app.Do("type input_sum_string 50000");
+            app.Do("tap navigation_button_single");
+            Assert.Contains("activity SpecialCardValidationActivity", app.Screen);
+        }
+
+        [Fact]
+        public void TheLoyaltyCardShowsItsCodeAsDigitsFetchedOnceAndAUsedCodeIsNotShownAgain()
+        {
+            using var app = Guest.OnMainScreen();
+            app.TapCard("Bonus card");
+            app.ReadHints();
+            Assert.Equal(0, BonusCardCodes(app));
+            app.Do("tap search_favorite_item_favorite_button");
+            var code = Field(app.Screen, "card_digital_code");
+            Assert.Matches("^[0-9]{6,}$", code);
+            Assert.Contains("Code for the cashier", app.Screen);
+            Assert.Contains("ImageView#card_qr_code", app.Do("tap search_favorite_item_favorite_button"));
+            Assert.Equal(code, Field(app.Do("tap search_favorite_item_favorite_button"), "card_digital_code"));
+            Assert.Equal(1, BonusCardCodes(app));
+            Assert.True(app.Server.CashierScan(code, 25000).Accepted);
+            app.Do("tap navigation_button_single");
+            app.WaitFor("You got 25 points");
+            app.Do("tap dialog_positive_button");
+            app.TapCard("Bonus card");
+            app.Do("tap search_favorite_item_favorite_button");
+            var next = Field(app.Screen, "card_digital_code");
+            Assert.Matches("^[0-9]{6,}$", next);
+            Assert.NotEqual(code, next);
+        }
+
+        [Fact]
+        public void TheDiscountCardShowsTheGuestsNumberAndReportsTheVisit()
+        {
+            using var app = Guest.OnMainScreen();
+            app.TapCard("Discount card 5%");
+            Assert.Contains("Card number: " + app.Client().PublicId, app.Screen);
+            Assert.Contains("Show this code to the cashier to get 5% off", app.Screen);
+            app.Do("tap navigation_button_single");
+            Assert.Contains("activity MainScreenActivity", app.Screen);
+            app.Sync();
+            app.WaitForPoints(0);
+            Assert.Equal("discountcard", Assert.Single(app.Client().Uses).Type);
+        }
+
+        [Fact]
+        public void APresentIsRedeemedForPointsWithItsCode()
+        {
+            using var server = Guest.NewServer();
+            using var app = WithoutMulticode(server);
+            app.SetPoints(60);
+            app.Sync();
+            app.WaitForPoints(60);
+            app.TapCard("Croissant for 50 points");
+            app.ReadHints();
+            app.Do("tap navigation_button_single");
+            app.Do("tap redeem_now_button");
+            Assert.Contains("Get for 50 points", app.Screen);
+            app.Do("tap dialog_positive_button");
+            Assert.Contains("activity CardValidationActivity", app.Screen);
+            Assert.Contains("ImageView#qr_code_container image=bitmap", app.Screen);
+            app.Do("tap actionButton");
+            Assert.Contains("Has the cashier scanned the code?", app.Screen);
+            app.Do("tap dialog_positive_button");
+            Assert.Contains("activity MainScreenActivity", app.Screen);
+            app.WaitForPoints(10);
+            app.Sync();
+            app.WaitForPoints(10);
+            var use = Assert.Single(app.Client().Uses);
+            Assert.Equal(("present", 102, -50), (use.Type, use.CardId, use.PointsChange));
+        }
+
+        [Fact]
+        public void APresentTheGuestCannotAffordIsRefusedWithItsPrice()
+        {
+            using var server = Guest.NewServer();
+            using var app = WithoutMulticode(server);
+            app.SetPoints(40);
+            app.Sync();
+            app.WaitForPoints(40);
+            app.TapCard("Croissant for 50 points");
+            app.ReadHints();
+            app.Do("tap navigation_button_single");
+            Assert.Contains("Not enough points: the present costs 50", app.Screen);
+            app.Do("tap dialog_positive_button");
+            Assert.Contains("activity CardActivity", app.Screen);
+            app.Sync();
+            Assert.Empty(app.Client().Uses);
+        }
+
+        [Fact]
+        public void PayingWithPointsTakesNoMoreThanTheGuestHas()
+        {
+            using var app = Guest.OnMainScreen();
+            app.TapCard("Pay with points");
+            Assert.Contains("You have no points to pay with", app.Screen);
+            app.Do("tap dialog_positive_button");
+            app.SetPoints(40);
+            app.Sync();
+            app.WaitForPoints(40);
+            app.TapCard("Pay with points");
+            app.Do("tap navigation_button_single");
+            Assert.Contains("You can pay 40.00", app.Screen);
+            app.Do("type input_sum_string 50");
+            app.Do("tap navigation_button_single");
+            Assert.Contains("Not enough points to pay", app.Screen);
+            app.Do("tap dialog_positive_button");
+            app.Do("type input_sum_string 30");
+            app.Do("tap navigation_button_single");
+            Assert.Contains("Get for 30 points", app.Screen);
+            app.Do("tap dialog_positive_button");
+            Assert.Contains("activity CardValidationActivity", app.Screen);
+            app.Do("tap actionButton");
+            app.Do("tap dialog_positive_button");
+            app.WaitForPoints(10);
+            app.Sync();
+            app.WaitForPoints(10);
+            var use = Assert.Single(app.Client().Uses);
+            Assert.Equal(("pay-with-points-card", 3000, -30), (use.Type, use.PurchaseAmount, use.PointsChange));
+        }
+
+        [Fact]
+        public void TheGuestQrCardShowsItsCodeUntilDone()
+        {
+            using var app = Guest.OnMainScreen();
+            app.TapMore("Services");
+            app.TapCard("Guest QR code", "sectionCardsContainerRoot");
+            Assert.Contains("activity CardValidationActivity", app.Screen);
+            Assert.Contains("TextView#validation_title_market \"Guest QR code\"", app.Screen);
+            Assert.Contains("ImageView#qr_code_container image=bitmap", app.Screen);
+            Assert.Contains("activity CardValidationActivity", app.Do("back"));
+            app.Do("tap actionButton");
+            Assert.Contains("activity MainScreenActivity", app.Screen);
+        }
+
+        [Fact]
+        public void SeveralPresentsAreRedeemedTogetherWithTheBonusCard()
+        {
+            using var app = Guest.OnMainScreen();
+            app.SetPoints(150);
+            app.Sync();
+            app.WaitForPoints(150);
+            app.TapCard("Croissant for 50 points");
+            app.ReadHints();
+            Assert.Contains("#multicode_count \"1\"", app.Do("tap multicode_plus_button"));
+            app.Do("back");
+            app.TapCard("Any coffee for 120 points");
+            app.ReadHints();
+            Assert.Contains("Not enough points for these presents", app.Do("tap multicode_plus_button"));
+            app.Do("tap dialog_positive_button");
+            Assert.Contains("#multicode_count \"0\"", app.Screen);
+            app.SetPoints(200);
+            app.Sync();
+            app.WaitForPoints(200);
+            app.Do("tap multicode_plus_button");
+            Assert.Contains("Only one such present can be taken at a time", app.Do("tap multicode_plus_button"));
+            app.Do("tap dialog_positive_button");
+            Assert.Contains("#multicode_count \"1\"", app.Screen);
+            app.Do("back");
+            app.TapCard("Bonus card");
+            Assert.Contains("activity MulticodeCartActivity", app.Screen);
+            Assert.Contains("170 points will be spent", app.Screen);
+            app.Do("tap navigation_button_single");
+            app.ReadHints();
+            Assert.Contains("Croissant for 50 points (1)", app.Screen);
+            Assert.Contains("Any coffee for 120 points (1)", app.Screen);
+            app.Do("tap navigation_button_single");
+            app.Do("tap dialog_positive_button");
+            app.WaitForPoints(30);
+            app.Sync();
+            app.WaitForPoints(30);
+            Assert.Equal(new[] { 102, 103 }, app.Client().Uses.Where(use => use.Type == "present" && use.Accepted).Select(use => use.CardId).OrderBy(id => id));
+        }
+
+        [Fact]
+        public void TheWelcomePresentIsTakenOnceAndLeavesTheMainScreen()
+        {
+            using var app = Guest.OnMainScreen();
+            app.TapCard("Welcome cappuccino");
+            app.ReadHints();
+            app.Do("tap navigation_button_single");
+            app.Do("tap redeem_now_button");
+            app.ReadHints();
+            Assert.Contains("Welcome cappuccino (1)", app.Screen);
+            app.Do("tap navigation_button_single");
+            app.Do("tap dialog_positive_button");
+            Assert.Contains("activity MainScreenActivity", app.Screen);
+            Assert.DoesNotContain("Welcome cappuccino", app.Screen);
+            app.Sync();
+            app.WaitFor("Croissant for 50 points");
+            Assert.DoesNotContain("Welcome cappuccino", app.Do("wait 500"));
+            var use = Assert.Single(app.Client().Uses, u => u.Type == "present");
+            Assert.Equal((101, true), (use.CardId, use.Accepted));
+        }
+    }
+}

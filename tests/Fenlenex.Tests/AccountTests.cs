@@ -95,13 +95,8 @@ namespace Fenlenex.Tests
         {
             using var server = Steps.NewServer();
             server.Catalogue.Features.Add("enter-personal-info-at-first-launch");
-            using var app = new AppOnDevice(server);
-            app.WaitFor("Choose your language");
-            app.Do("pick choice_list 0");
-            app.Do("tap dialog_positive_button");
-            app.WaitFor("Choose your city");
-            app.Do("pick choice_list 0");
-            app.Do("tap dialog_positive_button");
+            server.Catalogue.Partner.AuthorizationEnabled = false;
+            using var app = ToFirstScreen(server);
             app.WaitFor("activity FormActivity");
             app.Do("type answers_input[4] anna@example.com");
             app.Do("tap navigation_button_single");
@@ -113,6 +108,55 @@ namespace Fenlenex.Tests
             var client = Assert.Single(server.Clients);
             Assert.Equal("Anna", client.Answer(1));
             Assert.Equal("anna@example.com", client.Answer(5));
+        }
+
+        [Fact]
+        public void TheWelcomeSlideshowLeadsToTheMainScreenOnTheFirstLaunchOnly()
+        {
+            using var server = Steps.NewServer();
+            server.Catalogue.Features.Add("welcome-screen-slideshow");
+            using var app = ToFirstScreen(server);
+            app.WaitFor("activity SlideshowActivity");
+            Assert.Contains("page 1/3", app.Screen);
+            app.Do("tap navigation_button_single");
+            app.Do("tap navigation_button_single");
+            Assert.Contains("page 3/3", app.Screen);
+            app.Do("tap navigation_button_single");
+            app.WaitFor("activity MainScreenActivity");
+            using var again = app.Restart();
+            again.WaitFor("activity MainScreenActivity");
+            Assert.DoesNotContain("SlideshowActivity", again.Screen);
+        }
+
+        [Fact]
+        public void SigningInWithFacebookFillsTheProfile()
+        {
+            using var server = Steps.NewServer();
+            server.Catalogue.Features.Add("enter-personal-info-at-first-launch");
+            using var app = ToFirstScreen(server);
+            app.WaitFor("activity SocialLoginActivity");
+            app.Do("tap facebook_sign_in_button");
+            app.WaitFor("allow the application to use your profile");
+            app.Do("pick web_view 0");
+            app.WaitFor("activity MainScreenActivity");
+            var client = Assert.Single(server.Clients);
+            Steps.WaitUntil(app, () => client.Answer(5) == "anna.petrova@mail.example");
+            Assert.Equal("Anna", client.Answer(1));
+            Assert.Equal("Petrova", client.Answer(2));
+        }
+
+        [Fact]
+        public void NotNowSkipsTheSignInAndItIsOfferedAgainNextTime()
+        {
+            using var server = Steps.NewServer();
+            server.Catalogue.Features.Add("enter-personal-info-at-first-launch");
+            using var app = ToFirstScreen(server);
+            app.WaitFor("activity SocialLoginActivity");
+            app.Do("tap not_now_button");
+            app.WaitFor("activity MainScreenActivity");
+            Assert.Empty(Assert.Single(server.Clients).Answers);
+            using var again = app.Restart();
+            again.WaitFor("activity SocialLoginActivity");
         }
 
         [Fact]
@@ -199,6 +243,19 @@ namespace Fenlenex.Tests
             Assert.Single(app.Server.Clients).Points = 35;
             app.Do("foreground");
             Steps.WaitForScreen(app, "text_points \"35\"");
+        }
+
+        /// <summary>English and the first city, up to the first screen after them.</summary>
+        static AppOnDevice ToFirstScreen(Server.Host server)
+        {
+            var app = new AppOnDevice(server);
+            app.WaitFor("Choose your language");
+            app.Do("pick choice_list 0");
+            app.Do("tap dialog_positive_button");
+            app.WaitFor("Choose your city");
+            app.Do("pick choice_list 0");
+            app.Do("tap dialog_positive_button");
+            return app;
         }
 
         [Fact]

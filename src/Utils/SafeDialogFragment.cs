@@ -51,6 +51,10 @@ namespace Utils
                     // the next call.
                     Show(ft, Class.SimpleName);
                 }
+                else
+                {
+                    Engine.Instance.MessageCenter.IsMessageShowing = false;
+                }
             }
             catch (Exception e)
             {

@@ -82,6 +82,19 @@ namespace Fenlenex.Tests
         }
 
         [Fact]
+        public void AnOnlyCityIsTakenWithoutAsking()
+        {
+            using var server = Steps.NewServer();
+            server.Catalogue.Districts.RemoveAt(1);
+            using var app = new AppOnDevice(server);
+            app.WaitFor("Choose your language");
+            app.Do("pick choice_list 0");
+            app.Do("tap dialog_positive_button");
+            app.WaitFor("activity MainScreenActivity");
+            Assert.Equal(1, Assert.Single(server.Clients).DistrictId);
+        }
+
+        [Fact]
         public void ClosingTheLanguageQuestionWithoutAnswerClosesTheApp()
         {
             using var app = new AppOnDevice();
@@ -157,6 +170,64 @@ namespace Fenlenex.Tests
             Assert.Empty(Assert.Single(server.Clients).Answers);
             using var again = app.Restart();
             again.WaitFor("activity SocialLoginActivity");
+        }
+
+        [Fact]
+        public void AKnownGuestSignsInWithThePhoneAndTheSmsCode()
+        {
+            using var server = Steps.NewServer();
+            server.EnableSmsRegistration(true);
+            using var app = ToFirstScreen(server);
+            app.WaitFor("activity ExternalRegistrationStartActivity");
+            app.Do("type phone_input +7 (999) 000-00");
+            app.Do("tap navigation_button_single");
+            Assert.Contains("error=\"Please enter a correct phone number\"", app.Screen);
+            app.Do("type phone_input +7 (999) 000-00-01");
+            app.Do("tap navigation_button_single");
+            app.WaitFor("activity SmsAuthorizationActivity");
+            app.Do("type sms_code_input 12");
+            app.Do("tap navigation_button_single");
+            Assert.Contains("sms_code_input \"12\" hint=\"Code\" error=", app.Screen);
+            var code = server.LastSmsCode("+79990000001");
+            app.Do("type sms_code_input " + (code == "1111" ? "2222" : "1111"));
+            app.Do("tap navigation_button_single");
+            app.WaitFor("Wrong code");
+            var client = Assert.Single(server.Clients);
+            Assert.False(client.SmsAuthorized);
+            app.Do("tap dialog_positive_button");
+            app.Do("type sms_code_input " + code);
+            app.Do("tap navigation_button_single");
+            app.WaitFor("activity MainScreenActivity");
+            Assert.True(client.SmsAuthorized);
+            Assert.Equal("Ivan", client.Answer(1));
+        }
+
+        [Fact]
+        public void ANewGuestGivesNameAndEmailBeforeTheSmsCode()
+        {
+            using var server = Steps.NewServer();
+            server.EnableSmsRegistration(true);
+            using var app = ToFirstScreen(server);
+            app.WaitFor("activity ExternalRegistrationStartActivity");
+            app.Do("type phone_input +7 (999) 123-45-67");
+            app.Do("tap navigation_button_single");
+            app.WaitFor("activity ExternalRegistrationFormActivity");
+            app.Do("type name_input Anna Maria Magdalena Petrova");
+            app.Do("type surname_input Petrova");
+            app.Do("type email_input anna@");
+            app.Do("tap navigation_button_single");
+            Assert.Contains("name_input \"Anna Maria Magdalena Petrova\" hint=\"Name\" error=", app.Screen);
+            Assert.Contains("email_input \"anna@\" hint=\"E-mail\" error=", app.Screen);
+            app.Do("type name_input Anna");
+            app.Do("type email_input anna@example.com");
+            app.Do("tap navigation_button_single");
+            app.WaitFor("activity SmsAuthorizationActivity");
+            app.Do("type sms_code_input " + server.LastSmsCode("+79991234567"));
+            app.Do("tap navigation_button_single");
+            app.WaitFor("activity MainScreenActivity");
+            var client = Assert.Single(server.Clients);
+            Assert.Equal("Petrova", client.Answer(2));
+            Steps.WaitUntil(app, () => client.Answer(5) == "anna@example.com");
         }
 
         [Fact]
@@ -243,6 +314,18 @@ namespace Fenlenex.Tests
             Assert.Single(app.Server.Clients).Points = 35;
             app.Do("foreground");
             Steps.WaitForScreen(app, "text_points \"35\"");
+        }
+
+        [Theory]
+        [InlineData("anna@example.com", true)]
+        [InlineData("  anna.petrova@mail.example.co ", true)]
+        [InlineData("anna@example", false)]
+        [InlineData("anna@example.company", false)]
+        [InlineData("an]]na@example.com", false)]
+        [InlineData("anna example@example.com", false)]
+        public void AnEmailMustHaveADomainWithAShortTopLevelPart(string email, bool correct)
+        {
+            Assert.Equal(correct, BackendLibrary.LpBackendUtils.IsEmailCorrect(email));
         }
 
         /// <summary>English and the first city, up to the first screen after them.</summary>

@@ -81,7 +81,7 @@ namespace Fenlenex.Tests
             app.Do("tap dialog_positive_button");
             Assert.Contains("toast \"Thank you. We are sorry and will do better.\"", app.Screen);
             app.Sync();
-            app.WaitForPoints(0);
+            app.WaitUntil(client => client.Feedbacks.Count > 0);
             var feedback = Assert.Single(app.Client().Feedbacks);
             Assert.Equal((2, "The coffee was cold", 2), (feedback.Grade, feedback.Text, feedback.OutletId));
         }

@@ -56,6 +56,23 @@ namespace Fenlenex.Tests
             Assert.Contains("TextView#text_points \"" + points + "\"", app.Screen);
         }
 
+        /// <summary>Waits until the server's state (read under its lock) shows what the app sent.</summary>
+        public static void WaitUntil(this AppOnDevice app, System.Func<Server.Client, bool> sent)
+        {
+            for (var i = 0; i < 150; i++)
+            {
+                lock (app.Server.State.Lock)
+                {
+                    if (sent(app.Client()))
+                    {
+                        return;
+                    }
+                }
+                app.Do("wait 200");
+            }
+            Assert.Fail("the server did not get it");
+        }
+
         /// <summary>Answers OK to each of these messages, in whatever order they come.</summary>
         public static void Acknowledge(this AppOnDevice app, params string[] messages)
         {

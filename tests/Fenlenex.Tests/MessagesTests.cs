@@ -33,6 +33,21 @@ namespace Fenlenex.Tests
         }
 
         [Fact]
+        public void ThePushOfAClosedAppStartsItAnewFromTheNotification()
+        {
+            using var app = Steps.ReadyOnMainScreen();
+            app.Do("back");
+            app.WaitFor("home screen");
+            app.Do("push {\"message\":\"We miss you\"}");
+            var note = Regex.Match(app.Screen, @"notification (-?\d+): Fenlenex: We miss you");
+            Assert.True(note.Success, app.Screen);
+            Assert.Single(app.Server.Clients).Points = 25;
+            app.Do("notification " + note.Groups[1].Value);
+            app.WaitFor("activity MainScreenActivity");
+            Steps.WaitForScreen(app, "text_points \"25\"");
+        }
+
+        [Fact]
         public void APushWhileTheAppIsOpenRefreshesItWithoutANotification()
         {
             using var app = Steps.ReadyOnMainScreen();

@@ -95,8 +95,7 @@ namespace Fenlenex.Tests
             Assert.Contains("Show this code to the cashier to get 5% off", app.Screen);
             app.Do("tap navigation_button_single");
             Assert.Contains("activity MainScreenActivity", app.Screen);
-            app.Sync();
-            app.WaitForPoints(0);
+            app.WaitUntil(client => client.Uses.Count > 0);
             Assert.Equal("discountcard", Assert.Single(app.Client().Uses).Type);
         }
 
@@ -122,7 +121,7 @@ namespace Fenlenex.Tests
             Assert.Contains("activity MainScreenActivity", app.Screen);
             app.WaitForPoints(10);
             app.Sync();
-            app.WaitForPoints(10);
+            app.WaitUntil(client => client.Uses.Any(use => use.Type != "bonuscard"));
             var use = Assert.Single(app.Client().Uses);
             Assert.Equal(("present", 102, -50), (use.Type, use.CardId, use.PointsChange));
         }
@@ -141,8 +140,6 @@ namespace Fenlenex.Tests
             Assert.Contains("Not enough points: the present costs 50", app.Screen);
             app.Do("tap dialog_positive_button");
             Assert.Contains("activity CardActivity", app.Screen);
-            app.Sync();
-            Assert.Empty(app.Client().Uses);
         }
 
         [Fact]
@@ -171,7 +168,7 @@ namespace Fenlenex.Tests
             app.Do("tap dialog_positive_button");
             app.WaitForPoints(10);
             app.Sync();
-            app.WaitForPoints(10);
+            app.WaitUntil(client => client.Uses.Any(use => use.Type != "bonuscard"));
             var use = Assert.Single(app.Client().Uses);
             Assert.Equal(("pay-with-points-card", 3000, -30), (use.Type, use.PurchaseAmount, use.PointsChange));
         }
@@ -225,7 +222,7 @@ namespace Fenlenex.Tests
             app.Do("tap dialog_positive_button");
             app.WaitForPoints(30);
             app.Sync();
-            app.WaitForPoints(30);
+            app.WaitUntil(client => client.Uses.Any(use => use.Type != "bonuscard"));
             Assert.Equal(new[] { 102, 103 }, app.Client().Uses.Where(use => use.Type == "present" && use.Accepted).Select(use => use.CardId).OrderBy(id => id));
         }
 

@@ -55,6 +55,18 @@ namespace Fenlenex.Tests
             Assert.Contains("activity MainScreenActivity", app.Screen);
         }
 
+        [Theory]
+        [InlineData("https://www.facebook.com/fenlenexcoffee", true)]
+        [InlineData("http://vk.com", true)]
+        [InlineData("https://instagram.com/fenlenex.coffee", true)]
+        [InlineData("https://m.facebook.com/fenlenexcoffee", false)]
+        [InlineData("https://facebook.com.example/fenlenex", false)]
+        [InlineData("ftp://vk.com/fenlenex_coffee", false)]
+        public void OnlyTheSocialNetworksOwnAddressesOpenAsSocialLinks(string url, bool social)
+        {
+            Assert.Equal(social, BackendLibrary.LpBackend.IsCorrectWebLink(url, new[] { "facebook\\.com", "instagram\\.com", "vk\\.com", "twitter\\.com" }));
+        }
+
         [Fact]
         public void FinishingTheQuizOnItsPageClosesItAndCreditsTheReward()
         {

@@ -280,6 +280,8 @@ namespace Android.App
         // Takes an activity off the stack: pause, stop, destroy as far as it got; its dialogs go with its window.
         static void RemoveActivity(Activity activity, bool resumeNext)
         {
+            // On a phone the leaving activity's committed fragments are in place long before it is torn down.
+            (activity as Android.Support.V4.App.FragmentActivity)?.SupportFragmentManager.ExecutePendingTransactions();
             bool wasTop = Top == activity;
             if (activity.state == Activity.State.Resumed)
                 activity.PerformPause();

@@ -7,6 +7,7 @@ namespace Android.App
     {
         Android.Views.Window window;
         bool created;
+        bool hidden;
         bool cancelable = true;
         string title;
 
@@ -72,7 +73,14 @@ namespace Android.App
                 return;
             }
             if (IsShowing)
+            {
+                if (hidden)
+                {
+                    hidden = false;
+                    AppRuntime.AddDialog(this);
+                }
                 return;
+            }
             if (!created)
             {
                 created = true;
@@ -84,9 +92,10 @@ namespace Android.App
             ShowEvent?.Invoke(this, System.EventArgs.Empty);
         }
 
+        /// <summary>As on Android the dialog stays showing, only out of sight: Show brings it back, Dismiss still dismisses it.</summary>
         public virtual void Hide()
         {
-            IsShowing = false;
+            hidden = IsShowing;
             AppRuntime.RemoveDialog(this);
         }
 
@@ -100,6 +109,7 @@ namespace Android.App
             if (!IsShowing && !AppRuntime.Dialogs.Contains(this))
                 return;
             IsShowing = false;
+            hidden = false;
             AppRuntime.RemoveDialog(this);
             OnStop();
             DismissEvent?.Invoke(this, System.EventArgs.Empty);

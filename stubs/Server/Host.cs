@@ -60,6 +60,7 @@ namespace Server
             Trace = Environment.GetEnvironmentVariable("FENLENEX_SERVER_TRACE") == "1";
             Catalogue = catalogue;
             State = new State();
+            State.ClockOffset = 0;
             State.PartnerInfoVersion = catalogue.Partner.Version;
             State.ProcessesVersion = catalogue.DigitalOrdering.ProcessesVersion;
             State.SmsRegistration = catalogue.ExternalIntegration != null && catalogue.ExternalIntegration.Enabled;
@@ -277,6 +278,15 @@ namespace Server
         public void SetMember(string network, string userOrToken, string groupId, bool member = true)
         {
             Social.SetMember(network, userOrToken, groupId, member);
+        }
+
+        /// <summary>
+        /// Lets time pass on the servers' side: their clock (the time they report to the app)
+        /// moves ahead by this much.
+        /// </summary>
+        public void MoveClock(TimeSpan by)
+        {
+            State.ClockOffset += (long)by.TotalMilliseconds;
         }
 
         public List<SmsMessage> SentSms

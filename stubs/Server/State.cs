@@ -91,9 +91,14 @@ namespace Server
             return Clients.Values.FirstOrDefault(client => client.PublicId == publicId);
         }
 
+        /// <summary>
+        /// How far the servers' clock is ahead of the real one (Host.MoveClock: time passing).
+        /// </summary>
+        public static long ClockOffset;
+
         public static long Now
         {
-            get { return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(); }
+            get { return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + ClockOffset; }
         }
     }
 

@@ -96,5 +96,49 @@ namespace Fenlenex.Tests
             app.Do("tap dialog_positive_button");
             Assert.Contains("toast \"Thank you! We are glad you liked it.\"", app.Screen);
         }
+
+        [Fact]
+        public void ACommentMostlyOfDigitsAndSignsIsNoComment()
+        {
+            var comments = new[] { "great food", "Кофе был холодный", "ok!!!!!", "5 5 5", "", null };
+            Assert.Equal(new[] { true, true, false, false, false, false }, comments.Select(BackendLibrary.LpBackendUtils.IsFeedbackCommentAdequate));
+        }
+
+        [Fact]
+        public void AfterAPresentAGuestOfAnHourIsAskedToRateTheAppOnTheStore()
+        {
+            using var server = Guest.NewServer();
+            server.Catalogue.Features.Remove("multicode");
+            using var app = Guest.OnMainScreen(server);
+            lock (server.State.Lock)
+            {
+                app.Client().Points = 120;
+                app.Client().Visits = 3;
+            }
+            app.Sync();
+            app.WaitForPoints(120);
+            app.TapCard("Croissant for 50 points");
+            app.ReadHints();
+            app.Do("tap navigation_button_single");
+            app.Do("tap redeem_now_button");
+            app.Do("tap dialog_positive_button");
+            app.Do("tap actionButton");
+            app.Do("tap dialog_positive_button");
+            Assert.DoesNotContain("Please rate it in the store", app.Do("wait 500"));
+            server.MoveClock(System.TimeSpan.FromHours(2));
+            app.Sync();
+            app.WaitForPoints(70);
+            app.TapCard("Croissant for 50 points");
+            app.Do("tap navigation_button_single");
+            app.Do("tap redeem_now_button");
+            app.Do("tap dialog_positive_button");
+            app.Do("tap actionButton");
+            app.Do("tap dialog_positive_button");
+            app.WaitFor("Do you like the app? Please rate it in the store.");
+            Assert.Contains("Button#action_button \"Don't ask again\"", app.Screen);
+            Assert.Contains("dat=https://play.google.com/store/apps/details?id=com.syvetor.partner.fenlenex", app.Do("tap dialog_positive_button"));
+            app.Do("back");
+            app.WaitUntil(client => client.RateAppAnswer != null);
+        }
     }
 }

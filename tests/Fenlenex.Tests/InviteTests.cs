@@ -87,5 +87,12 @@ namespace Fenlenex.Tests
             app.WaitUntil(client => client.Posts.Count > 0);
             Assert.Equal("vk", Assert.Single(app.Client().Posts).Network);
         }
+
+        [Fact]
+        public void APromoCodeIsUpToNineDigits()
+        {
+            var codes = new[] { " 555555 ", "123456789", "1234567890", "12ab", "", null };
+            Assert.Equal(new[] { true, true, false, false, false, false }, codes.Select(BackendLibrary.Backend.EngineFolder.Engine.IsCorrectPromoCode));
+        }
     }
 }

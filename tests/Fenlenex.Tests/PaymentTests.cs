@@ -179,6 +179,7 @@ namespace Fenlenex.Tests
                 app.WaitFor(decline);
                 app.Do("back");
                 app.Server.ApprovePayments(true, gateway);
+                app.Do("wait 1000");
                 app.Do("tap card_another");
                 app.WaitFor("Yandex.Money Payment to shop 151");
                 app.Do("pick card_browser 0");
@@ -198,7 +199,8 @@ namespace Fenlenex.Tests
                 app.Do("tap pay_button");
             }
             Assert.Contains("Thank you! 1500.00 ₽ is paid.", Result(app));
-            Assert.Equal(new[] { "NOT_ALLOWED", "SUCCEEDED" }, app.Server.State.Payments.Select(p => p.Status));
+            // The app asks for the status of a Yandex payment only from its success page.
+            Assert.Equal(new[] { gate == "YANDEX_MONEY" ? "IN_PROGRESS" : "NOT_ALLOWED", "SUCCEEDED" }, app.Server.State.Payments.Select(p => p.Status));
             Assert.Single(app.Server.State.BillPayments);
         }
 

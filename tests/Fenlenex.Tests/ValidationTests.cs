@@ -246,5 +246,19 @@ namespace Fenlenex.Tests
             var use = Assert.Single(app.Client().Uses, u => u.Type == "present");
             Assert.Equal((101, true), (use.CardId, use.Accepted));
         }
+
+        [Fact]
+        public void AnEnteredSumIsReadWithEitherSeparatorAndRefusedWhenItIsNoSum()
+        {
+            Assert.Equal(1250, new BackendLibrary.Backend.ModelFolder.PurchaseAmount("12,5", 100).Amount);
+            Assert.Equal(1275, new BackendLibrary.Backend.ModelFolder.PurchaseAmount(" 12.75 ", 100).Amount);
+            foreach (var sum in new[] { "", "12a", "-5", "1e3", "99999999999" })
+            {
+                Assert.Throws<System.ArgumentException>(() => new BackendLibrary.Backend.ModelFolder.PurchaseAmount(sum, 100));
+            }
+            Assert.Equal("12.50", BackendLibrary.Backend.ModelFolder.PurchaseAmount.IncreaseCurrencyRanc(1250, 100));
+            var card = new BackendLibrary.Backend.ModelFolder.Cards.LoyaltyCards.BonusCard { PurchaseMin = 100, PurchaseMax = 5000000, Multiplier = 100 };
+            Assert.Equal(new[] { false, true, true, false }, new[] { 99, 100, 5000000, 5000001 }.Select(amount => card.IsCorrectBonusCardSum(new BackendLibrary.Backend.ModelFolder.PurchaseAmount(amount))));
+        }
     }
 }

@@ -1,6 +1,8 @@
-// Stand-in of Xamarin.Facebook: no Facebook account on the device; Facebook screens answer through the stand-in FacebookActivity, cancelled unless a test set an AccessToken.
+// Stand-in of Xamarin.Facebook: no Facebook account on the device; Facebook screens answer through the stand-in FacebookActivity, cancelled unless a test set an AccessToken (a Like asks the server's Facebook stand-in).
 using System;
 using System.Collections.Generic;
+using System.Net.Http;
+using System.Text.RegularExpressions;
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -112,12 +114,14 @@ namespace Xamarin.Facebook
         {
             base.OnCreate(savedInstanceState);
             var token = AccessToken.CurrentAccessToken;
+            var liked = false;
             var data = new Intent();
             var result = new Bundle();
             switch (Intent.GetStringExtra(ExtraAction))
             {
                 case ActionLike:
-                    result.PutBoolean("object_is_liked", token != null);
+                    liked = token != null || LikedOnFacebook(Intent.GetStringExtra("object_id"));
+                    result.PutBoolean("object_is_liked", liked);
                     break;
                 case ActionShare:
                     if (token != null)
@@ -128,8 +132,38 @@ namespace Xamarin.Facebook
                     break;
             }
             data.PutExtra(ResultArgs, result);
-            SetResult(token != null ? Result.Ok : Result.Canceled, data);
+            SetResult(token != null || liked ? Result.Ok : Result.Canceled, data);
             Finish();
+        }
+
+        // The Like dialog signs the person in on the server's Facebook stand-in and reads whether they like the page (only a test sets that there).
+        private static bool LikedOnFacebook(string objectId)
+        {
+            var outside = System.Environment.GetEnvironmentVariable("FENLENEX_OUTSIDE_URL");
+            if (string.IsNullOrEmpty(outside) || string.IsNullOrEmpty(objectId))
+            {
+                return false;
+            }
+            outside = outside.TrimEnd('/');
+            try
+            {
+                using (var http = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }))
+                {
+                    var signIn = http.PostAsync(outside + "/www.facebook.com/dialog/oauth?response_type=token&redirect_uri=" + Uri.EscapeDataString("fbconnect://success"), new StringContent("")).Result;
+                    var accessToken = Regex.Match(signIn.Headers.Location?.ToString() ?? "", "access_token=([^&]+)").Groups[1].Value;
+                    if (accessToken.Length == 0)
+                    {
+                        return false;
+                    }
+                    var groups = http.GetStringAsync(outside + "/graph.facebook.com/me/groups?access_token=" + Uri.EscapeDataString(accessToken)).Result;
+                    var page = objectId.TrimEnd('/').Substring(objectId.TrimEnd('/').LastIndexOf('/') + 1);
+                    return Regex.IsMatch(groups, "\"id\"\\s*:\\s*\"" + Regex.Escape(page) + "\"");
+                }
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
     }
 }

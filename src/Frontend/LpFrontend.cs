@@ -1260,7 +1260,7 @@ namespace Frontend
 
         public void PerformAppleOrAndroidPay()
         {
-            ShowScreenNotAvailable("Android Pay");
+            RunOnMainThread(() => BaseActivity.GetAliveActivities().OfType<DigitalOrderingCheckoutActivity>().LastOrDefault()?.RequestAndroidPay());
         }
 
         public void ShowBillingsListScreen()

@@ -277,6 +277,7 @@ namespace Device
                 case "permission": Permission(Arg(1), words.Count > 2 ? words[2] : null); break;
                 case "notification": OpenNotification(int.Parse(Arg(1))); break;
                 case "online": Online(Arg(1) != "off"); break;
+                case "wallet": Android.Gms.Wallet.WalletClass.ApprovedPaymentToken = Arg(1) == "decline" ? null : Arg(1); break;
                 default: throw new ArgumentException("unknown command '" + words[0] + "' (help lists them)");
             }
             return Screen();

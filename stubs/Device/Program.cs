@@ -26,6 +26,7 @@ namespace Device
   permission grant|deny|never [name]   answer the permission prompt (or set it in the settings)
   notification <id>           tap a notification
   online on|off               switch the network
+  wallet <token>|decline      the Google Pay sheet pays with this token (a test's own approval) or is closed
   quit";
 
         public static int Main(string[] args)

@@ -226,6 +226,37 @@ namespace Fenlenex.Tests
             Assert.Contains("Thank you! 4200.00 ₽ is paid.", Result(app));
         }
 
+        [Fact]
+        public void AnOrderIsPaidWithAndroidPayOnceTheWalletGivesAToken()
+        {
+            using var server = Guest.NewServer();
+            server.Catalogue.DigitalOrdering.Processes.Single(p => p.Type == "PICKUP").Defaults.PaymentTypes.Add("ANDROID_PAY");
+            server.PaymentGate = "STRIPE";
+            using var app = Guest.OnMainScreen(server);
+            app.TapCard("Order online");
+            app.WaitFor("How would you like to get your order?");
+            app.Do("pick radio_group 1");
+            app.Do("pick place_container 0");
+            app.WaitFor("activity DigitalOrderingMainActivity");
+            app.TapCard("Bakery", "recycler_view");
+            app.TapCard("Croissant", "categoryRecycler");
+            app.Do("tap action_button");
+            app.Do("tap cart_panel");
+            app.Do("tap cart_order");
+            app.Do("type answers_input Ivan");
+            app.Do("pick payment_type_group 2");
+            app.Do("tap pay_button");
+            Assert.Contains("activity DigitalOrderingCheckoutActivity", app.Do("wait 500"));
+            Assert.Empty(server.State.DoOrders);
+            app.Do("wallet tok_visa");
+            server.ApprovePayments(true, "stripe");
+            app.Do("wait 1000");
+            app.Do("tap pay_button");
+            app.WaitFor("is accepted!");
+            Assert.Equal("ANDROID_PAY", Assert.Single(server.State.DoOrders).PaymentType);
+            Assert.Equal("SUCCEEDED", Assert.Single(server.State.Payments).Status);
+        }
+
         [Theory]
         [InlineData("4111 1111 1111 1111", true)]
         [InlineData("5555555555554444", true)]

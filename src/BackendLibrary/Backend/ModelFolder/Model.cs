@@ -234,7 +234,7 @@ namespace BackendLibrary.Backend.ModelFolder
         public long LastRateOnMarketAskTimestamp { get; set; }
 
         [DataMember]
-        public RateAppOnMarketAnswerType RateAppOnMarketAnswer { get; set; }
+        public RateAppOnMarketAnswerType? RateAppOnMarketAnswer { get; set; }
 
         [DataMember]
         public UpdateInfo SavedForceUpdateInfo { get; set; }

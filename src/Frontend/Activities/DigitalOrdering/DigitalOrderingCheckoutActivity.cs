@@ -1,18 +1,25 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Android.App;
+using Android.Content;
 using Android.Content.PM;
+using Android.Gms.Wallet;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
 using BackendLibrary;
+using BackendLibrary.Backend.EngineFolder;
 using BackendLibrary.Backend.ModelFolder.Forms;
 using BackendLibrary.Backend.PaymentProcessing.Internal;
+using BackendLibrary.Backend.PaymentProcessing.PaymentIntent;
 using BackendLibrary.FormProxy;
 using BackendLibrary.LogFolder;
 using BackendLibrary.Utils.i18n;
 using Modules.NativeForms;
+using Newtonsoft.Json.Linq;
+using Stripe;
 using TorriDor;
 using TorriDor.Modules.DigitalOrdering;
 
@@ -26,6 +33,8 @@ namespace Frontend.Activities.DigitalOrdering
     [Activity(Theme = "@style/SyveTorTheme", ScreenOrientation = ScreenOrientation.Portrait)]
     public class DigitalOrderingCheckoutActivity : DigitalOrderingBaseActivity
     {
+        private const int AndroidPayRequestCode = 4201;
+
         private DOOrder _order;
         private bool _isDelivery;
 
@@ -317,6 +326,67 @@ namespace Frontend.Activities.DigitalOrdering
             var paymentType = SelectedPaymentType();
             var card = paymentType == DOEngine.PaymentTypes.BankCardApp ? SelectedBankCard() : null;
             _order.Pay(date, time, paymentType, _formProxies, card, _isDelivery ? _addressSecondLine.Text : null);
+        }
+
+        /// <summary>
+        /// Android Pay: the wallet's payment sheet gives a card token of the gateway, with which
+        /// the order is paid as with a saved card.
+        /// </summary>
+        public void RequestAndroidPay()
+        {
+            var request = new JObject
+            {
+                ["apiVersion"] = 2,
+                ["apiVersionMinor"] = 0,
+                ["allowedPaymentMethods"] = new JArray(new JObject
+                {
+                    ["type"] = "CARD",
+                    ["parameters"] = new JObject
+                    {
+                        ["allowedAuthMethods"] = new JArray("PAN_ONLY", "CRYPTOGRAM_3DS"),
+                        ["allowedCardNetworks"] = new JArray("VISA", "MASTERCARD")
+                    },
+                    ["tokenizationSpecification"] = new JObject
+                    {
+                        ["type"] = "PAYMENT_GATEWAY",
+                        ["parameters"] = new JObject
+                        {
+                            ["gateway"] = "stripe",
+                            ["stripe:publishableKey"] = StripeClient.DefaultPublishableKey
+                        }
+                    }
+                }),
+                ["transactionInfo"] = new JObject
+                {
+                    ["totalPriceStatus"] = "FINAL",
+                    ["totalPrice"] = Engine.Instance.PaymentProcessingModel.Amount.ToString("0.00", CultureInfo.InvariantCulture)
+                }
+            };
+
+            var paymentsClient = WalletClass.GetPaymentsClient(this, new WalletClass.WalletOptions.Builder()
+                .SetEnvironment(LpBackend.Instance.PlatformConfiguration.IsDebugConfiguration ? WalletConstants.EnvironmentTest : WalletConstants.EnvironmentProduction)
+                .Build());
+            AutoResolveHelper.ResolveTask(paymentsClient.LoadPaymentData(PaymentDataRequest.FromJson(request.ToString())), this, AndroidPayRequestCode);
+        }
+
+        /// <summary>
+        /// A closed payment sheet pays nothing; the user stays on the checkout.
+        /// </summary>
+        protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
+        {
+            base.OnActivityResult(requestCode, resultCode, data);
+            if (requestCode != AndroidPayRequestCode || resultCode != Result.Ok)
+            {
+                return;
+            }
+
+            var paymentData = PaymentData.GetFromIntent(data);
+            var token = paymentData == null ? null : (string)JObject.Parse(paymentData.ToJson()).SelectToken("paymentMethodData.tokenizationData.token");
+            var paymentModel = Engine.Instance.PaymentProcessingModel;
+            paymentModel.IsAppleOrAndroidPay = true;
+            paymentModel.AppleOrAndroidToken = token;
+            LpBackend.Instance.Frontend.ShowLoadingIndicator(I18N.PLEASE_WAIT);
+            Engine.ScheduleTaskImmediately(new PaymentIntentTask(null, false));
         }
 
         #endregion

@@ -122,7 +122,10 @@ namespace BackendLibrary.Backend.Network.Requests
                 WriteValueElement("device-token", model.DeviceToken);
             }
 
-            WriteValueElement("rate-app-answer", ToKebabCase(model.RateAppOnMarketAnswer.ToString()));
+            if (model.RateAppOnMarketAnswer.HasValue)
+            {
+                WriteValueElement("rate-app-answer", ToKebabCase(model.RateAppOnMarketAnswer.Value.ToString()));
+            }
 
             if (model.OpenUrlTriggerCardId != 0)
             {

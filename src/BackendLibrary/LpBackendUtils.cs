@@ -767,7 +767,6 @@ namespace BackendLibrary
             }
 
             var isTheLastShowLongEnough = LpDateTime.DateTimeTotalMillis(LpDateTime.ServerUtcNow) - Engine.Instance.Model.LastRateOnMarketAskTimestamp > 24*3600*1000;
-            System.IO.File.AppendAllText("/tmp/jobs2/dbg.txt", "rate: install=" + isFirstInstallTimeShow + " diff=" + (LpDateTime.DateTimeTotalMillis(LpDateTime.ServerUtcNow) - Engine.Instance.Model.FirstInstallTimestamp) + " last=" + isTheLastShowLongEnough + " start=" + (presentId != Engine.Instance.Model.StartPresentId) + " ask=" + Engine.Instance.Model.AskToLeaveMarketFeedback + " feat=" + IsFeatureActive("leave-comment-in-market") + "\n");
             return isFirstInstallTimeShow &&
                    isTheLastShowLongEnough &&
                    presentId != Engine.Instance.Model.StartPresentId &&

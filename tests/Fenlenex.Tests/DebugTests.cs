@@ -1,4 +1,6 @@
+using System.Linq;
 using Xunit;
+using LpServer = BackendLibrary.Backend.ModelFolder.Server;
 
 namespace Fenlenex.Tests
 {
@@ -11,19 +13,35 @@ namespace Fenlenex.Tests
             app.WaitFor("activity DebugActivity");
         }
 
+        /// <summary>After a wipe the app asks for the language and city again, as on its first launch.</summary>
+        static void ChooseLanguageAndCity(AppOnDevice app)
+        {
+            app.WaitFor("Choose your language");
+            app.Do("pick choice_list 0");
+            app.Do("tap dialog_positive_button");
+            app.WaitFor("Choose your city");
+            app.Do("pick choice_list 0");
+            app.Do("tap dialog_positive_button");
+            app.WaitFor("activity MainScreenActivity");
+        }
+
         [Fact]
-        public void TheDebugScreenSyncsAndClearsTheCache()
+        public void TheDebugScreenSyncsSendsTheLogsAndClearsTheCache()
         {
             using var app = Steps.ReadyOnMainScreen();
-            Assert.Single(app.Server.Clients).Points = 77;
+            var client = Assert.Single(app.Server.Clients);
+            client.Points = 77;
             OpenDebugScreen(app);
             app.Do("tap do_sync_butt");
             app.Do("back");
             Steps.WaitForScreen(app, "text_points \"77\"");
             OpenDebugScreen(app);
+            app.Do("tap send_logs_butt");
+            Steps.WaitUntil(app, () => app.Server.LogBatches.Any(batch => batch.PublicId == client.PublicId), "the kept logs");
             app.Do("tap clear_cache_butt");
-            app.Do("wait 4000");
-            Assert.True(false, app.Screen);
+            ChooseLanguageAndCity(app);
+            Assert.Equal(2, app.Server.Clients.Count);
+            Steps.WaitForScreen(app, "text_points \"0\"");
         }
 
         [Fact]
@@ -34,11 +52,25 @@ namespace Fenlenex.Tests
             OpenDebugScreen(app);
             app.Do("type server_url_etxt " + other.BaseUrl + "/lp");
             app.Do("tap change_persistence_fields_butt");
-            app.WaitFor("Choose your language");
+            ChooseLanguageAndCity(app);
             Assert.Single(app.Server.Clients);
-            app.Do("pick choice_list 0");
-            app.Do("tap dialog_positive_button");
-            Steps.WaitUntil(app, () => other.Clients.Count == 1, "a client on the other server");
+            var client = Assert.Single(other.Clients);
+            Assert.Equal(1, client.DistrictId);
+            client.Points = 55;
+            using var again = app.Restart();
+            again.WaitFor("activity MainScreenActivity");
+            Steps.WaitForScreen(again, "text_points \"55\"");
+        }
+
+        [Fact]
+        public void ATypedServerUrlIsTakenAsItsPostOrPingAddress()
+        {
+            Assert.Same(LpServer.RELEASE_SERVER, LpServer.GetServerByUrl(" "));
+            Assert.Same(LpServer.RELEASE_SERVER, LpServer.GetServerByUrl(LpServer.RELEASE_SERVER.UrlGet + "/"));
+            var typed = LpServer.GetServerByUrl(" http://partner.example:8080/lp/ping ");
+            Assert.Equal("http://partner.example:8080/lp", typed.UrlPost);
+            Assert.Equal("http://partner.example:8080/lp/ping", typed.UrlGet);
+            Assert.Equal("http://partner.example:8080/lp", LpServer.GetServerByUrl("http://partner.example:8080/lp/").UrlPost);
         }
     }
 }

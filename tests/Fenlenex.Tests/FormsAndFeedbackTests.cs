@@ -138,7 +138,7 @@ namespace Fenlenex.Tests
             Assert.Contains("Button#action_button \"Don't ask again\"", app.Screen);
             Assert.Contains("dat=https://play.google.com/store/apps/details?id=com.syvetor.partner.fenlenex", app.Do("tap dialog_positive_button"));
             app.Do("back");
-            app.WaitUntil(client => client.RateAppAnswer != null);
+            app.WaitUntil(client => client.RateAppAnswer == "agree");
         }
     }
 }

@@ -119,12 +119,6 @@ namespace BackendLibrary.Backend.EngineFolder
                 };
                 PersistenceCache.SavePersistenceFields();
             }
-            else if (Server.IsOnOtherBase(PersistenceFields.ServerUrl))
-            {
-                // A known server saved under another FENLENEX_SERVER_URL follows the setting.
-                PersistenceFields.ServerUrl = Server.RELEASE_SERVER.UrlPost;
-                PersistenceCache.SavePersistenceFields();
-            }
             Analytics = new Analytics();
             MessageCenter = new MessageCenter();
         }

@@ -164,13 +164,16 @@ namespace BackendLibrary.Backend.EngineFolder
         }
 
         /// <summary>
-        /// Debug screen: the engine stops (saving its state first), every cache is deleted and the
-        /// loading starts over from the loading screen.
+        /// Debug screen: the engine stops (saving its state first), every cache and the language and
+        /// city chosen from the old server's lists are deleted, and a first launch starts from the
+        /// loading screen.
         /// </summary>
         public static void ClearCacheFromDebug()
         {
             Engine.Instance.Stop();
             DeleteFilesInCache(true, true, true, true, true, true, false);
+            Engine.Instance.PersistenceFields.SelectedLanguageId = 0;
+            Engine.Instance.PersistenceFields.SelectedCityId = 0;
             PersistenceCache.SavePersistenceFields();
             LpBackend.Instance.Frontend.ClearCacheFromDebug();
             LpBackend.Instance.Frontend.RestartApplication();

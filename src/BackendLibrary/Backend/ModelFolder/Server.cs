@@ -85,21 +85,6 @@ namespace BackendLibrary.Backend.ModelFolder
         }
 
         /// <summary>
-        /// Whether the url is a loyalty server address (POST or ping) under another base address than
-        /// the setting's.
-        /// </summary>
-        public static bool IsOnOtherBase(string url)
-        {
-            if (string.IsNullOrWhiteSpace(url))
-            {
-                return false;
-            }
-            url = url.Trim().TrimEnd('/');
-            var isLoyaltyAddress = url.EndsWith(LoyaltyPath) || url.EndsWith(LoyaltyPath + PingPath);
-            return isLoyaltyAddress && !url.StartsWith(BaseUrl + LoyaltyPath);
-        }
-
-        /// <summary>
         /// Root of the site the server url belongs to (scheme, host and port; the setting's base
         /// address for the known servers).
         /// </summary>

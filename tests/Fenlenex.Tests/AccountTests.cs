@@ -7,18 +7,6 @@ namespace Fenlenex.Tests
     /// <summary>Steps many jobs share: the main screen after a first launch, waiting on what the screen or the server shows.</summary>
     internal static class Steps
     {
-        /// <summary>A fresh server a test may set up before the app first reaches it.</summary>
-        public static Server.Host NewServer()
-        {
-            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            var server = Server.Host.Start(port);
-            server.Verbose = false;
-            return server;
-        }
-
         /// <summary>First launch, the location question answered (deny or grant), the hints closed.</summary>
         public static AppOnDevice ReadyOnMainScreen(Server.Host server = null, string location = "deny")
         {
@@ -84,7 +72,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void AnOnlyCityIsTakenWithoutAsking()
         {
-            using var server = Steps.NewServer();
+            using var server = AppOnDevice.NewServer();
             server.Catalogue.Districts.RemoveAt(1);
             using var app = new AppOnDevice(server);
             app.WaitFor("Choose your language");
@@ -106,7 +94,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void TheFirstLaunchAsksForTheProfileUntilTheRequiredNameIsGiven()
         {
-            using var server = Steps.NewServer();
+            using var server = AppOnDevice.NewServer();
             server.Catalogue.Features.Add("enter-personal-info-at-first-launch");
             server.Catalogue.Partner.AuthorizationEnabled = false;
             using var app = ToFirstScreen(server);
@@ -126,7 +114,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void TheWelcomeSlideshowLeadsToTheMainScreenOnTheFirstLaunchOnly()
         {
-            using var server = Steps.NewServer();
+            using var server = AppOnDevice.NewServer();
             server.Catalogue.Features.Add("welcome-screen-slideshow");
             using var app = ToFirstScreen(server);
             app.WaitFor("activity SlideshowActivity");
@@ -144,7 +132,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void SigningInWithFacebookFillsTheProfile()
         {
-            using var server = Steps.NewServer();
+            using var server = AppOnDevice.NewServer();
             server.Catalogue.Features.Add("enter-personal-info-at-first-launch");
             using var app = ToFirstScreen(server);
             app.WaitFor("activity SocialLoginActivity");
@@ -161,7 +149,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void NotNowSkipsTheSignInAndItIsOfferedAgainNextTime()
         {
-            using var server = Steps.NewServer();
+            using var server = AppOnDevice.NewServer();
             server.Catalogue.Features.Add("enter-personal-info-at-first-launch");
             using var app = ToFirstScreen(server);
             app.WaitFor("activity SocialLoginActivity");
@@ -175,7 +163,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void AKnownGuestSignsInWithThePhoneAndTheSmsCode()
         {
-            using var server = Steps.NewServer();
+            using var server = AppOnDevice.NewServer();
             server.EnableSmsRegistration(true);
             using var app = ToFirstScreen(server);
             app.WaitFor("activity ExternalRegistrationStartActivity");
@@ -205,7 +193,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void ANewGuestGivesNameAndEmailBeforeTheSmsCode()
         {
-            using var server = Steps.NewServer();
+            using var server = AppOnDevice.NewServer();
             server.EnableSmsRegistration(true);
             using var app = ToFirstScreen(server);
             app.WaitFor("activity ExternalRegistrationStartActivity");
@@ -233,7 +221,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void ThePhoneIsConfirmedWithTheCodeFromTheSms()
         {
-            using var server = Steps.NewServer();
+            using var server = AppOnDevice.NewServer();
             server.Catalogue.PhoneConfirmation.Required = true;
             using var app = Steps.ReadyOnMainScreen(server);
             app.WaitFor("Confirm your phone number to keep your points safe");
@@ -266,7 +254,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void PointsOfAnOldPhoneMoveHereByTheEmailOfItsProfile()
         {
-            using var server = Steps.NewServer();
+            using var server = AppOnDevice.NewServer();
             var old = new Server.Client { Id = "cl-old-phone", PublicId = 99001, PartnerId = server.Catalogue.PartnerId, LanguageId = 1, DistrictId = 1, Points = 120 };
             old.Answers[5] = new Server.PersonalAnswer { QuestionId = 5, Type = "edit-email", Value = "anna@example.com" };
             lock (server.State.Lock)

@@ -26,8 +26,7 @@ namespace Fenlenex.Tests
         public AppOnDevice(Server.Host server = null, string dataDir = null)
         {
             _ownServer = server == null;
-            Server = server ?? global::Server.Host.Start(FreePort());
-            Server.Verbose = false;
+            Server = server ?? NewServer();
             DataDir = dataDir ?? Directory.CreateTempSubdirectory("fenlenex-device-").FullName;
             var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Device.dll") + "\"")
             {
@@ -158,13 +157,16 @@ namespace Fenlenex.Tests
             }
         }
 
-        static int FreePort()
+        /// <summary>A fresh server on a free port, which a test may set up before the app first reaches it.</summary>
+        public static Server.Host NewServer()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             var port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            return port;
+            var server = global::Server.Host.Start(port);
+            server.Verbose = false;
+            return server;
         }
 
         public void Dispose()

@@ -48,7 +48,7 @@ namespace Fenlenex.Tests
         public void TheDebugScreenPointsTheAppAtAnotherServer()
         {
             using var app = Steps.ReadyOnMainScreen();
-            using var other = Steps.NewServer();
+            using var other = AppOnDevice.NewServer();
             OpenDebugScreen(app);
             app.Do("type server_url_etxt " + other.BaseUrl + "/lp");
             app.Do("tap change_persistence_fields_butt");

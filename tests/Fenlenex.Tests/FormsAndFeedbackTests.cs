@@ -107,7 +107,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void AfterAPresentAGuestOfAnHourIsAskedToRateTheAppOnTheStore()
         {
-            using var server = Guest.NewServer();
+            using var server = AppOnDevice.NewServer();
             server.Catalogue.Features.Remove("multicode");
             using var app = Guest.OnMainScreen(server);
             lock (server.State.Lock)

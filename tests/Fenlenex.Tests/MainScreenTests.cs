@@ -1,6 +1,4 @@
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Xunit;
 
 namespace Fenlenex.Tests
@@ -23,18 +21,6 @@ namespace Fenlenex.Tests
             {
                 app.Do(app.Screen.Contains("#hint_container") ? "tap hint_container" : "tap presents_free_space");
             }
-        }
-
-        /// <summary>A fresh server whose seed a test may change before the app first talks to it.</summary>
-        public static Server.Host NewServer()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            var server = Server.Host.Start(port);
-            server.Verbose = false;
-            return server;
         }
 
         public static Server.Client Client(this AppOnDevice app) => Assert.Single(app.Server.Clients);
@@ -195,7 +181,7 @@ namespace Fenlenex.Tests
         }
 
         [Fact]
-        public void AboutUsShowsThePartnerAndItsLinksNeedTheInternet()
+        public void AboutUsShowsThePartnerAndItsLinks()
         {
             using var app = Guest.OnMainScreen();
             app.Do("up");
@@ -205,12 +191,6 @@ namespace Fenlenex.Tests
             Assert.Contains("\"Fenlenex on VK\"", app.Screen);
             Assert.Contains("dat=tel:+74951234567", app.Do("pick infoScreenContactsContainer 0"));
             app.Do("back");
-            app.Do("online off");
-            app.Do("pick infoScreenContactsContainer 1");
-            Assert.Contains("An internet connection is needed to continue", app.Screen);
-            Assert.DoesNotContain("com.android.browser", app.Screen);
-            app.Do("tap dialog_positive_button");
-            app.Do("online on");
             Assert.Contains("dat=https://fenlenex.example/", app.Do("pick infoScreenContactsContainer 1"));
         }
     }

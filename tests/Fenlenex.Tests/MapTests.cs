@@ -26,7 +26,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void AnOutletWithoutHoursOrMetroShowsNeitherRow()
         {
-            using var server = Guest.NewServer();
+            using var server = AppOnDevice.NewServer();
             server.Catalogue.Outlets[3].OpeningHours = "";
             server.Catalogue.Outlets[3].MetroStations = null;
             using var app = Guest.OnMainScreen(server);

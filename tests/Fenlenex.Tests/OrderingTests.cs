@@ -84,7 +84,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void OptionGroupsKeepTheirMinimumAndMaximum()
         {
-            using var server = Guest.NewServer();
+            using var server = AppOnDevice.NewServer();
             var groups = server.Catalogue.DigitalOrdering.Groups;
             groups.Single(g => g.Title == "Syrup").Max = 2;
             groups.Single(g => g.Title == "Milk").Min = 1;

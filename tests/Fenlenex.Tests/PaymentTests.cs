@@ -167,7 +167,7 @@ namespace Fenlenex.Tests
         [InlineData("USA_EPAY", "usaepay", "Card Declined (00)")]
         public void EachGatewayShowsItsDeclineAndPaysOnceApproved(string gate, string gateway, string decline)
         {
-            using var server = Guest.NewServer();
+            using var server = AppOnDevice.NewServer();
             server.PaymentGate = gate;
             using var app = Guest.OnMainScreen(server);
             OpenBill(app, 0);
@@ -207,7 +207,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void ASavedBest2PayCardNeeding3DSAsksForItsCvvFirst()
         {
-            using var server = Guest.NewServer();
+            using var server = AppOnDevice.NewServer();
             server.PaymentGate = "BEST2PAY";
             server.ApprovePayments(true, "best2pay");
             using var app = Guest.OnMainScreen(server);
@@ -229,7 +229,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void AnOrderIsPaidWithAndroidPayOnceTheWalletGivesAToken()
         {
-            using var server = Guest.NewServer();
+            using var server = AppOnDevice.NewServer();
             server.Catalogue.DigitalOrdering.Processes.Single(p => p.Type == "PICKUP").Defaults.PaymentTypes.Add("ANDROID_PAY");
             server.PaymentGate = "STRIPE";
             using var app = Guest.OnMainScreen(server);

@@ -17,9 +17,11 @@ namespace Fenlenex.Tests
         [Fact]
         public void ALaterLaunchKeepsTheClientAndItsPoints()
         {
-            using var first = AppOnDevice.FirstLaunch();
+            using var first = Steps.ReadyOnMainScreen();
             var client = Assert.Single(first.Server.Clients);
             client.Points = 345;
+            first.Do("back");
+            first.WaitFor("home screen");
             using var again = first.Restart();
             again.WaitFor("activity MainScreenActivity");
             again.WaitFor("345");

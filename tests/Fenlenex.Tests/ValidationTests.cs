@@ -25,7 +25,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void TheBonusCardTakesThePurchaseSumAndEarnsItsPoints()
         {
-            using var server = Guest.NewServer();
+            using var server = AppOnDevice.NewServer();
             using var app = WithoutMulticode(server);
             app.TapCard("Bonus card");
             Assert.Contains("activity SumInputActivity", app.Screen);
@@ -45,7 +45,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void TheBonusCardRefusesAnEmptyOrOutOfRangeSum()
         {
-            using var server = Guest.NewServer();
+            using var server = AppOnDevice.NewServer();
             using var app = WithoutMulticode(server);
             app.TapCard("Bonus card");
             foreach (var sum in new[] { "", "0.99", "50000.01" })
@@ -102,7 +102,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void APresentIsRedeemedForPointsWithItsCode()
         {
-            using var server = Guest.NewServer();
+            using var server = AppOnDevice.NewServer();
             using var app = WithoutMulticode(server);
             app.SetPoints(60);
             app.Sync();
@@ -129,7 +129,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void APresentTheGuestCannotAffordIsRefusedWithItsPrice()
         {
-            using var server = Guest.NewServer();
+            using var server = AppOnDevice.NewServer();
             using var app = WithoutMulticode(server);
             app.SetPoints(40);
             app.Sync();

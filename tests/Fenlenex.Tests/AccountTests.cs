@@ -7,25 +7,6 @@ namespace Fenlenex.Tests
     /// <summary>Steps many jobs share: the main screen after a first launch, waiting on what the screen or the server shows.</summary>
     internal static class Steps
     {
-        /// <summary>First launch, the location question answered (deny or grant), the hints closed.</summary>
-        public static AppOnDevice ReadyOnMainScreen(Server.Host server = null, string location = "deny")
-        {
-            var app = AppOnDevice.FirstLaunch(server);
-            app.WaitFor("permission prompt");
-            app.Do("permission " + location);
-            CloseHints(app);
-            return app;
-        }
-
-        public static void CloseHints(AppOnDevice app)
-        {
-            app.WaitFor("hint_container");
-            while (app.Screen.Contains("hint_container"))
-            {
-                app.Do("tap hint_container");
-            }
-        }
-
         public static void OpenSettings(AppOnDevice app)
         {
             app.Do("menu home");
@@ -223,7 +204,7 @@ namespace Fenlenex.Tests
         {
             using var server = AppOnDevice.NewServer();
             server.Catalogue.PhoneConfirmation.Required = true;
-            using var app = Steps.ReadyOnMainScreen(server);
+            using var app = Guest.OnMainScreen(server);
             app.WaitFor("Confirm your phone number to keep your points safe");
             app.Do("type restore_account_activity_edit_text +7");
             app.Do("tap dialog_positive_button");
@@ -261,7 +242,7 @@ namespace Fenlenex.Tests
             {
                 server.State.Clients[old.Id] = old;
             }
-            using var app = Steps.ReadyOnMainScreen(server);
+            using var app = Guest.OnMainScreen(server);
             Steps.OpenSettings(app);
             app.Do("tap restore_user_label");
             app.Do("type restore_account_activity_edit_text anna@");
@@ -284,7 +265,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void ForgettingTheOldEmailOpensAMailToSupport()
         {
-            using var app = Steps.ReadyOnMainScreen();
+            using var app = Guest.OnMainScreen();
             Steps.OpenSettings(app);
             app.Do("tap restore_user_label");
             app.Do("tap dialog_negative_button");
@@ -297,7 +278,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void ComingBackFromTheBackgroundRefreshesThePoints()
         {
-            using var app = Steps.ReadyOnMainScreen();
+            using var app = Guest.OnMainScreen();
             app.Do("background");
             Assert.Single(app.Server.Clients).Points = 35;
             app.Do("foreground");
@@ -332,7 +313,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void BackOnTheMainScreenClosesTheApp()
         {
-            using var app = Steps.ReadyOnMainScreen();
+            using var app = Guest.OnMainScreen();
             app.Do("back");
             app.WaitFor("home screen");
         }

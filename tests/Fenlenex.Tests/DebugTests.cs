@@ -28,7 +28,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void TheDebugScreenSyncsSendsTheLogsAndClearsTheCache()
         {
-            using var app = Steps.ReadyOnMainScreen();
+            using var app = Guest.OnMainScreen();
             var client = Assert.Single(app.Server.Clients);
             client.Points = 77;
             OpenDebugScreen(app);
@@ -47,7 +47,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void TheDebugScreenPointsTheAppAtAnotherServer()
         {
-            using var app = Steps.ReadyOnMainScreen();
+            using var app = Guest.OnMainScreen();
             using var other = AppOnDevice.NewServer();
             OpenDebugScreen(app);
             app.Do("type server_url_etxt " + other.BaseUrl + "/lp");

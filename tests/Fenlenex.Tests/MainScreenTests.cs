@@ -181,7 +181,7 @@ namespace Fenlenex.Tests
         }
 
         [Fact]
-        public void AboutUsShowsThePartnerAndItsLinks()
+        public void AboutUsShowsThePartnerAndItsLinksNeedTheInternet()
         {
             using var app = Guest.OnMainScreen();
             app.Do("up");
@@ -191,6 +191,12 @@ namespace Fenlenex.Tests
             Assert.Contains("\"Fenlenex on VK\"", app.Screen);
             Assert.Contains("dat=tel:+74951234567", app.Do("pick infoScreenContactsContainer 0"));
             app.Do("back");
+            app.Do("online off");
+            app.Do("pick infoScreenContactsContainer 1");
+            Assert.Contains("An internet connection is needed to continue", app.Screen);
+            Assert.DoesNotContain("com.android.browser", app.Screen);
+            app.Do("tap dialog_positive_button");
+            app.Do("online on");
             Assert.Contains("dat=https://fenlenex.example/", app.Do("pick infoScreenContactsContainer 1"));
         }
     }

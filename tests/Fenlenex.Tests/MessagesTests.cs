@@ -13,7 +13,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void TheDeviceTokenReachesTheServer()
         {
-            using var app = Steps.ReadyOnMainScreen();
+            using var app = Guest.OnMainScreen();
             var client = Assert.Single(app.Server.Clients);
             Steps.WaitUntil(app, () => !string.IsNullOrEmpty(client.DeviceToken));
         }
@@ -21,7 +21,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void APushInTheBackgroundNotifiesAndItsTapOpensFreshData()
         {
-            using var app = Steps.ReadyOnMainScreen();
+            using var app = Guest.OnMainScreen();
             Assert.Single(app.Server.Clients).Points = 40;
             app.Do("background");
             app.Do("push {\"message\":\"Fresh croissants are in\"}");
@@ -35,7 +35,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void ThePushOfAClosedAppStartsItAnewFromTheNotification()
         {
-            using var app = Steps.ReadyOnMainScreen();
+            using var app = Guest.OnMainScreen();
             app.Do("back");
             app.WaitFor("home screen");
             app.Do("push {\"message\":\"We miss you\"}");
@@ -50,7 +50,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void APushWhileTheAppIsOpenRefreshesItWithoutANotification()
         {
-            using var app = Steps.ReadyOnMainScreen();
+            using var app = Guest.OnMainScreen();
             Assert.Single(app.Server.Clients).Points = 70;
             app.Do("push {\"message\":\"You got points\",\"type\":\"points\",\"push-id\":\"5\"}");
             Steps.WaitForScreen(app, "text_points \"70\"");
@@ -60,7 +60,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void ServerMessagesShowOneAfterAnotherAndDropOnesForCardsTheClientCannotOpen()
         {
-            using var app = Steps.ReadyOnMainScreen();
+            using var app = Guest.OnMainScreen();
             var client = Assert.Single(app.Server.Clients);
             lock (app.Server.State.Lock)
             {
@@ -82,7 +82,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void MessageButtonsOpenTheLinkAndTheDialer()
         {
-            using var app = Steps.ReadyOnMainScreen();
+            using var app = Guest.OnMainScreen();
             var client = Assert.Single(app.Server.Clients);
             lock (app.Server.State.Lock)
             {

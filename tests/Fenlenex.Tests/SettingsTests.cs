@@ -8,7 +8,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void ChangingTheCityRegistersTheClientThereAndShowsThatCitysCards()
         {
-            using var app = Steps.ReadyOnMainScreen();
+            using var app = Guest.OnMainScreen();
             Steps.OpenSettings(app);
             app.Do("tap select_another_city_label");
             app.Do("tap action_button");
@@ -22,7 +22,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void PickingTheSameCityOrLanguageAgainChangesNothingAndOfflineNeitherOpens()
         {
-            using var app = Steps.ReadyOnMainScreen();
+            using var app = Guest.OnMainScreen();
             Steps.OpenSettings(app);
             app.Do("tap select_another_city_label");
             app.Do("pick choice_list 0");
@@ -44,7 +44,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void ChangingTheLanguageShowsTheAppInIt()
         {
-            using var app = Steps.ReadyOnMainScreen();
+            using var app = Guest.OnMainScreen();
             Steps.OpenSettings(app);
             app.Do("tap change_language_label");
             app.Do("pick choice_list 1");
@@ -59,7 +59,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void TheProfileIsSavedOnlyWhenEveryAnswerIsCorrect()
         {
-            using var app = Steps.ReadyOnMainScreen();
+            using var app = Guest.OnMainScreen();
             Steps.OpenSettings(app);
             app.Do("tap profile_edit_personal_info_label");
             app.WaitFor("activity FormActivity");
@@ -85,7 +85,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void UntickingNotificationsTellsTheServerAndStaysUnticked()
         {
-            using var first = Steps.ReadyOnMainScreen();
+            using var first = Guest.OnMainScreen();
             Steps.OpenSettings(first);
             first.Do("tap subscribe_push_checkbox");
             var client = Assert.Single(first.Server.Clients);
@@ -100,7 +100,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void AllowingLocationRegistersTheZonesAndTheServerPausesFurtherReports()
         {
-            using var app = Steps.ReadyOnMainScreen();
+            using var app = Guest.OnMainScreen();
             Steps.OpenSettings(app);
             Assert.Contains("subscribe_to_geofence_checkbox unchecked", app.Screen);
             app.Do("tap subscribe_to_geofence_checkbox");
@@ -121,7 +121,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void RefusingLocationForGoodLocksTheGeofencingBox()
         {
-            using var app = Steps.ReadyOnMainScreen();
+            using var app = Guest.OnMainScreen();
             Steps.OpenSettings(app);
             app.Do("tap subscribe_to_geofence_checkbox");
             app.WaitFor("permission prompt");

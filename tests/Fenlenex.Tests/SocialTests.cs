@@ -64,6 +64,22 @@ namespace Fenlenex.Tests
         }
 
         [Fact]
+        public void TheTripadvisorCardOpensTheReviewPageOnlyOnline()
+        {
+            using var app = Guest.OnMainScreen();
+            app.TapMore("Friends and social networks");
+            app.Do("online off");
+            app.TapCard("Review us on Tripadvisor: 30 points", "sectionCardsContainerRoot");
+            Assert.Contains("An internet connection is needed to continue", app.Screen);
+            Assert.DoesNotContain("WebViewActivity", app.Screen);
+            app.Do("tap dialog_positive_button");
+            app.Do("online on");
+            app.TapCard("Review us on Tripadvisor: 30 points", "sectionCardsContainerRoot");
+            app.WaitFor("Rate your visit to Fenlenex Coffee House.");
+            Assert.Contains("activity WebViewActivity", app.Screen);
+        }
+
+        [Fact]
         public void ALikeOfTheFacebookPageIsThankedAndTheCardLeaves()
         {
             using var app = Guest.OnMainScreen();

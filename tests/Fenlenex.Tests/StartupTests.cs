@@ -17,7 +17,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void ALaterLaunchKeepsTheClientAndItsPoints()
         {
-            using var first = Steps.ReadyOnMainScreen();
+            using var first = Guest.OnMainScreen();
             var client = Assert.Single(first.Server.Clients);
             client.Points = 345;
             first.Do("back");

@@ -16,7 +16,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void SupportOffersACallAndAMailNamingTheClient()
         {
-            using var app = Steps.ReadyOnMainScreen();
+            using var app = Guest.OnMainScreen();
             var publicId = Assert.Single(app.Server.Clients).PublicId;
             app.Do("menu home");
             app.Do("tap menu_techsupport");
@@ -35,7 +35,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void ErrorLogsGoByMailOnlyEncrypted()
         {
-            using var app = Steps.ReadyOnMainScreen();
+            using var app = Guest.OnMainScreen();
             LogAnError(app);
             app.Do("menu home");
             app.Do("tap menu_techsupport");
@@ -49,7 +49,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void AnErrorReachesTheLogServerAtTheNextUpdate()
         {
-            using var app = Steps.ReadyOnMainScreen();
+            using var app = Guest.OnMainScreen();
             var publicId = Assert.Single(app.Server.Clients).PublicId;
             LogAnError(app);
             app.Do("pick carousel 2");

@@ -11,7 +11,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void ASecuredLinkCardOpensThePageWithTheClientsToken()
         {
-            using var app = Steps.ReadyOnMainScreen();
+            using var app = Guest.OnMainScreen();
             app.Do("tap " + PersonalOffersCard);
             app.WaitFor("activity WebViewActivity");
             app.WaitFor("Your offers for this week");
@@ -22,7 +22,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void ContactLinksOpenTheMailAppAndTheBrowser()
         {
-            using var app = Steps.ReadyOnMainScreen();
+            using var app = Guest.OnMainScreen();
             app.Do("menu home");
             app.Do("tap menu_info");
             app.Do("pick infoScreenSocialContainer 4");
@@ -37,7 +37,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void ALinkThatIsNotWebIsRefusedAndNoLinkOpensOffline()
         {
-            using var app = Steps.ReadyOnMainScreen();
+            using var app = Guest.OnMainScreen();
             lock (app.Server.State.Lock)
             {
                 Assert.Single(app.Server.Clients).Outbox.Add(new Server.OutMessage { Type = "text-with-url", Text = "Our menu as a file", Url = "ftp://fenlenex.example/menu.pdf" });
@@ -70,7 +70,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void FinishingTheQuizOnItsPageClosesItAndCreditsTheReward()
         {
-            using var app = Steps.ReadyOnMainScreen();
+            using var app = Guest.OnMainScreen();
             app.Do("tap " + QuizCard);
             app.WaitFor("Where does the arabica come from");
             app.Do("navigate webview https://fenlenex.example/quiz/done");
@@ -83,7 +83,7 @@ namespace Fenlenex.Tests
         [Fact]
         public void TheQuizAlsoEndsOnAPageShowingTheCompletionTextAndAForbiddenPageJustCloses()
         {
-            using var app = Steps.ReadyOnMainScreen();
+            using var app = Guest.OnMainScreen();
             app.Server.Catalogue.SitePages.Add(new Server.Seed.SeedSitePage { Url = "https://fenlenex.example/closed", Title = "403 Forbidden", Body = "<p>Forbidden</p>" });
             app.Server.Catalogue.SitePages.Add(new Server.Seed.SeedSitePage { Url = "https://fenlenex.example/results", Title = "Results", Body = "<p>Quiz complete: 3 of 3.</p>" });
             app.Do("tap " + QuizCard);

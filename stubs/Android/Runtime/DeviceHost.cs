@@ -223,6 +223,7 @@ namespace Android.Runtime
         public static void UseApp(System.Reflection.Assembly app)
         {
             AppAssembly = app;
+            System.Net.Http.HttpClient.DefaultProxy = System.Net.WebRequest.DefaultWebProxy = new NetworkRoute();
             var dir = System.IO.Path.GetDirectoryName(app.Location) ?? System.AppContext.BaseDirectory;
             var manifest = System.IO.Path.Combine(dir, "Properties", "AndroidManifest.xml");
             if (System.IO.File.Exists(manifest))
@@ -452,9 +453,46 @@ namespace Android.Runtime
                 if (online == value)
                     return;
                 online = value;
+                // Requests already under way finish before the app hears that the network is gone.
+                for (int waited = 0; !value && Volatile.Read(ref NetworkRoute.Requests) > 0 && waited < 5000; waited += 10)
+                    Thread.Sleep(10);
                 if (Android.OS.Looper.MainLooper != null)
                     Post(() => Android.App.AppRuntime.Broadcast(new Android.Content.Intent(Android.Net.ConnectivityManager.ConnectivityAction), false));
             }
+        }
+
+        /// <summary>
+        /// The route of every HTTP request made on the phone: direct while online, else through a closed
+        /// local port, so that a request fails as it does with no network.
+        /// </summary>
+        sealed class NetworkRoute : System.Net.IWebProxy, System.IObserver<System.Diagnostics.DiagnosticListener>,
+            System.IObserver<System.Collections.Generic.KeyValuePair<string, object>>
+        {
+            static readonly System.Uri ClosedPort = new System.Uri("http://127.0.0.1:9");
+            /// <summary>HTTP requests under way (started and not yet answered).</summary>
+            internal static int Requests;
+
+            internal NetworkRoute() => System.Diagnostics.DiagnosticListener.AllListeners.Subscribe(this);
+
+            public void OnNext(System.Diagnostics.DiagnosticListener listener)
+            {
+                if (listener.Name == "HttpHandlerDiagnosticListener")
+                    listener.Subscribe(this);
+            }
+
+            public void OnNext(System.Collections.Generic.KeyValuePair<string, object> e)
+            {
+                if (e.Key == "System.Net.Http.HttpRequestOut.Start")
+                    Interlocked.Increment(ref Requests);
+                else if (e.Key == "System.Net.Http.HttpRequestOut.Stop")
+                    Interlocked.Decrement(ref Requests);
+            }
+
+            public void OnCompleted() { }
+            public void OnError(System.Exception error) { }
+            public System.Net.ICredentials Credentials { get; set; }
+            public System.Uri GetProxy(System.Uri destination) => online ? destination : ClosedPort;
+            public bool IsBypassed(System.Uri host) => online;
         }
 
         internal static Java.Lang.Object GetSystemService(Android.Content.Context context, string name)

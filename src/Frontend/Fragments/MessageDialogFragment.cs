@@ -5,7 +5,6 @@ using Android.Views;
 using Android.Webkit;
 using Android.Widget;
 using BackendLibrary;
-using BackendLibrary.Backend.EngineFolder;
 using BackendLibrary.Backend.Utils.Messages;
 using BackendLibrary.Utils.i18n;
 using Frontend.Helpers;
@@ -18,7 +17,7 @@ namespace Frontend.Fragments
 	/// outlet, the points, an HTML page). The answers are read back from this instance, which the
 	/// message keeps as its PlatformMessage.
 	/// </summary>
-	public class MessageDialogFragment : BaseDialogFragment, IPlainMessage, IMessageWithTextField, IMessageSelectAnswer,
+	public class MessageDialogFragment : MessageCenterDialogFragment, IPlainMessage, IMessageWithTextField, IMessageSelectAnswer,
 		IMessageWithCheckBox, IMessageWithStarsAndTextField, IMessageWithPoints
 	{
 		private Message _message;
@@ -27,15 +26,12 @@ namespace Frontend.Fragments
 		private readonly List<int> _choiceIds = new List<int>();
 		private CheckBox _checkBox;
 		private RatingBar _ratingBar;
-		private bool _answered;
+
+		protected override Message ShownMessage => _message;
 
 		public static MessageDialogFragment NewInstance(long messageId)
 		{
-			var fragment = new MessageDialogFragment();
-			var args = new Bundle();
-			args.PutLong(Consts.MessageId, messageId);
-			fragment.Arguments = args;
-			return fragment;
+			return NewInstance<MessageDialogFragment>(messageId);
 		}
 
 		public override void OnCreateDialogView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -133,52 +129,6 @@ namespace Frontend.Fragments
 				_choiceList.AddView(new RadioButton(container.Context) { Text = item.Value });
 			}
 			container.AddView(_choiceList);
-		}
-
-		/// <summary>
-		/// The dialog closes before the button's action runs, so the action may open the next
-		/// dialog; the answers stay readable from the views.
-		/// </summary>
-		private void Answer(System.Action buttonAction)
-		{
-			if (_answered)
-			{
-				return;
-			}
-			_answered = true;
-			Dismiss();
-			buttonAction();
-		}
-
-		public override void OnCancel(Android.Content.IDialogInterface dialog)
-		{
-			base.OnCancel(dialog);
-			if (_message != null)
-			{
-				Answer(_message.CancelButtonClicked);
-			}
-		}
-
-		/// <summary>
-		/// Closed without an answer (its screen went away): the message stays in the queue and
-		/// shows again on the screen in front.
-		/// </summary>
-		public override void OnDismiss(Android.Content.IDialogInterface dialog)
-		{
-			base.OnDismiss(dialog);
-			if (_answered)
-			{
-				return;
-			}
-			_answered = true;
-			var messageCenter = Engine.Instance.MessageCenter;
-			messageCenter.IsMessageShowing = false;
-			messageCenter.TryToShowNextMessage();
-		}
-
-		public void ShowMessage()
-		{
-			new Handler(Looper.MainLooper).Post(ShowFragment);
 		}
 
 		public string GetTextFieldAnswer()

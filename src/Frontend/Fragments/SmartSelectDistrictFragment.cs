@@ -10,7 +10,6 @@ using Android.Support.V4.Content;
 using Android.Views;
 using Android.Widget;
 using BackendLibrary;
-using BackendLibrary.Backend.EngineFolder;
 using BackendLibrary.Backend.ModelFolder.Internal;
 using BackendLibrary.Backend.Utils.Messages;
 using BackendLibrary.LogFolder;
@@ -23,7 +22,7 @@ namespace Frontend.Fragments
 	/// City (district) choice: the featured districts first with a button for the full list, and,
 	/// when the location may be used, the district found from the device's location preselected.
 	/// </summary>
-	public class SmartSelectDistrictFragment : BaseDialogFragment, ISmartSelectCityMessage,
+	public class SmartSelectDistrictFragment : MessageCenterDialogFragment, ISmartSelectCityMessage,
 		GoogleApiClient.IConnectionCallbacks, GoogleApiClient.IOnConnectionFailedListener
 	{
 		private ApplicationMessage _message;
@@ -33,15 +32,12 @@ namespace Frontend.Fragments
 		private Button _fullListButton;
 		private List<District> _shownDistricts = new List<District>();
 		private GoogleApiClient _googleApiClient;
-		private bool _answered;
+
+		protected override Message ShownMessage => _message;
 
 		public static SmartSelectDistrictFragment NewInstance(long messageId)
 		{
-			var fragment = new SmartSelectDistrictFragment();
-			var args = new Bundle();
-			args.PutLong(Consts.MessageId, messageId);
-			fragment.Arguments = args;
-			return fragment;
+			return NewInstance<SmartSelectDistrictFragment>(messageId);
 		}
 
 		public override void OnCreateDialogView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -115,51 +111,14 @@ namespace Frontend.Fragments
 			((RadioButton)_districtsList.GetChildAt(_shownDistricts.IndexOf(district))).Checked = true;
 		}
 
-		private void Answer(System.Action buttonAction)
-		{
-			if (_answered)
-			{
-				return;
-			}
-			_answered = true;
-			Dismiss();
-			buttonAction();
-		}
-
-		public override void OnCancel(Android.Content.IDialogInterface dialog)
-		{
-			base.OnCancel(dialog);
-			if (_message != null)
-			{
-				Answer(_message.CancelButtonClicked);
-			}
-		}
-
-		/// <summary>
-		/// Closed without an answer (its screen went away): the message shows again on the screen
-		/// in front.
-		/// </summary>
 		public override void OnDismiss(Android.Content.IDialogInterface dialog)
 		{
-			base.OnDismiss(dialog);
 			if (_googleApiClient != null)
 			{
 				_googleApiClient.Disconnect();
 				_googleApiClient = null;
 			}
-			if (_answered)
-			{
-				return;
-			}
-			_answered = true;
-			var messageCenter = Engine.Instance.MessageCenter;
-			messageCenter.IsMessageShowing = false;
-			messageCenter.TryToShowNextMessage();
-		}
-
-		public void ShowMessage()
-		{
-			new Handler(Looper.MainLooper).Post(ShowFragment);
+			base.OnDismiss(dialog);
 		}
 
 		public bool CanAutoDetectLocation()

@@ -453,8 +453,8 @@ namespace Android.Runtime
                 if (online == value)
                     return;
                 online = value;
-                // Requests already under way finish before the app hears that the network is gone.
-                for (int waited = 0; !value && Volatile.Read(ref NetworkRoute.Requests) > 0 && waited < 5000; waited += 10)
+                // Requests already under way finish (their answers read) before the app hears that the network is gone.
+                for (int waited = 0; !value && !NetworkRoute.Quiet() && waited < 5000; waited += 10)
                     Thread.Sleep(10);
                 if (Android.OS.Looper.MainLooper != null)
                     Post(() => Android.App.AppRuntime.Broadcast(new Android.Content.Intent(Android.Net.ConnectivityManager.ConnectivityAction), false));
@@ -469,8 +469,12 @@ namespace Android.Runtime
             System.IObserver<System.Collections.Generic.KeyValuePair<string, object>>
         {
             static readonly System.Uri ClosedPort = new System.Uri("http://127.0.0.1:9");
-            /// <summary>HTTP requests under way (started and not yet answered).</summary>
-            internal static int Requests;
+            /// <summary>HTTP requests under way (started and not yet answered), and when the last one was started or answered.</summary>
+            static int requests;
+            static long lastChange;
+
+            /// <summary>No request under way, and none started or answered in the last 200 ms.</summary>
+            internal static bool Quiet() => Volatile.Read(ref requests) == 0 && System.Environment.TickCount64 - Volatile.Read(ref lastChange) >= 200;
 
             internal NetworkRoute() => System.Diagnostics.DiagnosticListener.AllListeners.Subscribe(this);
 
@@ -483,9 +487,12 @@ namespace Android.Runtime
             public void OnNext(System.Collections.Generic.KeyValuePair<string, object> e)
             {
                 if (e.Key == "System.Net.Http.HttpRequestOut.Start")
-                    Interlocked.Increment(ref Requests);
+                    Interlocked.Increment(ref requests);
                 else if (e.Key == "System.Net.Http.HttpRequestOut.Stop")
-                    Interlocked.Decrement(ref Requests);
+                    Interlocked.Decrement(ref requests);
+                else
+                    return;
+                Volatile.Write(ref lastChange, System.Environment.TickCount64);
             }
 
             public void OnCompleted() { }

@@ -86,23 +86,23 @@ namespace Fenlenex.Tests
         {
             using var server = AppOnDevice.NewServer();
             var groups = server.Catalogue.DigitalOrdering.Groups;
-            groups.Single(g => g.Title == "Syrup").Max = 2;
-            groups.Single(g => g.Title == "Milk").Min = 1;
+            groups.Single(g => g.Title == "Syrup").Min = 2;
             using var app = Guest.OnMainScreen(server);
             PickUpAtTverskaya(app);
             app.TapCard("Coffee", "recycler_view");
             app.TapCard("Latte", "categoryRecycler");
             app.Do("tap action_button");
-            Assert.Contains("Milk: choose at least 1", app.Screen);
-            Assert.Contains("activity DigitalOrderingItemActivity", app.Screen);
+            Assert.Contains("Syrup: choose at least 2", app.Screen);
             app.Do("tap do_modifier_header[1]");
             app.Do("tap select[2]");
+            app.Do("tap action_button");
+            Assert.Contains("activity DigitalOrderingItemActivity", app.Screen);
             app.Do("tap select[3]");
-            app.Do("tap select[4]");
-            Assert.Contains("Syrup: at most 2", app.Screen);
-            Assert.Contains("CheckBox#select unchecked", app.Screen);
             app.Do("tap do_modifier_header[2]");
             app.Do("tap select[5]");
+            app.Do("tap select[6]");
+            Assert.Contains("Milk: at most 1", app.Screen);
+            Assert.EndsWith("unchecked", app.Screen.Split('\n').Last(line => line.Contains("CheckBox#select")));
             app.Do("tap action_button");
             // 240 + 40 + 40 + 50 (oat milk).
             Assert.Contains("#cart_price \"370.00 ₽\"", app.Screen);

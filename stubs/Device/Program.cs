@@ -25,7 +25,7 @@ namespace Device
   geofence enter|exit <zone>  the phone enters/leaves a geofence of the app
   permission grant|deny|never [name]   answer the permission prompt (or set it in the settings)
   notification <id>           tap a notification
-  online on|off               switch the network
+  online on|off               switch the network (off: the app's HTTP requests fail)
   wallet <token>|decline      the Google Pay sheet pays with this token (a test's own approval) or is closed
   quit";
 

@@ -41,6 +41,20 @@ namespace Fenlenex.Tests
             Assert.DoesNotContain("choice_list", app.Screen);
         }
 
+        [Theory]
+        [InlineData("html", "An internet connection is needed to continue")]
+        [InlineData("status", "Sorry, this is not available now")]
+        [InlineData("error", "Sorry, this is not available now")]
+        public void AWiFiLoginPageIsToldApartFromAServerOutage(string outage, string message)
+        {
+            using var app = Guest.OnMainScreen();
+            Steps.OpenSettings(app);
+            app.Server.Loyalty.Outage = outage;
+            app.Do("tap change_language_label");
+            app.WaitFor(message);
+            Assert.DoesNotContain("choice_list", app.Screen);
+        }
+
         [Fact]
         public void ChangingTheLanguageShowsTheAppInIt()
         {

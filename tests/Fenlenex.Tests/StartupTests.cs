@@ -27,5 +27,22 @@ namespace Fenlenex.Tests
             again.WaitFor("345");
             Assert.Single(again.Server.Clients);
         }
+
+        [Fact]
+        public void AFailedFirstLaunchIsTriedAgainOnceTheNetworkIsBack()
+        {
+            using var app = new AppOnDevice();
+            app.WaitFor("Choose your language");
+            app.Do("online off");
+            app.Do("pick choice_list 0");
+            app.Do("tap dialog_positive_button");
+            app.WaitFor("Failed first launch try again");
+            app.Do("online on");
+            app.Do("tap dialog_positive_button");
+            app.WaitFor("Choose your city");
+            app.Do("pick choice_list 0");
+            app.Do("tap dialog_positive_button");
+            app.WaitFor("activity MainScreenActivity");
+        }
     }
 }

@@ -24,6 +24,12 @@ namespace Server.Loyalty
             Sync = new Sync(host, this);
         }
 
+        /// <summary>
+        /// A test's own switch: every POST is answered as in an outage ("status": 503, "error": the
+        /// internal-error document, "html": a Wi-Fi login page); null answers normally.
+        /// </summary>
+        public string Outage { get; set; }
+
         private Catalogue Catalogue { get { return _host.Catalogue; } }
         private State State { get { return _host.State; } }
 
@@ -67,6 +73,18 @@ namespace Server.Loyalty
             {
                 exchange.Text("Cannot read the request: " + e.Message, "text/plain; charset=utf-8", 400);
                 return;
+            }
+            switch (Outage)
+            {
+                case "status":
+                    exchange.Text("Service unavailable", "text/plain; charset=utf-8", 503);
+                    return;
+                case "html":
+                    exchange.Html("<html><head><title>Guest Wi-Fi</title></head><body>Please sign in to use the Wi-Fi.</body></html>");
+                    return;
+                case "error":
+                    Transport.Reply(exchange, ErrorDocument(type, "internal-error", "Internal server error"), encrypted);
+                    return;
             }
             Transport.Reply(exchange, Answer(type, body), encrypted);
         }

@@ -45,6 +45,7 @@ namespace Fenlenex.Tests
         [InlineData("html", "An internet connection is needed to continue")]
         [InlineData("status", "Sorry, this is not available now")]
         [InlineData("error", "Sorry, this is not available now")]
+        [InlineData("garbled", "Sorry, this is not available now")]
         public void AWiFiLoginPageIsToldApartFromAServerOutage(string outage, string message)
         {
             using var app = Guest.OnMainScreen();

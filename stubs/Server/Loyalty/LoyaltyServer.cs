@@ -26,7 +26,8 @@ namespace Server.Loyalty
 
         /// <summary>
         /// A test's own switch: every POST is answered as in an outage ("status": 503, "error": the
-        /// internal-error document, "html": a Wi-Fi login page); null answers normally.
+        /// internal-error document, "html": a Wi-Fi login page, "garbled": a reply cut short); null
+        /// answers normally.
         /// </summary>
         public string Outage { get; set; }
 
@@ -84,6 +85,10 @@ namespace Server.Loyalty
                     return;
                 case "error":
                     Transport.Reply(exchange, ErrorDocument(type, "internal-error", "Internal server error"), encrypted);
+                    return;
+                case "garbled":
+                    var answer = Answer(type, body);
+                    Transport.Reply(exchange, answer.Substring(0, answer.Length / 2), encrypted);
                     return;
             }
             Transport.Reply(exchange, Answer(type, body), encrypted);

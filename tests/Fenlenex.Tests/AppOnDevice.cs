@@ -50,14 +50,20 @@ namespace Fenlenex.Tests
         public static AppOnDevice FirstLaunch(Server.Host server = null)
         {
             var app = new AppOnDevice(server);
-            app.WaitFor("Choose your language");
-            app.Do("pick choice_list 0");
-            app.Do("tap dialog_positive_button");
-            app.WaitFor("Choose your city");
-            app.Do("pick choice_list 0");
-            app.Do("tap dialog_positive_button");
-            app.WaitFor("activity MainScreenActivity");
+            app.ChooseLanguageAndCity();
             return app;
+        }
+
+        /// <summary>Answers the first launch's language and city questions with the first of each, up to the main screen.</summary>
+        public void ChooseLanguageAndCity()
+        {
+            WaitFor("Choose your language");
+            Do("pick choice_list 0");
+            Do("tap dialog_positive_button");
+            WaitFor("Choose your city");
+            Do("pick choice_list 0");
+            Do("tap dialog_positive_button");
+            WaitFor("activity MainScreenActivity");
         }
 
         /// <summary>Runs one device command and returns the screen it leaves; a refused command or a crash fails the test.</summary>

@@ -13,18 +13,6 @@ namespace Fenlenex.Tests
             app.WaitFor("activity DebugActivity");
         }
 
-        /// <summary>After a wipe the app asks for the language and city again, as on its first launch.</summary>
-        static void ChooseLanguageAndCity(AppOnDevice app)
-        {
-            app.WaitFor("Choose your language");
-            app.Do("pick choice_list 0");
-            app.Do("tap dialog_positive_button");
-            app.WaitFor("Choose your city");
-            app.Do("pick choice_list 0");
-            app.Do("tap dialog_positive_button");
-            app.WaitFor("activity MainScreenActivity");
-        }
-
         [Fact]
         public void TheDebugScreenSyncsSendsTheLogsAndClearsTheCache()
         {
@@ -39,7 +27,7 @@ namespace Fenlenex.Tests
             app.Do("tap send_logs_butt");
             Steps.WaitUntil(app, () => app.Server.LogBatches.Any(batch => batch.PublicId == client.PublicId), "the kept logs");
             app.Do("tap clear_cache_butt");
-            ChooseLanguageAndCity(app);
+            app.ChooseLanguageAndCity();
             Assert.Equal(2, app.Server.Clients.Count);
             Steps.WaitForScreen(app, "text_points \"0\"");
         }
@@ -52,7 +40,7 @@ namespace Fenlenex.Tests
             OpenDebugScreen(app);
             app.Do("type server_url_etxt " + other.BaseUrl + "/lp");
             app.Do("tap change_persistence_fields_butt");
-            ChooseLanguageAndCity(app);
+            app.ChooseLanguageAndCity();
             Assert.Single(app.Server.Clients);
             var client = Assert.Single(other.Clients);
             Assert.Equal(1, client.DistrictId);

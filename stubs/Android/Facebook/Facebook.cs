@@ -139,12 +139,11 @@ namespace Xamarin.Facebook
         // The Like dialog signs the person in on the server's Facebook stand-in and reads whether they like the page (only a test sets that there).
         private static bool LikedOnFacebook(string objectId)
         {
-            var outside = System.Environment.GetEnvironmentVariable("FENLENEX_OUTSIDE_URL");
-            if (string.IsNullOrEmpty(outside) || string.IsNullOrEmpty(objectId))
+            var outside = Android.Webkit.WebView.OutsideBase;
+            if (outside == null || string.IsNullOrEmpty(objectId))
             {
                 return false;
             }
-            outside = outside.TrimEnd('/');
             try
             {
                 using (var http = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }))

@@ -210,7 +210,7 @@ namespace Android.Webkit
         };
 
         static string ServerUrl { get { return (Environment.GetEnvironmentVariable("FENLENEX_SERVER_URL") ?? "http://127.0.0.1:5080").TrimEnd('/'); } }
-        static string OutsideBase { get { var o = Environment.GetEnvironmentVariable("FENLENEX_OUTSIDE_URL"); return string.IsNullOrEmpty(o) ? null : o.TrimEnd('/'); } }
+        internal static string OutsideBase { get { var o = Environment.GetEnvironmentVariable("FENLENEX_OUTSIDE_URL"); return string.IsNullOrEmpty(o) ? null : o.TrimEnd('/'); } }
 
         /// <summary>Where a page is really fetched: with FENLENEX_OUTSIDE_URL set, an outside https://host/path?q goes to {outside}/host/path?q.</summary>
         static string FetchableUrl(string url)

@@ -51,6 +51,8 @@ namespace Device
                 var line = Console.ReadLine();
                 if (line == null || line.Trim() == "quit")
                 {
+                    // The app is closed once the answers it was waiting for are taken in (and saved).
+                    Android.Runtime.DeviceHost.WaitNetworkQuiet();
                     Environment.Exit(0);
                     return 0;
                 }

@@ -177,7 +177,11 @@ namespace Fenlenex.Tests
 
         public void Dispose()
         {
-            Quit();
+            // The test is over: the device is switched off at once.
+            if (!_device.HasExited)
+            {
+                _device.Kill(true);
+            }
             if (_ownServer)
             {
                 Server.Stop();

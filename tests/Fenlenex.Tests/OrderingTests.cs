@@ -27,9 +27,9 @@ namespace Fenlenex.Tests
         }
 
         /// <summary>First launch in Saint Petersburg (the classic delivery menu), hints read.</summary>
-        internal static AppOnDevice InSaintPetersburg()
+        internal static AppOnDevice InSaintPetersburg(Server.Host server = null)
         {
-            var app = new AppOnDevice();
+            var app = new AppOnDevice(server);
             app.WaitFor("Choose your language");
             app.Do("pick choice_list 0");
             app.Do("tap dialog_positive_button");
@@ -41,6 +41,14 @@ namespace Fenlenex.Tests
             app.Do("permission deny");
             app.ReadHints();
             return app;
+        }
+
+        /// <summary>A fresh server whose clock reads this hour in Saint Petersburg (UTC+3) whenever the test runs.</summary>
+        static Server.Host ServerAtHour(int hour)
+        {
+            var server = AppOnDevice.NewServer();
+            server.MoveClock(System.TimeSpan.FromHours((45 + hour - System.DateTime.UtcNow.TimeOfDay.TotalHours) % 24));
+            return server;
         }
 
         [Fact]
@@ -202,7 +210,8 @@ namespace Fenlenex.Tests
         [Fact]
         public void TheClassicDeliveryCartChecksTheMinimumAndTheZipBeforeTheOrderIsSent()
         {
-            using var app = InSaintPetersburg();
+            using var server = ServerAtHour(12);
+            using var app = InSaintPetersburg(server);
             app.TapCard("Delivery");
             app.Do("pick list_container 0");
             app.Do("tap cardView[1]");
@@ -236,6 +245,20 @@ namespace Fenlenex.Tests
             Assert.Equal(("cache-courier", "191011"), (order.PaymentOption, order.Answers[22]));
             app.Do("tap dialog_positive_button");
             Assert.DoesNotContain("#cart_panel", app.Screen);
+        }
+
+        [Fact]
+        public void AfterTheDeliveryHoursTheCartWarnsAndThenGoesOn()
+        {
+            using var server = ServerAtHour(23);
+            using var app = InSaintPetersburg(server);
+            app.TapCard("Delivery");
+            app.Do("pick list_container 0");
+            app.Do("tap cardView[1]");
+            app.Do("tap add_to_cart_control");
+            app.Do("tap cart_panel");
+            Assert.Contains("We deliver every day from 09:00 to 22:00", app.Do("tap cart_order"));
+            Assert.Contains("The minimal order for delivery is 500.00 ₽", app.Do("tap dialog_positive_button"));
         }
     }
 }

@@ -454,11 +454,18 @@ namespace Android.Runtime
                     return;
                 online = value;
                 // Requests already under way finish (their answers read) before the app hears that the network is gone.
-                for (int waited = 0; !value && !NetworkRoute.Quiet() && waited < 5000; waited += 10)
-                    Thread.Sleep(10);
+                if (!value)
+                    WaitNetworkQuiet();
                 if (Android.OS.Looper.MainLooper != null)
                     Post(() => Android.App.AppRuntime.Broadcast(new Android.Content.Intent(Android.Net.ConnectivityManager.ConnectivityAction), false));
             }
+        }
+
+        /// <summary>Waits (5 s at most) until no HTTP request is under way and none was started or answered for 200 ms.</summary>
+        public static void WaitNetworkQuiet()
+        {
+            for (int waited = 0; !NetworkRoute.Quiet() && waited < 5000; waited += 10)
+                Thread.Sleep(10);
         }
 
         /// <summary>

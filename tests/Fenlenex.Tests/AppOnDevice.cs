@@ -151,7 +151,8 @@ namespace Fenlenex.Tests
             }
         }
 
-        void Quit()
+        /// <summary>Closes the app as a person closing it would.</summary>
+        public void Quit()
         {
             if (!_device.HasExited)
             {

@@ -166,11 +166,11 @@ namespace Fenlenex.Tests
             fresh.TapCard("Order online");
             Assert.Contains("#cart_price \"120.00 ₽\"", fresh.WaitFor("cart_price"));
             var cache = Path.Combine(fresh.DataDir, "Documents", "do_menu_file");
-            using var aged = fresh.Restart();
+            fresh.Quit();
             var engine = JObject.Parse(Crypto.LpDecryptString(File.ReadAllText(cache)));
             engine["CurrentOrder"]["LastChangeTimestamp"] = (long)engine["CurrentOrder"]["LastChangeTimestamp"] - 2 * 3600 * 1000 - 60 * 1000;
             File.WriteAllText(cache, Crypto.LpEncryptString(engine.ToString()));
-            using var late = aged.Restart();
+            using var late = new AppOnDevice(fresh.Server, fresh.DataDir);
             late.WaitFor("activity MainScreenActivity");
             late.ReadHints();
             late.TapCard("Order online");

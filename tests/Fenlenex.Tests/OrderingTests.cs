@@ -51,6 +51,15 @@ namespace Fenlenex.Tests
             return server;
         }
 
+        /// <summary>Puts the classic delivery menu's second dish of its first category in the cart.</summary>
+        static void AddDeliveryDish(AppOnDevice app)
+        {
+            app.TapCard("Delivery");
+            app.Do("pick list_container 0");
+            app.Do("tap cardView[1]");
+            app.Do("tap add_to_cart_control");
+        }
+
         [Fact]
         public void APickUpOrderIsConfiguredPaidInCashAndFollowedFromTheMainScreen()
         {
@@ -212,10 +221,7 @@ namespace Fenlenex.Tests
         {
             using var server = ServerAtHour(12);
             using var app = InSaintPetersburg(server);
-            app.TapCard("Delivery");
-            app.Do("pick list_container 0");
-            app.Do("tap cardView[1]");
-            app.Do("tap add_to_cart_control");
+            AddDeliveryDish(app);
             app.Do("tap plus_button");
             app.Do("tap cart_panel");
             Assert.Contains("\"Subtotal: 440.00 ₽\"", app.Screen);
@@ -252,10 +258,7 @@ namespace Fenlenex.Tests
         {
             using var server = ServerAtHour(23);
             using var app = InSaintPetersburg(server);
-            app.TapCard("Delivery");
-            app.Do("pick list_container 0");
-            app.Do("tap cardView[1]");
-            app.Do("tap add_to_cart_control");
+            AddDeliveryDish(app);
             app.Do("tap cart_panel");
             Assert.Contains("We deliver every day from 09:00 to 22:00", app.Do("tap cart_order"));
             Assert.Contains("The minimal order for delivery is 500.00 ₽", app.Do("tap dialog_positive_button"));

@@ -69,9 +69,8 @@ namespace Fenlenex.Tests
             app.ReadHints();
             Assert.Equal(0, BonusCardCodes(app));
             app.Do("tap search_favorite_item_favorite_button");
-            var code = Field(app.Screen, "card_digital_code");
+            var code = Field(app.WaitFor("Code for the cashier"), "card_digital_code");
             Assert.Matches("^[0-9]{6,}$", code);
-            Assert.Contains("Code for the cashier", app.Screen);
             Assert.Contains("ImageView#card_qr_code", app.Do("tap search_favorite_item_favorite_button"));
             Assert.Equal(code, Field(app.Do("tap search_favorite_item_favorite_button"), "card_digital_code"));
             Assert.Equal(1, BonusCardCodes(app));
@@ -81,7 +80,7 @@ namespace Fenlenex.Tests
             app.Do("tap dialog_positive_button");
             app.TapCard("Bonus card");
             app.Do("tap search_favorite_item_favorite_button");
-            var next = Field(app.Screen, "card_digital_code");
+            var next = Field(app.WaitFor("Code for the cashier"), "card_digital_code");
             Assert.Matches("^[0-9]{6,}$", next);
             Assert.NotEqual(code, next);
         }

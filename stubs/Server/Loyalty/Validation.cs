@@ -152,7 +152,7 @@ namespace Server.Loyalty
             {
                 throw new LoyaltyServer.ServerError("bad-request", "Unknown validation code");
             }
-            if (code.Used)
+            if (code.Used && !code.Use.AwaitingAmount)
             {
                 throw new LoyaltyServer.ServerError("bad-request", "The validation code is used");
             }

@@ -160,6 +160,7 @@ namespace Server
         public int DoOutletId;
         public bool SmsAuthorized;
         public long GeofencesPausedUntil;
+        public readonly List<string> Wipes = new List<string>();
 
         public string Answer(int questionId)
         {

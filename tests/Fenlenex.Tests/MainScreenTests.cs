@@ -111,17 +111,58 @@ namespace Fenlenex.Tests
         }
 
         [Fact]
-        public void ASyncBringsTheServersPointsAndNewCards()
+        public void ASyncBringsTheServersPointsAndItsNewChangedAndWithdrawnCards()
         {
             using var app = Guest.OnMainScreen();
             lock (app.Server.State.Lock)
             {
                 app.Client().Points = 120;
                 app.Client().Unlocked.Add(106);
+                app.Server.Catalogue.Card(201).Title = "Winter menu";
+                app.Server.Catalogue.Card(201).Version++;
+                app.Server.Catalogue.Cards.Remove(app.Server.Catalogue.Card(202));
             }
             app.Sync();
             app.WaitFor("Gift cookie");
             app.WaitForPoints(120);
+            Assert.Contains("Winter menu", app.Screen);
+            Assert.DoesNotContain("Autumn menu", app.Screen);
+            Assert.DoesNotContain("Breakfast until 11:00", app.Screen);
+        }
+
+        [Fact]
+        public void AServerWipeOfTheModelAsksForARestartAndStartsOverAsAFirstLaunch()
+        {
+            using var app = Guest.OnMainScreen();
+            lock (app.Server.State.Lock)
+            {
+                app.Client().Points = 120;
+                app.Client().Wipes.Add("wipe-model");
+            }
+            app.Sync();
+            app.WaitFor("Please restart the app");
+            app.Do("tap dialog_positive_button");
+            app.WaitFor("Show your bonus card with every purchase");
+            app.WaitForPoints(0);
+            Assert.Equal(2, app.Server.Clients.Count);
+        }
+
+        [Fact]
+        public void OnlyANewerBuildInTheStoreIsOfferedAndItsOkOpensTheStore()
+        {
+            using var app = Guest.OnMainScreen();
+            lock (app.Server.State.Lock)
+            {
+                app.Client().Points = 120;
+                app.Server.Catalogue.Release = new Server.Seed.SeedRelease { Version = "2.2", Build = 8357, Url = "market://details?id=com.syvetor.partner.fenlenex" };
+            }
+            app.Sync();
+            app.WaitForPoints(120);
+            Assert.DoesNotContain("A new version of the app is available", app.Do("wait 500"));
+            app.Server.Catalogue.Release.Build = 8400;
+            app.Sync();
+            app.WaitFor("A new version of the app is available");
+            Assert.Contains("dat=market://details?id=com.syvetor.partner.fenlenex", app.Do("tap dialog_positive_button"));
         }
 
         [Fact]

@@ -96,6 +96,13 @@ namespace Server.Loyalty
             {
                 response.Add(new XElement("social-networks-likes", likes));
             }
+            response.Add(client.Wipes.Select(type => new XElement("wipe", X.A("type", type))));
+            client.Wipes.Clear();
+            if (Catalogue.Release != null)
+            {
+                response.Add(new XElement("update", X.A("type", "polite"), X.A("version", Catalogue.Release.Version),
+                    X.A("build", Catalogue.Release.Build), X.A("url", Catalogue.Release.Url)));
+            }
             response.Add(new XElement("features", Catalogue.Features.Select(feature => new XElement("feature", X.A("name", feature)))));
             response.Add(new XElement("balances", (Catalogue.Balances ?? new List<SeedBalance>()).Select(balance =>
                 new XElement("balance", X.A("id", balance.Id), X.A("type", balance.Type), X.A("value", BalanceValue(client, balance))))));

@@ -60,6 +60,11 @@ namespace Server.Seed
         public SeedExternalIntegration ExternalIntegration { get; set; }
         public List<SeedSitePage> SitePages { get; set; }
 
+        /// <summary>
+        /// The newest build of the app in the store; each sync offers it (the app ignores builds it is not older than).
+        /// </summary>
+        public SeedRelease Release { get; set; }
+
         public static string DefaultPath()
         {
             var candidates = new[]
@@ -779,5 +784,12 @@ namespace Server.Seed
         public string Url { get; set; }
         public string Title { get; set; }
         public string Body { get; set; }
+    }
+
+    public class SeedRelease
+    {
+        public string Version { get; set; }
+        public int Build { get; set; }
+        public string Url { get; set; }
     }
 }

@@ -126,6 +126,34 @@ namespace Fenlenex.Tests
         }
 
         [Fact]
+        public void PointsSpentWhileASyncIsUnderWayAreTakenFromItsReply()
+        {
+            using var server = AppOnDevice.NewServer();
+            using var app = WithoutMulticode(server);
+            app.SetPoints(60);
+            app.Sync();
+            app.WaitForPoints(60);
+            lock (server.State.Lock)
+            {
+                app.Client().Unlocked.Add(106);
+            }
+            server.Loyalty.HoldSyncs = true;
+            app.Sync();
+            app.TapCard("Croissant for 50 points");
+            app.ReadHints();
+            app.Do("tap navigation_button_single");
+            app.Do("tap redeem_now_button");
+            app.Do("tap dialog_positive_button");
+            app.Do("tap actionButton");
+            app.Do("tap dialog_positive_button");
+            app.WaitForPoints(10);
+            server.Loyalty.ReleaseSync();
+            app.WaitFor("Gift cookie");
+            Assert.Contains("TextView#text_points \"10\"", app.Do("wait 1000"));
+            server.Loyalty.HoldSyncs = false;
+        }
+
+        [Fact]
         public void APresentTheGuestCannotAffordIsRefusedWithItsPrice()
         {
             using var server = AppOnDevice.NewServer();

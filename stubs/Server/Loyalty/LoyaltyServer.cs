@@ -31,6 +31,49 @@ namespace Server.Loyalty
         /// </summary>
         public string Outage { get; set; }
 
+        private readonly Queue<System.Threading.ManualResetEventSlim> _heldSyncs = new Queue<System.Threading.ManualResetEventSlim>();
+        private bool _holdSyncs;
+
+        /// <summary>
+        /// A test's own switch: while it is on, sync requests wait until ReleaseSync lets them on, the oldest first;
+        /// turned off, it lets on all that wait.
+        /// </summary>
+        public bool HoldSyncs
+        {
+            get { return _holdSyncs; }
+            set
+            {
+                lock (_heldSyncs)
+                {
+                    _holdSyncs = value;
+                    while (!value && _heldSyncs.Count > 0)
+                    {
+                        _heldSyncs.Dequeue().Set();
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Lets the oldest held sync on, waiting up to 30 s for one to come.
+        /// </summary>
+        public void ReleaseSync()
+        {
+            for (var i = 0; i < 300; i++)
+            {
+                lock (_heldSyncs)
+                {
+                    if (_heldSyncs.Count > 0)
+                    {
+                        _heldSyncs.Dequeue().Set();
+                        return;
+                    }
+                }
+                System.Threading.Thread.Sleep(100);
+            }
+            throw new InvalidOperationException("No sync request came");
+        }
+
         private Catalogue Catalogue { get { return _host.Catalogue; } }
         private State State { get { return _host.State; } }
 
@@ -74,6 +117,19 @@ namespace Server.Loyalty
             {
                 exchange.Text("Cannot read the request: " + e.Message, "text/plain; charset=utf-8", 400);
                 return;
+            }
+            System.Threading.ManualResetEventSlim turn = null;
+            lock (_heldSyncs)
+            {
+                if (type == "sync" && _holdSyncs)
+                {
+                    turn = new System.Threading.ManualResetEventSlim();
+                    _heldSyncs.Enqueue(turn);
+                }
+            }
+            if (turn != null)
+            {
+                turn.Wait();
             }
             switch (Outage)
             {

@@ -217,6 +217,29 @@ namespace Fenlenex.Tests
         }
 
         [Fact]
+        public void AGiftInAnOrderNeedsThePointsItCostsAndTheOrderSpendsThem()
+        {
+            using var app = Guest.OnMainScreen();
+            app.SetPoints(40);
+            app.Sync();
+            app.WaitForPoints(40);
+            PickUpAtTverskaya(app);
+            app.TapCard("Your presents", "recycler_view");
+            Assert.Contains("\"Croissant for 50 points\"", app.Do("tap menuItemCard[1]"));
+            Assert.Contains("Not enough points for the presents in the order", app.Do("tap action_button"));
+            app.SetPoints(60);
+            app.Sync();
+            app.WaitForPoints(60);
+            app.Do("tap action_button");
+            app.Do("tap cart_panel");
+            app.Do("tap cart_order");
+            app.Do("type answers_input Ivan");
+            app.Do("tap pay_button");
+            app.WaitFor("is accepted!");
+            Assert.Equal((50, 10), (Assert.Single(app.Server.State.DoOrders).GiftPoints, app.Client().Points));
+        }
+
+        [Fact]
         public void TheClassicDeliveryCartChecksTheMinimumAndTheZipBeforeTheOrderIsSent()
         {
             using var server = ServerAtHour(12);

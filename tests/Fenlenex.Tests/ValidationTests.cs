@@ -254,6 +254,25 @@ namespace Fenlenex.Tests
         }
 
         [Fact]
+        public void NoMoreThanTwentyPresentsAreTakenAtOnce()
+        {
+            using var server = AppOnDevice.NewServer();
+            server.Catalogue.Card(102).MoveToHiddenAfterUse = false;
+            using var app = Guest.OnMainScreen(server);
+            app.SetPoints(2000);
+            app.Sync();
+            app.WaitForPoints(2000);
+            app.TapCard("Croissant for 50 points");
+            app.ReadHints();
+            for (var i = 0; i < 20; i++)
+            {
+                app.Do("tap multicode_plus_button");
+            }
+            Assert.Contains("#multicode_count \"20\"", app.Screen);
+            Assert.Contains("You cannot take more presents at once", app.Do("tap multicode_plus_button"));
+        }
+
+        [Fact]
         public void TheWelcomePresentIsTakenOnceAndLeavesTheMainScreen()
         {
             using var app = Guest.OnMainScreen();

@@ -113,6 +113,24 @@ namespace Fenlenex.Tests
         }
 
         [Fact]
+        public void ASyncUnderWayWhenNotificationsAreUntickedDoesNotTickThemAgain()
+        {
+            using var app = Guest.OnMainScreen();
+            app.Server.Loyalty.HoldSyncs = true;
+            app.SetPoints(120);
+            app.Sync();
+            Steps.OpenSettings(app);
+            app.Do("tap subscribe_push_checkbox");
+            app.Server.Loyalty.ReleaseSync();
+            app.Do("back");
+            app.WaitForPoints(120);
+            Steps.OpenSettings(app);
+            Assert.Contains("subscribe_push_checkbox unchecked", app.Screen);
+            app.Server.Loyalty.HoldSyncs = false;
+            app.WaitUntil(client => !client.SubscriptionToPush);
+        }
+
+        [Fact]
         public void AllowingLocationRegistersTheZonesAndTheServerPausesFurtherReports()
         {
             using var app = Guest.OnMainScreen();

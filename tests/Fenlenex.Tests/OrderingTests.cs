@@ -96,6 +96,13 @@ namespace Fenlenex.Tests
             Assert.Contains("activity DigitalOrderingOrderInfoActivity", app.Screen);
             Assert.Contains("#ItemName \"Americano\"", app.Screen);
             Assert.Contains("#orderTotal \"560.00 ₽\"", app.Screen);
+            app.Do("back");
+            app.Server.SetDoOrderStatus(order.Id, "CANCELLED");
+            app.Sync();
+            for (var i = 0; i < 150 && app.Do("wait 200").Contains("#orderStatusText"); i++)
+            {
+            }
+            Assert.DoesNotContain("#orderStatusText", app.Screen);
         }
 
         [Fact]

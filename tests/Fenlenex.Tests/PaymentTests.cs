@@ -51,7 +51,7 @@ namespace Fenlenex.Tests
         }
 
         [Fact]
-        public void ASavedCardIsRemovedOnlyAfterConfirmation()
+        public void ASavedCardIsRemovedOnlyAfterConfirmationAndWhenTheServerAgrees()
         {
             using var app = Guest.OnMainScreen();
             var card = new Server.BoundCard { Id = 77, ClientId = app.Client().Id, Gate = "SYVETOR", Token = "stub-card", Mask = "5555 ****** 4444", Confirmed = true };
@@ -60,6 +60,12 @@ namespace Fenlenex.Tests
             app.Do("tap card_delete_icon");
             Assert.Contains("Remove this card?", app.Screen);
             app.Do("tap dialog_negative_button");
+            card.Forgotten = true;
+            app.Do("tap card_delete_icon");
+            app.Do("tap dialog_positive_button");
+            app.WaitFor("The card is not found");
+            Assert.Contains("5555 ****** 4444", app.Do("tap dialog_positive_button"));
+            card.Forgotten = false;
             app.Do("tap card_delete_icon");
             app.Do("tap dialog_positive_button");
             Assert.DoesNotContain("5555 ****** 4444", app.Screen);

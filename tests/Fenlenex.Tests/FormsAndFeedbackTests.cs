@@ -117,23 +117,12 @@ namespace Fenlenex.Tests
             }
             app.Sync();
             app.WaitForPoints(120);
-            app.TapCard("Croissant for 50 points");
-            app.ReadHints();
-            app.Do("tap navigation_button_single");
-            app.Do("tap redeem_now_button");
-            app.Do("tap dialog_positive_button");
-            app.Do("tap actionButton");
-            app.Do("tap dialog_positive_button");
+            app.RedeemCroissant();
             Assert.DoesNotContain("Please rate it in the store", app.Do("wait 500"));
             server.MoveClock(System.TimeSpan.FromHours(2));
             app.Sync();
             app.WaitForPoints(70);
-            app.TapCard("Croissant for 50 points");
-            app.Do("tap navigation_button_single");
-            app.Do("tap redeem_now_button");
-            app.Do("tap dialog_positive_button");
-            app.Do("tap actionButton");
-            app.Do("tap dialog_positive_button");
+            app.RedeemCroissant();
             app.WaitFor("Do you like the app? Please rate it in the store.");
             Assert.Contains("Button#action_button \"Don't ask again\"", app.Screen);
             Assert.Contains("dat=https://play.google.com/store/apps/details?id=com.syvetor.partner.fenlenex", app.Do("tap dialog_positive_button"));

@@ -23,6 +23,18 @@ namespace Fenlenex.Tests
             }
         }
 
+        /// <summary>Redeems the croissant for its points from its card: the code shown, then scanned.</summary>
+        public static void RedeemCroissant(this AppOnDevice app)
+        {
+            app.TapCard("Croissant for 50 points");
+            app.ReadHints();
+            app.Do("tap navigation_button_single");
+            app.Do("tap redeem_now_button");
+            app.Do("tap dialog_positive_button");
+            app.Do("tap actionButton");
+            app.Do("tap dialog_positive_button");
+        }
+
         public static Server.Client Client(this AppOnDevice app) => Assert.Single(app.Server.Clients);
 
         public static void SetPoints(this AppOnDevice app, int points)

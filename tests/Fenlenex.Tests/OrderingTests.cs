@@ -26,6 +26,16 @@ namespace Fenlenex.Tests
             app.Do("back");
         }
 
+        /// <summary>Checks the cart out under the name Ivan with the first payment way, and waits for the order to be accepted.</summary>
+        static void PlaceOrder(AppOnDevice app)
+        {
+            app.Do("tap cart_panel");
+            app.Do("tap cart_order");
+            app.Do("type answers_input Ivan");
+            app.Do("tap pay_button");
+            app.WaitFor("is accepted!");
+        }
+
         /// <summary>First launch in Saint Petersburg (the classic delivery menu), hints read.</summary>
         internal static AppOnDevice InSaintPetersburg(Server.Host server = null)
         {
@@ -212,11 +222,7 @@ namespace Fenlenex.Tests
             app.TapCard("Your presents", "recycler_view");
             Assert.Contains("\"Welcome cappuccino\"", app.Do("tap menuItemCard[0]"));
             app.Do("tap action_button");
-            app.Do("tap cart_panel");
-            app.Do("tap cart_order");
-            app.Do("type answers_input Ivan");
-            app.Do("tap pay_button");
-            app.WaitFor("is accepted!");
+            PlaceOrder(app);
             var order = Assert.Single(app.Server.State.DoOrders);
             Assert.Equal(0m, order.Total);
             Assert.Equal(101, Assert.Single(order.Gifts).Id);
@@ -238,11 +244,7 @@ namespace Fenlenex.Tests
             app.Sync();
             app.WaitForPoints(60);
             app.Do("tap action_button");
-            app.Do("tap cart_panel");
-            app.Do("tap cart_order");
-            app.Do("type answers_input Ivan");
-            app.Do("tap pay_button");
-            app.WaitFor("is accepted!");
+            PlaceOrder(app);
             Assert.Equal((50, 10), (Assert.Single(app.Server.State.DoOrders).GiftPoints, app.Client().Points));
         }
 

@@ -139,13 +139,7 @@ namespace Fenlenex.Tests
             }
             server.Loyalty.HoldSyncs = true;
             app.Sync();
-            app.TapCard("Croissant for 50 points");
-            app.ReadHints();
-            app.Do("tap navigation_button_single");
-            app.Do("tap redeem_now_button");
-            app.Do("tap dialog_positive_button");
-            app.Do("tap actionButton");
-            app.Do("tap dialog_positive_button");
+            app.RedeemCroissant();
             app.WaitForPoints(10);
             server.Loyalty.ReleaseSync();
             app.WaitFor("Gift cookie");

@@ -153,9 +153,6 @@ namespace Fenlenex.Tests
             }
             app.Sync();
             app.WaitFor("Please restart the app");
-            // Read first, as a person would: tapped at once, the restart once stalled under heavy load, likely
-            // while the wiping sync still ran on the engine's worker (the first commit's Worker cannot abort a task).
-            app.Do("wait 1000");
             app.Do("tap dialog_positive_button");
             app.WaitFor("Show your bonus card with every purchase");
             app.WaitForPoints(0);

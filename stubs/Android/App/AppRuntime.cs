@@ -163,31 +163,29 @@ namespace Android.App
             var flags = intent.Flags;
             bool singleTop = mode == Android.Content.PM.LaunchMode.SingleTop || (flags & ActivityFlags.SingleTop) != 0;
 
+            // As on a phone, the cleared activities are destroyed only once the new one is in front.
+            var cleared = new List<Activity>();
             if ((flags & ActivityFlags.NewTask) != 0 && (flags & ActivityFlags.ClearTask) != 0)
             {
-                foreach (var a in Stack.AsEnumerable().Reverse().ToList())
-                {
-                    a.IsFinishing = true;
-                    RemoveActivity(a, false);
-                }
+                cleared.AddRange(Stack.AsEnumerable().Reverse());
             }
             else
             {
                 var existing = Stack.LastOrDefault(a => a.GetType() == type && !a.IsFinishing);
                 if (existing != null && ((flags & ActivityFlags.ClearTop) != 0 || mode == Android.Content.PM.LaunchMode.SingleTask || mode == Android.Content.PM.LaunchMode.SingleInstance))
                 {
-                    foreach (var a in Stack.Skip(Stack.IndexOf(existing) + 1).Reverse().ToList())
-                    {
-                        a.IsFinishing = true;
-                        RemoveActivity(a, false);
-                    }
+                    cleared.AddRange(Stack.Skip(Stack.IndexOf(existing) + 1).Reverse());
                     if (singleTop || mode != Android.Content.PM.LaunchMode.Multiple)
                     {
+                        foreach (var a in cleared)
+                        {
+                            a.IsFinishing = true;
+                            RemoveActivity(a, false);
+                        }
                         DeliverNewIntent(existing, intent);
                         return;
                     }
-                    existing.IsFinishing = true;
-                    RemoveActivity(existing, false);
+                    cleared.Add(existing);
                 }
                 else if (singleTop && Top != null && Top.GetType() == type && !Top.IsFinishing)
                 {
@@ -199,12 +197,16 @@ namespace Android.App
             var prev = Top;
             if (prev != null && prev.state == Activity.State.Resumed)
                 prev.PerformPause();
+            foreach (var a in cleared)
+                a.IsFinishing = true;
 
             var activity = (Activity)System.Activator.CreateInstance(type, true);
             activity.Attach(App, intent, resultTo, requestCode, mode);
             Stack.Add(activity);
             Bring(activity, null);
-            if (!activity.IsFinishing && prev != null && prev.state == Activity.State.Paused)
+            foreach (var a in cleared)
+                RemoveActivity(a, false);
+            if (!activity.IsFinishing && prev != null && !cleared.Contains(prev) && prev.state == Activity.State.Paused)
             {
                 // A no-history activity leaves the stack once another one covers it.
                 if (prev.GetType().GetCustomAttribute<ActivityAttribute>()?.NoHistory == true || (prev.Intent?.Flags & ActivityFlags.NoHistory) != 0)

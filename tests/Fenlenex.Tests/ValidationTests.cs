@@ -1,5 +1,8 @@
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using BackendLibrary.Backend.Utils;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Fenlenex.Tests
@@ -18,6 +21,24 @@ namespace Fenlenex.Tests
             {
                 return app.Server.State.DigitalCodes.Values.Count(code => code.CardId == 1);
             }
+        }
+
+        /// <summary>Leaves and quits the app, makes its last sync the given hours older, and starts it again with the loyalty server down.</summary>
+        static AppOnDevice WithoutSyncFor(AppOnDevice app, long hours)
+        {
+            var file = Path.Combine(app.DataDir, "Documents", "model");
+            app.Do("background");
+            app.Quit();
+            var model = JObject.Parse(Crypto.LpDecryptString(File.ReadAllText(file)));
+            model["LastSyncTimestampServer"] = (long)model["LastSyncTimestampServer"] - hours * 3600 * 1000;
+            File.WriteAllText(file, Crypto.LpEncryptString(model.ToString()));
+            app.Server.Loyalty.Outage = "status";
+            var later = new AppOnDevice(app.Server, app.DataDir);
+            later.WaitFor("activity MainScreenActivity");
+            later.WaitFor("The service is not available now");
+            later.Do("tap dialog_positive_button");
+            later.ReadHints();
+            return later;
         }
 
         static string Field(string screen, string id) => Regex.Match(screen, "#" + id + " \"([^\"]*)\"").Groups[1].Value;
@@ -123,6 +144,29 @@ namespace Fenlenex.Tests
             app.WaitUntil(client => client.Uses.Any(use => use.Type != "bonuscard"));
             var use = Assert.Single(app.Client().Uses);
             Assert.Equal(("present", 102, -50), (use.Type, use.CardId, use.PointsChange));
+        }
+
+        [Fact]
+        public void APresentWithAUseWindowNeedsASyncUnderAnHourOldAndPayingWithPointsOneUnderFourteenDays()
+        {
+            using var server = AppOnDevice.NewServer();
+            server.Catalogue.Card(102).EnableFromDays = -1;
+            using var first = WithoutMulticode(server);
+            first.SetPoints(60);
+            first.Sync();
+            first.WaitForPoints(60);
+            using var later = WithoutSyncFor(first, 2);
+            later.TapCard("Croissant for 50 points");
+            later.ReadHints();
+            later.Do("tap navigation_button_single");
+            Assert.Contains("You have used all codes", later.Screen);
+            later.Do("tap dialog_positive_button");
+            later.Do("back");
+            later.TapCard("Pay with points");
+            Assert.Contains("activity CardActivity", later.Screen);
+            using var stale = WithoutSyncFor(later, 14 * 24);
+            stale.TapCard("Pay with points");
+            Assert.Contains("You have used all codes", stale.Screen);
         }
 
         [Fact]

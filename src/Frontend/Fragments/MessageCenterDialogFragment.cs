@@ -65,6 +65,19 @@ namespace Frontend.Fragments
 			messageCenter.TryToShowNextMessage();
 		}
 
+		/// <summary>
+		/// Covered by another screen of the app before it was answered (the loading screen gives way
+		/// to the main screen), the dialog closes, so the message shows again on the screen in front.
+		/// </summary>
+		public override void OnStop()
+		{
+			base.OnStop();
+			if (!_answered && LpFrontend.Context != Activity)
+			{
+				Dismiss();
+			}
+		}
+
 		public void ShowMessage()
 		{
 			new Handler(Looper.MainLooper).Post(ShowFragment);

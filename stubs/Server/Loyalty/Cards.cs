@@ -199,6 +199,10 @@ namespace Server.Loyalty
                     {
                         element.Add(new XElement("use-conditions", X.T("unable-custom-reason", card.UnableReason)));
                     }
+                    else if (card.EnableFromDays != null)
+                    {
+                        element.Add(new XElement("use-conditions", new XElement("enable-interval", X.A("begin-timestamp", _started + card.EnableFromDays.Value * Day))));
+                    }
                     if (card.LinkedItems != null && card.LinkedItems.Count > 0)
                     {
                         element.Add(new XElement("digital-ordering-linked-items", card.LinkedItems.Select(id => new XElement("item", X.A("id", id)))));

@@ -393,6 +393,11 @@ namespace Server.Seed
         public int BalanceId { get; set; }
         public string UnableReason { get; set; }
 
+        /// <summary>
+        /// Days from the server's start when the present may first be taken (its use window; the app then wants a sync under an hour old).
+        /// </summary>
+        public int? EnableFromDays { get; set; }
+
         // offer, open-url, make-call
         public SeedButton Button { get; set; }
         public SeedButton Call { get; set; }

@@ -29,6 +29,17 @@ namespace Fenlenex.Tests
         }
 
         [Fact]
+        public void ABuildTheServerNoLongerServesIsToldToUpdateAndOkClosesTheApp()
+        {
+            using var first = Guest.OnMainScreen();
+            first.Server.Loyalty.Outage = "force-update";
+            using var later = first.Restart();
+            later.WaitFor("Please update the app to continue");
+            later.Do("tap dialog_positive_button");
+            later.WaitFor("home screen");
+        }
+
+        [Fact]
         public void AFailedFirstLaunchIsTriedAgainOnceTheNetworkIsBack()
         {
             using var app = new AppOnDevice();

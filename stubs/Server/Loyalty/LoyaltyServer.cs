@@ -26,8 +26,8 @@ namespace Server.Loyalty
 
         /// <summary>
         /// A test's own switch: every POST is answered as in an outage ("status": 503, "error": the
-        /// internal-error document, "html": a Wi-Fi login page, "garbled": a reply cut short); null
-        /// answers normally.
+        /// internal-error document, "html": a Wi-Fi login page, "garbled": a reply cut short), or as to a
+        /// build it no longer serves ("force-update": that error document); null answers normally.
         /// </summary>
         public string Outage { get; set; }
 
@@ -141,6 +141,9 @@ namespace Server.Loyalty
                     return;
                 case "error":
                     Transport.Reply(exchange, ErrorDocument(type, "internal-error", "Internal server error"), encrypted);
+                    return;
+                case "force-update":
+                    Transport.Reply(exchange, ErrorDocument(type, "force-update", "This build is no longer supported"), encrypted);
                     return;
                 case "garbled":
                     var answer = Answer(type, body);

@@ -45,6 +45,14 @@ namespace Fenlenex.Tests
             }
         }
 
+        /// <summary>The server gives the guest these points, and the app shows them after a sync.</summary>
+        public static void GivePoints(this AppOnDevice app, int points)
+        {
+            app.SetPoints(points);
+            app.Sync();
+            app.WaitForPoints(points);
+        }
+
         /// <summary>Waits until the toolbar shows these points (waitfor cannot name the quoted field).</summary>
         public static void WaitForPoints(this AppOnDevice app, int points)
         {

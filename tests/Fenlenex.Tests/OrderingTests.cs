@@ -233,16 +233,12 @@ namespace Fenlenex.Tests
         public void AGiftInAnOrderNeedsThePointsItCostsAndTheOrderSpendsThem()
         {
             using var app = Guest.OnMainScreen();
-            app.SetPoints(40);
-            app.Sync();
-            app.WaitForPoints(40);
+            app.GivePoints(40);
             PickUpAtTverskaya(app);
             app.TapCard("Your presents", "recycler_view");
             Assert.Contains("\"Croissant for 50 points\"", app.Do("tap menuItemCard[1]"));
             Assert.Contains("Not enough points for the presents in the order", app.Do("tap action_button"));
-            app.SetPoints(60);
-            app.Sync();
-            app.WaitForPoints(60);
+            app.GivePoints(60);
             app.Do("tap action_button");
             PlaceOrder(app);
             Assert.Equal((50, 10), (Assert.Single(app.Server.State.DoOrders).GiftPoints, app.Client().Points));

@@ -124,9 +124,7 @@ namespace Fenlenex.Tests
         {
             using var server = AppOnDevice.NewServer();
             using var app = WithoutMulticode(server);
-            app.SetPoints(60);
-            app.Sync();
-            app.WaitForPoints(60);
+            app.GivePoints(60);
             app.TapCard("Croissant for 50 points");
             app.ReadHints();
             app.Do("tap navigation_button_single");
@@ -152,9 +150,7 @@ namespace Fenlenex.Tests
             using var server = AppOnDevice.NewServer();
             server.Catalogue.Card(102).EnableFromDays = -1;
             using var first = WithoutMulticode(server);
-            first.SetPoints(60);
-            first.Sync();
-            first.WaitForPoints(60);
+            first.GivePoints(60);
             using var later = WithoutSyncFor(first, 2);
             later.TapCard("Croissant for 50 points");
             later.ReadHints();
@@ -174,9 +170,7 @@ namespace Fenlenex.Tests
         {
             using var server = AppOnDevice.NewServer();
             using var app = WithoutMulticode(server);
-            app.SetPoints(60);
-            app.Sync();
-            app.WaitForPoints(60);
+            app.GivePoints(60);
             lock (server.State.Lock)
             {
                 app.Client().Unlocked.Add(106);
@@ -196,9 +190,7 @@ namespace Fenlenex.Tests
         {
             using var server = AppOnDevice.NewServer();
             using var app = WithoutMulticode(server);
-            app.SetPoints(40);
-            app.Sync();
-            app.WaitForPoints(40);
+            app.GivePoints(40);
             app.TapCard("Croissant for 50 points");
             app.ReadHints();
             app.Do("tap navigation_button_single");
@@ -214,9 +206,7 @@ namespace Fenlenex.Tests
             app.TapCard("Pay with points");
             Assert.Contains("You have no points to pay with", app.Screen);
             app.Do("tap dialog_positive_button");
-            app.SetPoints(40);
-            app.Sync();
-            app.WaitForPoints(40);
+            app.GivePoints(40);
             app.TapCard("Pay with points");
             app.Do("tap navigation_button_single");
             Assert.Contains("You can pay 40.00", app.Screen);
@@ -256,9 +246,7 @@ namespace Fenlenex.Tests
         public void SeveralPresentsAreRedeemedTogetherWithTheBonusCard()
         {
             using var app = Guest.OnMainScreen();
-            app.SetPoints(150);
-            app.Sync();
-            app.WaitForPoints(150);
+            app.GivePoints(150);
             app.TapCard("Croissant for 50 points");
             app.ReadHints();
             Assert.Contains("#multicode_count \"1\"", app.Do("tap multicode_plus_button"));
@@ -268,9 +256,7 @@ namespace Fenlenex.Tests
             Assert.Contains("Not enough points for these presents", app.Do("tap multicode_plus_button"));
             app.Do("tap dialog_positive_button");
             Assert.Contains("#multicode_count \"0\"", app.Screen);
-            app.SetPoints(200);
-            app.Sync();
-            app.WaitForPoints(200);
+            app.GivePoints(200);
             app.Do("tap multicode_plus_button");
             Assert.Contains("Only one such present can be taken at a time", app.Do("tap multicode_plus_button"));
             app.Do("tap dialog_positive_button");
@@ -297,9 +283,7 @@ namespace Fenlenex.Tests
             using var server = AppOnDevice.NewServer();
             server.Catalogue.Card(102).MoveToHiddenAfterUse = false;
             using var app = Guest.OnMainScreen(server);
-            app.SetPoints(2000);
-            app.Sync();
-            app.WaitForPoints(2000);
+            app.GivePoints(2000);
             app.TapCard("Croissant for 50 points");
             app.ReadHints();
             for (var i = 0; i < 20; i++)

@@ -30,6 +30,7 @@ using BackendLibrary.SocialNetworks.Vkontakte;
 using BackendLibrary.Utils.i18n;
 using com.syvetor.partner.fenlenex.Screens;
 using Frontend.Activities;
+using Frontend.Activities.Common;
 using Frontend.Activities.DigitalOrdering;
 using Frontend.Constants;
 using Frontend.Fragments;
@@ -1034,7 +1035,7 @@ namespace Frontend
 
         public IMessageWithStarsAndTextField CreateFeedbackMessage(Message message)
         {
-            return MessageDialogFragment.NewInstance(message.Id);
+            return FeedbackMainFragment.NewInstance(message.Id);
         }
 
         public IPlainMessage CreatePlainTextMessage(Message message)

@@ -77,13 +77,33 @@ namespace Fenlenex.Tests
             }
             app.Do("type ratingbar 2");
             app.Do("type input_message The coffee was cold");
-            app.Do("pick choice_list 1");
             app.Do("tap dialog_positive_button");
             Assert.Contains("toast \"Thank you. We are sorry and will do better.\"", app.Screen);
             app.Sync();
             app.WaitUntil(client => client.Feedbacks.Count > 0);
             var feedback = Assert.Single(app.Client().Feedbacks);
-            Assert.Equal((2, "The coffee was cold", 2), (feedback.Grade, feedback.Text, feedback.OutletId));
+            Assert.Equal((2, "The coffee was cold"), (feedback.Grade, feedback.Text));
+        }
+
+        [Fact]
+        public void TheOutletOfAFeedbackIsFoundByPartOfItsNameOrAddress()
+        {
+            using var app = Guest.OnMainScreen();
+            app.TapMore("Services");
+            app.TapCard("Leave feedback", "sectionCardsContainerRoot");
+            app.Do("tap feedback_outlet_button");
+            string[] Found(string query) => app.Do("type search_src_text " + query).Split('\n')
+                .Where(line => line.Contains("#found_outlet_name")).Select(line => line.Split('"')[1].Substring(12)).ToArray();
+            Assert.Equal(new[] { "Arbat", "Pyatnitskaya", "Tverskaya" }, Found("moscow"));
+            Assert.Equal(new[] { "Tverskaya", "Arbat", "Pyatnitskaya", "Nevsky" }, Found(" "));
+            Assert.Equal(new[] { "Arbat" }, Found("arbat"));
+            app.Do("tap found_outlet_name");
+            Assert.Contains("#feedback_outlet_button \"Fenlenex on Arbat\"", app.Screen);
+            app.Do("type ratingbar 5");
+            app.Do("tap dialog_positive_button");
+            app.Sync();
+            app.WaitUntil(client => client.Feedbacks.Count > 0);
+            Assert.Equal(2, Assert.Single(app.Client().Feedbacks).OutletId);
         }
 
         [Fact]

@@ -72,11 +72,16 @@ namespace Frontend.Fragments
 		public override void OnStop()
 		{
 			base.OnStop();
-			if (!_answered && LpFrontend.Context != Activity)
+			if (!_answered && LpFrontend.Context != Activity && !CoveredByItsOwnScreen)
 			{
 				Dismiss();
 			}
 		}
+
+		/// <summary>
+		/// True while a screen that this dialog opened itself covers it; the dialog then stays.
+		/// </summary>
+		protected virtual bool CoveredByItsOwnScreen => false;
 
 		public void ShowMessage()
 		{

@@ -13,12 +13,12 @@ namespace Frontend.Fragments
 {
 	/// <summary>
 	/// Dialog of a message of the message center: its title, text and buttons, and what its visual
-	/// type asks for (a text field, a list to pick from, a check box, stars with a comment and the
-	/// outlet, the points, an HTML page). The answers are read back from this instance, which the
+	/// type asks for (a text field, a list to pick from, a check box, stars with a comment, the
+	/// points, an HTML page). The answers are read back from this instance, which the
 	/// message keeps as its PlatformMessage.
 	/// </summary>
 	public class MessageDialogFragment : MessageCenterDialogFragment, IPlainMessage, IMessageWithTextField, IMessageSelectAnswer,
-		IMessageWithCheckBox, IMessageWithStarsAndTextField, IMessageWithPoints
+		IMessageWithCheckBox, IMessageWithPoints
 	{
 		private Message _message;
 		private EditText _textField;
@@ -92,11 +92,6 @@ namespace Frontend.Fragments
 					{
 						AddTextField(elements, container, applicationMessage != null ? applicationMessage.TextFieldPlaceholder : I18N.FEEDBACK_PLACEHOLDER);
 					}
-					if (applicationMessage != null && applicationMessage.ShowOutlets && LpBackend.Instance.Outlets != null && LpBackend.Instance.Outlets.Count > 0)
-					{
-						AddChoiceList(elements, container, LpBackend.Instance.Outlets
-							.Select(outlet => new KeyValuePair<int, string>(outlet.Id, outlet.Name + ", " + outlet.Address)));
-					}
 					break;
 			}
 
@@ -162,22 +157,6 @@ namespace Frontend.Fragments
 		public int GetRatingNumber()
 		{
 			return _ratingBar == null ? 0 : (int)_ratingBar.Rating;
-		}
-
-		public int GetSelectedOutletId()
-		{
-			if (_choiceList == null)
-			{
-				return -1;
-			}
-			for (int i = 0; i < _choiceIds.Count; i++)
-			{
-				if (((RadioButton)_choiceList.GetChildAt(i)).Checked)
-				{
-					return _choiceIds[i];
-				}
-			}
-			return -1;
 		}
 	}
 }

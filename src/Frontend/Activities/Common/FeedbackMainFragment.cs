@@ -4,46 +4,53 @@ using Android.Views;
 using Android.Widget;
 using BackendLibrary;
 using BackendLibrary.Backend.ModelFolder.Cards;
+using BackendLibrary.Backend.Utils.Messages;
 using BackendLibrary.Utils.i18n;
+using Frontend.Fragments;
 using Modules.Feedback;
 
 namespace Frontend.Activities.Common
 {
     /// <summary>
-    /// Feedback form: the outlet (picked on FeedbackSearchActivity), a star rating and a comment,
-    /// sent with the Send button.
+    /// Feedback dialog: the stars and the comment of the message dialog and, where the message lets
+    /// the client pick it, the outlet, picked on FeedbackSearchActivity.
     /// </summary>
-    public class FeedbackMainFragment : Android.Support.V4.App.Fragment
+    public class FeedbackMainFragment : MessageDialogFragment, IMessageWithStarsAndTextField
     {
         private Outlet _selectedOutlet;
         private Button _outletButton;
 
-        public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+        public static new FeedbackMainFragment NewInstance(long messageId)
         {
-            View view = inflater.Inflate(Resource.Layout.feedback_main_fragment, container, false);
+            return NewInstance<FeedbackMainFragment>(messageId);
+        }
 
-            _outletButton = view.FindViewById<Button>(Resource.Id.feedback_outlet_button);
-            var rating = view.FindViewById<RatingBar>(Resource.Id.feedback_rating);
-            var comment = view.FindViewById<EditText>(Resource.Id.feedback_text_input);
-            var sendButton = view.FindViewById<Button>(Resource.Id.button_send);
-
-            comment.Hint = I18N.YOU_CAN_LEAVE_COMMENT_HERE;
-            sendButton.Text = I18N.DONE;
+        public override void OnCreateDialogView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+        {
+            base.OnCreateDialogView(inflater, container, savedInstanceState);
+            var message = ShownMessage as ApplicationMessage;
+            if (message == null || !message.ShowOutlets || LpBackend.Instance.Outlets == null || LpBackend.Instance.Outlets.Count == 0)
+            {
+                return;
+            }
+            _outletButton = (Button)LayoutInflater.From(container.Context).Inflate(Resource.Layout.feedback_main_fragment, container, false);
             ShowSelectedOutlet();
-
             _outletButton.Click += (sender, args) =>
             {
                 FeedbackSearchActivity.FeedbackMainFragment = this;
                 StartActivity(new Intent(Activity, typeof(FeedbackSearchActivity)));
             };
+            container.AddView(_outletButton);
+        }
 
-            sendButton.Click += (sender, args) =>
-            {
-                LpBackend.Instance.OnClickedDoneButtonOnFeedbackScreen(comment.Text, (int)rating.Rating,
-                    salesOutletId: _selectedOutlet == null ? -1 : _selectedOutlet.Id);
-            };
+        /// <summary>
+        /// The outlet search this dialog opened covers it without closing it.
+        /// </summary>
+        protected override bool CoveredByItsOwnScreen => LpFrontend.Context is FeedbackSearchActivity;
 
-            return view;
+        public int GetSelectedOutletId()
+        {
+            return _selectedOutlet == null ? -1 : _selectedOutlet.Id;
         }
 
         public void SetSelectedOutlet(Outlet outlet)
@@ -56,7 +63,7 @@ namespace Frontend.Activities.Common
         {
             if (_outletButton != null)
             {
-                _outletButton.Text = _selectedOutlet == null ? I18N.FEEDBACK_SEARCH_PLACEHOLDER : _selectedOutlet.Name;
+                _outletButton.Text = _selectedOutlet == null ? I18N.FEEDBACK_OUTLET_PLACEHOLDER : _selectedOutlet.Name;
             }
         }
     }

@@ -179,7 +179,7 @@ namespace BackendLibrary
             // 1111" is checked as 16 digits.
             if (!LpBackendUtils.LuhnCheck(pan.Replace(" ", "")))
             {
-                Frontend.SetTextFieldError(I18N.CREDIT_CARD_INCORRECT_DATE, TextFieldErrorType.BankCardPanError);
+                Frontend.SetTextFieldError(I18N.CREDIT_CARD_INCORRECT_CHECKSUM, TextFieldErrorType.BankCardPanError);
                 isFormValid = true;
             }
 

@@ -52,7 +52,7 @@ namespace Fenlenex.Tests
             Assert.Contains("activity InviteFriendPromoCodeActivity", app.Screen);
             var code = app.Client().InviteCode.Code;
             Assert.Contains("TextView#promo_code \"" + code + "\"", app.Screen);
-            Assert.Contains("ImageView#qr_code image=bitmap", app.Screen);
+            Assert.Matches("ImageView#qr_code image=bitmap \\d+x\\d+ qr=https://fenlenex.example/app\\?code=" + code + "\n", app.Screen);
         }
 
         [Fact]

@@ -89,6 +89,7 @@ namespace Fenlenex.Tests
                 TypeCard(app, pan, date, cvv);
                 Assert.Single(app.Screen.Split('\n'), line => line.Contains(" error="));
                 Assert.Contains("EditText#" + field + " ", app.Screen.Split('\n').Single(line => line.Contains(" error=")));
+                Assert.Equal(field == "card_number", app.Screen.Contains("error=\"The card number is wrong\""));
             }
             Assert.Empty(app.Server.State.Payments);
         }

@@ -91,8 +91,14 @@ namespace BackendLibrary.Backend.ModelFolder.Cards.Coupons
         [DataMember]
         public List<InviteFriendBonus> InviteFriendBonuses { get; set; }
 
-        [DataMember]
-        public string QrCodeLink { get; set; }
+        [DataMember(Name = "QrCodeLink")]
+        private string _qrCodeLink;
+
+        public string QrCodeLink
+        {
+            get { return InsertPromoCode(_qrCodeLink); }
+            set { _qrCodeLink = value; }
+        }
 
         [DataMember]
         public string SmsText { get; set; }

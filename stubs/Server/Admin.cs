@@ -53,10 +53,6 @@ namespace Server
                             exchange.Json(json);
                         }
                         return;
-                    case "payments/approve":
-                        _host.ApprovePayments(Flag(exchange), exchange.Q("gateway"));
-                        exchange.Json(new JObject { ["gateway"] = exchange.Q("gateway") ?? "all", ["approve"] = Flag(exchange) });
-                        return;
                     case "payments/gate":
                         if (exchange.Q("value") != null)
                         {
@@ -144,7 +140,7 @@ namespace Server
                         }
                         return;
                     default:
-                        exchange.Text("Admin paths: clients, client?public-id=, payments, payments/approve?gateway=&value=, payments/gate?value=, sms?phone=, cashier/scan?code=&amount=, "
+                        exchange.Text("Admin paths: clients, client?public-id=, payments, payments/gate?value=, sms?phone=, cashier/scan?code=&amount=, "
                             + "social/member?network=&user=&group=&value=, social/login?value=, social/token?network=&login=, do/status?order=&status=, do/stop-list?item=&stopped=, do/orders, "
                             + "sms-registration?value=, promo-prompt?value=, logs, mails", "text/plain; charset=utf-8", 404);
                         return;

@@ -254,7 +254,8 @@ namespace Server
 
         /// <summary>
         /// Lets a payment gateway stand-in (syvetor, best2pay, yandex, stripe, payeezy, usaepay; null
-        /// for all) approve payments; until then it declines them.
+        /// for all) approve payments; until then it declines them. Only a test's own call sets it: no
+        /// admin path offers it.
         /// </summary>
         public void ApprovePayments(bool approve = true, string gateway = null)
         {

@@ -110,14 +110,16 @@ namespace Fenlenex.Tests
             Assert.DoesNotContain("SlideshowActivity", again.Screen);
         }
 
-        [Fact]
-        public void SigningInWithFacebookFillsTheProfile()
+        [Theory]
+        [InlineData("facebook")]
+        [InlineData("google")]
+        public void SigningInWithANetworkFillsTheProfile(string network)
         {
             using var server = AppOnDevice.NewServer();
             server.Catalogue.Features.Add("enter-personal-info-at-first-launch");
             using var app = ToFirstScreen(server);
             app.WaitFor("activity SocialLoginActivity");
-            app.Do("tap facebook_sign_in_button");
+            app.Do("tap " + network + "_sign_in_button");
             app.WaitFor("allow the application to use your profile");
             app.Do("pick web_view 0");
             app.WaitFor("activity MainScreenActivity");

@@ -79,6 +79,8 @@ namespace Fenlenex.Tests
             app.Do("tap profile_edit_personal_info_label");
             app.WaitFor("activity FormActivity");
             app.Do("type answers_input Anna");
+            app.Do("tap answers_input[2]");
+            app.Do("button positive");
             app.Do("type answers_input[3] +79161234567");
             app.Do("type answers_input[4] anna@");
             app.Do("pick spinner 1");
@@ -89,10 +91,13 @@ namespace Fenlenex.Tests
             Assert.Empty(client.Answers);
             app.Do("tap dialog_positive_button");
             app.Do("type answers_input[4] anna@example.com");
+            app.Server.Loyalty.HoldSyncs = true;
             app.Do("tap navigation_button_single");
             app.WaitFor("activity MainScreenActivity");
             Steps.WaitUntil(app, () => client.Answer(5) == "anna@example.com");
+            app.Server.Loyalty.HoldSyncs = false;
             Assert.Equal("Anna", client.Answer(1));
+            Assert.Equal("1.1.1950", client.Answer(3));
             Assert.Equal("+79161234567", client.Answer(4));
             Assert.Equal("true", client.Answer(7));
         }

@@ -98,6 +98,13 @@ namespace Server.Outside
                 case "www.googleapis.com":
                     social.Google(exchange, path);
                     return;
+                case "accounts.google.com":
+                    if (path == "o/oauth2/v2/auth")
+                    {
+                        social.SignIn(exchange, "google", "Google");
+                        return;
+                    }
+                    break;
                 case "api.instagram.com":
                     social.Instagram(exchange, path);
                     return;

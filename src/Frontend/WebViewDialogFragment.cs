@@ -78,7 +78,6 @@ namespace Frontend
             _webViewClient = new MyWebViewClient(actionType, Arguments.GetString(Consts.SocialPostMessage), targetUrl, view, dialog,
                 Arguments.GetInt(Consts.MessageCardId, -1));
             _webView.SetWebViewClient(_webViewClient);
-            _webView.AddJavascriptInterface(new ReadHtmlScriptInterface(), "HTMLOUT");
             _webView.AddJavascriptInterface(new CallTimePickerScriptInterface(Activity, _webView), "TIMEPICKER");
             _webViewClient.AddJavaScriptInterfaces(Activity, _webView);
 

@@ -64,7 +64,7 @@ namespace Fenlenex.Tests
         }
 
         [Fact]
-        public void TheTripadvisorCardOpensTheReviewPageOnlyOnline()
+        public void AReviewLeftOnTheTripadvisorCardsPageIsCreditedAndThePageOpensOnlyOnline()
         {
             using var app = Guest.OnMainScreen();
             app.TapMore("Friends and social networks");
@@ -76,7 +76,15 @@ namespace Fenlenex.Tests
             app.Do("online on");
             app.TapCard("Review us on Tripadvisor: 30 points", "sectionCardsContainerRoot");
             app.WaitFor("Rate your visit to Fenlenex Coffee House.");
-            Assert.Contains("activity WebViewActivity", app.Screen);
+            Assert.DoesNotContain("tvMessage", app.Do("wait 1000"));
+            app.Do("pick webview 0");
+            app.WaitFor("Thank you for your review! 30 points are yours.");
+            app.Do("tap dialog_positive_button");
+            app.WaitFor("+30 points");
+            Assert.Equal((404, "tripadvisor"), (app.Client().Likes[0].CardId, app.Client().Likes[0].Network));
+            app.Do("tap dialog_positive_button");
+            app.Do("back");
+            app.WaitForPoints(30);
         }
 
         [Fact]

@@ -379,14 +379,23 @@ namespace Frontend.Fragments
 
 		public void AddJavaScriptInterfaces(FragmentActivity activity, WebView webView)
 		{
+			webView.AddJavascriptInterface (new ReadHtmlScriptInterface (_cardId), "HTMLOUT");
 		}
 	}
 
 	class ReadHtmlScriptInterface : Java.Lang.Object
 	{
-		[JavascriptInterface, Export]
+		int _cardId;
+
+		public ReadHtmlScriptInterface(int cardId)
+		{
+			_cardId = cardId;
+		}
+
+		[JavascriptInterface, Export("println")]
 		public void showHTML(string html)
 		{
+			LpBackend.Instance.OnHtmlLoadedOnAddReviewTripadvisorScreen (html, _cardId);
 		}
 	}
 

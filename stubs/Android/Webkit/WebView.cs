@@ -1,9 +1,10 @@
-// Stand-in of Android.Webkit (WebView, WebViewClient, WebSettings, cookies): pages fetched by HTTP, no script; links and forms can be followed.
+// Stand-in of Android.Webkit (WebView, WebViewClient, WebSettings, cookies): pages fetched by HTTP, links and forms can be followed; the app's javascript: URLs run (Jint) against the page shown (AngleSharp), the page's own scripts do not.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
@@ -99,7 +100,7 @@ namespace Android.Webkit
 
         public void ClearCache(bool includeDiskFiles) { }
 
-        /// <summary>Kept by name; with no script engine on the stand-in device, pages never call them.</summary>
+        /// <summary>Kept by name; the app's javascript: URLs reach them (RunScript).</summary>
         public void AddJavascriptInterface(Java.Lang.Object obj, string interfaceName)
         {
             JavascriptInterfaces[interfaceName] = obj;
@@ -111,11 +112,38 @@ namespace Android.Webkit
         {
             if (url != null && url.StartsWith("javascript:", StringComparison.OrdinalIgnoreCase))
             {
-                // No script engine on the stand-in device: the page stays as it is.
-                Log.Debug("WebView", "script not run: " + url);
+                // As on a phone, %-escapes are decoded (the app escapes % in what it puts in a script).
+                var script = Uri.UnescapeDataString(url.Substring("javascript:".Length));
+                Android.Runtime.DeviceHost.Post(() => RunScript(script));
                 return;
             }
             Load(url, null, false);
+        }
+
+        /// <summary>As a phone: the methods marked [JavascriptInterface] answer under their exported names.</summary>
+        static readonly Jint.Runtime.Interop.TypeResolver ScriptTypes = new Jint.Runtime.Interop.TypeResolver
+        {
+            MemberNameComparer = StringComparer.OrdinalIgnoreCase,
+            MemberNameCreator = member => new[] { member.GetCustomAttribute<Java.Interop.ExportAttribute>()?.Name ?? member.Name },
+            MemberFilter = member => !typeof(Java.Lang.Object).IsAssignableFrom(member.DeclaringType) || member.IsDefined(typeof(JavascriptInterfaceAttribute))
+        };
+
+        /// <summary>Runs a script against the page shown (its document), with the javascript interfaces as globals; a failing script does nothing, as on a phone.</summary>
+        void RunScript(string script)
+        {
+            var engine = new Jint.Engine(options => options.Interop.TypeResolver = ScriptTypes);
+            engine.SetValue("window", engine.Global);
+            engine.SetValue("document", new AngleSharp.Html.Parser.HtmlParser().ParseDocument(_html));
+            foreach (var pair in JavascriptInterfaces)
+                engine.SetValue(pair.Key, pair.Value);
+            try
+            {
+                engine.Execute(script);
+            }
+            catch (Exception e)
+            {
+                Log.Warn("WebView", "script failed: " + e.Message);
+            }
         }
 
         public void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl)

@@ -13,7 +13,6 @@ namespace Device
     public sealed class Phone
     {
         static Phone current;
-        int seenCrashes;
 
         Phone() { }
 
@@ -36,12 +35,11 @@ namespace Device
         public IReadOnlyList<Dialog> Dialogs => DeviceHost.Dialogs;
         public IReadOnlyList<string> Toasts => DeviceHost.Toasts;
         public IReadOnlyList<string> Notes => DeviceHost.Notes;
-        public IReadOnlyList<Exception> Crashes => DeviceHost.Crashes;
         public IReadOnlyList<KeyValuePair<int, Notification>> Notifications => DeviceHost.Notifications;
         public string ExternalApp => DeviceHost.ExternalApp;
         public PermissionRequest PendingPermission => DeviceHost.PendingPermissionRequest;
 
-        /// <summary>Runs a step on the phone, waits until the app is idle and rethrows a crash the step caused.</summary>
+        /// <summary>Runs a step on the phone and waits until the app is idle; a crash the step causes ends the app.</summary>
         void Do(Action step)
         {
             try
@@ -54,13 +52,6 @@ namespace Device
                 DeviceHost.ReportCrash(e);
             }
             DeviceHost.WaitIdle();
-            var crashes = DeviceHost.Crashes;
-            if (crashes.Count > seenCrashes)
-            {
-                var crash = crashes[seenCrashes];
-                seenCrashes = crashes.Count;
-                throw new AppCrashedException(crash);
-            }
         }
 
         public bool WaitIdle(int timeoutMillis = 15000) => DeviceHost.WaitIdle(200, timeoutMillis);
@@ -333,10 +324,5 @@ namespace Device
     public sealed class NotOnScreenException : InvalidOperationException
     {
         public NotOnScreenException(string message) : base(message) { }
-    }
-
-    public sealed class AppCrashedException : Exception
-    {
-        public AppCrashedException(Exception crash) : base("the app crashed: " + crash.GetType().FullName + ": " + crash.Message, crash) { }
     }
 }

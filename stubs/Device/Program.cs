@@ -32,17 +32,7 @@ namespace Device
         public static int Main(string[] args)
         {
             Android.Runtime.DeviceHost.Noted += note => Console.WriteLine("device: " + note);
-            Phone phone;
-            try
-            {
-                phone = Phone.Start();
-            }
-            catch (AppCrashedException e)
-            {
-                Console.WriteLine(e.InnerException);
-                Console.WriteLine("the app crashed while starting");
-                return 1;
-            }
+            var phone = Phone.Start();
             Console.WriteLine(phone.Screen());
             Console.WriteLine("(help lists the commands)");
             while (true)
@@ -64,11 +54,6 @@ namespace Device
                 try
                 {
                     Console.WriteLine(phone.Execute(line));
-                }
-                catch (AppCrashedException e)
-                {
-                    Console.WriteLine(e.InnerException);
-                    Console.WriteLine(phone.Screen());
                 }
                 catch (Exception e) when (e is InvalidOperationException || e is ArgumentException || e is FormatException)
                 {

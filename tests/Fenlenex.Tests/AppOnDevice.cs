@@ -14,6 +14,7 @@ namespace Fenlenex.Tests
     {
         const string Prompt = "\n> ";
         readonly Process _device;
+        readonly Thread _reader;
         readonly StringBuilder _output = new StringBuilder();
         readonly bool _ownServer;
         int _read;
@@ -42,7 +43,8 @@ namespace Fenlenex.Tests
             _device = Process.Start(start);
             _device.ErrorDataReceived += (sender, e) => { };
             _device.BeginErrorReadLine();
-            new Thread(ReadOutput) { IsBackground = true }.Start();
+            _reader = new Thread(ReadOutput) { IsBackground = true };
+            _reader.Start();
             Screen = NextReply("the app's start");
         }
 
@@ -72,7 +74,7 @@ namespace Fenlenex.Tests
             _device.StandardInput.WriteLine(command);
             _device.StandardInput.Flush();
             Screen = NextReply(command);
-            if (Screen.Contains("the app crashed") || Screen.StartsWith("? ") || Screen.Contains("\n? "))
+            if (Screen.StartsWith("? ") || Screen.Contains("\n? "))
             {
                 throw new InvalidOperationException("'" + command + "' failed:\n" + Screen);
             }
@@ -80,6 +82,22 @@ namespace Fenlenex.Tests
         }
 
         public string WaitFor(string text) => Do("waitfor " + text);
+
+        /// <summary>Runs a device command that crashes the app: the app ends, as on a phone; returns what the device printed last.</summary>
+        public string Crash(string command)
+        {
+            _device.StandardInput.WriteLine(command);
+            _device.StandardInput.Flush();
+            if (!_device.WaitForExit(30000))
+            {
+                throw new InvalidOperationException("'" + command + "' did not end the app:\n" + NextReply(command));
+            }
+            _reader.Join();
+            lock (_output)
+            {
+                return Screen = _output.ToString().Substring(_read);
+            }
+        }
 
         /// <summary>Taps the item of a card list (the main screen's by default) that shows this title.</summary>
         public string TapCard(string title, string list = "carousel")

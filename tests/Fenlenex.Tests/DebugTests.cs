@@ -6,7 +6,7 @@ namespace Fenlenex.Tests
 {
     public class DebugTests
     {
-        static void OpenDebugScreen(AppOnDevice app)
+        internal static void OpenDebugScreen(AppOnDevice app)
         {
             app.Do("menu home");
             app.Do("tap menu_debug");

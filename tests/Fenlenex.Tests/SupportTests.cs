@@ -1,10 +1,7 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using BackendLibrary.Backend.EngineFolder;
 using BackendLibrary.Backend.Utils;
-using BackendLibrary.LogFolder;
 using Xunit;
 
 namespace Fenlenex.Tests
@@ -60,23 +57,16 @@ namespace Fenlenex.Tests
         }
 
         [Fact]
-        public void ACrashIsKeptInTheLogsOverARestart()
+        public void ACrashEndsTheAppAndTheNextLaunchSendsItToTheLogServer()
         {
-            var home = Environment.GetEnvironmentVariable("HOME");
-            Environment.SetEnvironmentVariable("HOME", Directory.CreateTempSubdirectory("fenlenex-home-").FullName);
-            try
-            {
-                LpUnhandledExceptionHandler.StartLpUnhandledExceptionHandler("main", "terminating", "System.InvalidOperationException: the cart is gone");
-                LpLogger.DeleteLogs(LpLogger.GetLogs().ToArray());
-                LpLogger.LoadLogs();
-                var crash = Assert.Single(LpLogger.GetLogs(), log => log.Data.Contains("the cart is gone"));
-                Assert.Equal(LogLevel.Error, crash.LogLevel);
-            }
-            finally
-            {
-                LpLogger.DeleteAllLogs();
-                Environment.SetEnvironmentVariable("HOME", home);
-            }
+            using var app = Guest.OnMainScreen();
+            var publicId = Assert.Single(app.Server.Clients).PublicId;
+            DebugTests.OpenDebugScreen(app);
+            app.Do("type debug_partner_id_input");
+            Assert.Contains("crash: System.FormatException", app.Crash("tap change_persistence_fields_butt"));
+            using var again = app.Restart();
+            Steps.WaitUntil(again, () => app.Server.LogBatches.Any(batch => batch.PublicId == publicId
+                && batch.Logs.Any(log => log.Level == "error" && log.Text.Contains("System.FormatException: The input string '' was not in a correct format"))));
         }
 
         /// <summary>A message whose link is no web link: the app refuses it and logs an error.</summary>

@@ -135,7 +135,6 @@ namespace Android.Runtime
         static readonly List<string> toasts = new List<string>();
         static readonly List<KeyValuePair<string, long>> liveToasts = new List<KeyValuePair<string, long>>();
         static readonly List<string> notes = new List<string>();
-        static readonly List<System.Exception> crashes = new List<System.Exception>();
 
         // The ones a plain phone asks the person about; every other permission the app declares is granted at install.
         static readonly HashSet<string> dangerous = new HashSet<string>
@@ -427,17 +426,18 @@ namespace Android.Runtime
             Noted?.Invoke(message);
         }
 
-        public static IReadOnlyList<System.Exception> Crashes { get { lock (gate) return crashes.ToList(); } }
-
-        /// <summary>Records an exception out of the app's code as a crash of the app.</summary>
+        /// <summary>
+        /// An exception out of the app's code is a crash that ends the app, as on a phone: it goes unhandled, so the
+        /// process's UnhandledException event (the app's own crash handler) runs first, and the process ends with it printed.
+        /// </summary>
         public static void ReportCrash(System.Exception e)
         {
             while (e is System.Reflection.TargetInvocationException && e.InnerException != null)
                 e = e.InnerException;
-            lock (gate)
-                crashes.Add(e);
-            System.Console.Error.WriteLine("FATAL EXCEPTION: main\n" + e);
             Note("crash: " + e.GetType().FullName + ": " + e.Message);
+            var crash = new Thread(() => System.Runtime.ExceptionServices.ExceptionDispatchInfo.Throw(e)) { Name = Thread.CurrentThread.Name };
+            crash.Start();
+            crash.Join();
         }
 
         // ---- system state ----

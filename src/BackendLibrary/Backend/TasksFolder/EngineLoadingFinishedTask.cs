@@ -8,7 +8,8 @@ namespace BackendLibrary.Backend.TasksFolder
 {
     /// <summary>
     /// Runs once loading completes. It notifies the UI, schedules background image and analytics
-    /// work, and replays queued push messages.
+    /// work and the sending of kept logs (a crash of the last run among them), and replays queued
+    /// push messages.
     /// </summary>
     public class EngineLoadingFinishedTask : Task
     {
@@ -23,6 +24,7 @@ namespace BackendLibrary.Backend.TasksFolder
             LpBackend.Instance.OnPartnerInfoChanged();
             Engine.ScheduleDownloadMissingHighPriorityImagesInBackground();
             Engine.ScheduleTaskImmediately(new SendAnalyticsTask());
+            Engine.ScheduleTask(new SendLogsTask(false));
 
             List<LpPushMessage> queueMessages = PushCache.LoadAll();
             if (queueMessages != null)

@@ -208,8 +208,9 @@ namespace BackendLibrary.Backend.EngineFolder
 
         /// <summary>
         /// Loads the saved model and queues the loading of a later launch: ping, sync, loading-screen
-        /// images, then the end of loading. Without a model from a completed first launch the
-        /// first-launch chain is queued instead.
+        /// images, then the end of loading and the sending of kept logs (a crash of the last run among
+        /// them). Without a model from a completed first launch the first-launch chain is queued
+        /// instead.
         /// </summary>
         public void PerformCommonLoadingAsync()
         {
@@ -233,6 +234,7 @@ namespace BackendLibrary.Backend.EngineFolder
             ScheduleTask(new LoadImagesOnLoadingScreenTask(true, null));
             ScheduleTask(new SetProgressBarTask(100));
             ScheduleTask(new EngineLoadingFinishedTask());
+            ScheduleTask(new SendLogsTask(false));
         }
 
         /// <summary>

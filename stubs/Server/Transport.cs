@@ -182,5 +182,13 @@ namespace Server
         {
             return new string((phone ?? "").Where(char.IsDigit).ToArray());
         }
+
+        /// <summary>
+        /// A date answer as the app writes it: d.M.yyyy, with or without zero padding.
+        /// </summary>
+        public static bool Date(string text, out DateTime date)
+        {
+            return DateTime.TryParseExact(text ?? "", "d.M.yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out date);
+        }
     }
 }

@@ -84,13 +84,13 @@ namespace Server.Loyalty
         }
 
         /// <summary>
-        /// Within a week around the birthday of the client's personal info (d.M.yyyy).
+        /// Within a week around the birthday of the client's personal info.
         /// </summary>
         public bool IsBirthdayTime(Client client)
         {
             var question = Catalogue.Questions.FirstOrDefault(q => q.Meta == "birthdate");
             DateTime birthday;
-            if (question == null || !DateTime.TryParseExact(client.Answer(question.Id) ?? "", "d.M.yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out birthday))
+            if (question == null || !X.Date(client.Answer(question.Id), out birthday))
             {
                 return false;
             }

@@ -56,7 +56,7 @@ namespace Server.Platform
 
         /// <summary>
         /// Takes the answers when each is valid for its question (an e-mail with '@', a phone of 10
-        /// to 15 digits, a date d.M.yyyy, as the app writes it, with or without zero padding); false leaves the stored answers as they were.
+        /// to 15 digits, a date as the app writes it); false leaves the stored answers as they were.
         /// </summary>
         private bool TakeAnswers(Client client, XElement request)
         {
@@ -72,7 +72,7 @@ namespace Server.Platform
                 }
                 if (value.Length > 0 && ((question.Type == "edit-email" && !value.Contains("@"))
                     || (question.Type == "edit-phone" && (X.Digits(value).Length < 10 || X.Digits(value).Length > 15))
-                    || (question.Type == "date" && !DateTime.TryParseExact(value, "d.M.yyyy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out _))))
+                    || (question.Type == "date" && !X.Date(value, out _))))
                 {
                     _host.Log(client + " sent an invalid answer to question " + id + ": " + value);
                     return false;

@@ -111,6 +111,7 @@ namespace Fenlenex.Tests
         }
 
         [Theory]
+        [InlineData("vk")]
         [InlineData("facebook")]
         [InlineData("google")]
         public void SigningInWithANetworkFillsTheProfile(string network)

@@ -84,19 +84,21 @@ namespace Frontend.Activities
 			{
 				return false;
 			}
-			string token = null;
+			string token = null, email = null;
 			switch (_signingInTo)
 			{
 				case SocialAccount.SocialNetworkType.Vkontakte:
 					if (VkontakteAuth.GetAccessToken(url))
 					{
 						token = LpBackend.Instance.VkontakteAccount.AccessToken;
+						email = LpBackend.Instance.VkontakteAccount.Email;
 					}
 					break;
 				case SocialAccount.SocialNetworkType.Facebook:
 					if (FacebookAuth.GetAccessToken(url))
 					{
 						token = LpBackend.Instance.FacebookAccount.AccessToken;
+						email = LpBackend.Instance.FacebookAccount.Email;
 					}
 					break;
 				default:
@@ -104,7 +106,7 @@ namespace Frontend.Activities
 					break;
 			}
 			_webView.Visibility = ViewStates.Gone;
-			LpBackend.Instance.LoadPersonalDataFromSocialNetwork(_signingInTo, token, _backNavigationEnabled);
+			LpBackend.Instance.LoadPersonalDataFromSocialNetwork(_signingInTo, token, _backNavigationEnabled, email);
 			return true;
 		}
 

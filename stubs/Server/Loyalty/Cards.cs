@@ -129,7 +129,6 @@ namespace Server.Loyalty
             if (expiration > 0)
             {
                 element.Add(X.A("expiration-timestamp", expiration));
-                element.Add(new XElement("expiration-timestamp"));
             }
             element.Add(X.V("priority", card.Priority), X.T("previewtext", card.Title));
             if (card.ShortDescription != null)

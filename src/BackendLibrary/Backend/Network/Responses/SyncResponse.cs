@@ -805,9 +805,9 @@ namespace BackendLibrary.Backend.Network.Responses {
                     string previewText = cardElement.GetCData("previewtext");
                     string shortDescription = cardElement.Contains("short-description") ? cardElement.GetCData("short-description") : "";
                     string offerDetails = cardElement.Contains("offer-details") ? cardElement.GetCData("offer-details") : "";
-                    // The check looks for a child element named expiration-timestamp but reads an
-                    // attribute of the same name. The value is 0 when the element is absent.
-                    long expirationDateTimestamp = cardElement.GetElement("expiration-timestamp") == null ? 0 : Convert.ToInt64(cardElement.GetAttributeValue("expiration-timestamp"));
+                    // The expiration timestamp is read from the expiration-timestamp attribute.
+                    // The value is 0 when the attribute is absent.
+                    long expirationDateTimestamp = cardElement.Attribute("expiration-timestamp") == null ? 0 : Convert.ToInt64(cardElement.GetAttributeValue("expiration-timestamp"));
                     string cardType = cardElement.GetAttributeValue("type");
                     switch (cardType)
                     {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using BackendLibrary.Backend.EngineFolder;
@@ -67,13 +68,13 @@ namespace BackendLibrary.Backend.PaymentProcessing
                 var body = "";
                 if (knownCard)
                 {
-                    // Values go into the body as they are, without URL encoding. The amount uses
-                    // the current culture's decimal format.
-                    body = $"sector={sector}&id={orderId}&action=pay&amount={amount}&currency={currency}&cvc={cvc}&token={token}&signature={signature}&fee={fee}";
+                    // The signature and name are URL encoded. The amount and fee use the invariant
+                    // culture's decimal format.
+                    body = $"sector={sector}&id={orderId}&action=pay&amount={amount.ToString(CultureInfo.InvariantCulture)}&currency={currency}&cvc={cvc}&token={token}&signature={Uri.EscapeDataString(signature ?? "")}&fee={fee.ToString(CultureInfo.InvariantCulture)}";
                 }
                 else
                 {
-                    body = $"sector={sector}&id={orderId}&get_token=1&action=pay&amount={amount}&currency={currency}&pan={pan}&name={name}&cvc={cvc}&month={month}&year={year}&signature={signature}&fee={fee}";
+                    body = $"sector={sector}&id={orderId}&get_token=1&action=pay&amount={amount.ToString(CultureInfo.InvariantCulture)}&currency={currency}&pan={pan}&name={Uri.EscapeDataString(name ?? "")}&cvc={cvc}&month={month}&year={year}&signature={Uri.EscapeDataString(signature ?? "")}&fee={fee.ToString(CultureInfo.InvariantCulture)}";
                 }
 
                 request.AddParameter("application/x-www-form-urlencoded", body, ParameterType.RequestBody);

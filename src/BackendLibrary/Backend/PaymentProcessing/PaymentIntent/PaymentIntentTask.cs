@@ -130,7 +130,11 @@ namespace BackendLibrary.Backend.PaymentProcessing.PaymentIntent
 
             var xmlRequest = request.Generate();
             if(xmlRequest == null)
-                throw new LpNoResponseException();
+            {
+                LpBackend.Instance.Frontend.HideLoadingIndicator();
+                ApplicationMessage.CreateOkMessage(MessageLogicType.PaymentProcessStatusCodeError, I18N.PAYMENT_PROCESS_FAILED_SERVER_ERROR);
+                return;
+            }
             // Blocks on the async send with .Result inside an async method. A reply lacking
             // "result" ends up as null here.
             var response = PPServerRequester.SendPostRequest(xmlRequest, "payment-intent", "result").Result;

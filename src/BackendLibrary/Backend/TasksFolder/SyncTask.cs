@@ -159,10 +159,12 @@ namespace BackendLibrary.Backend.TasksFolder {
             }
 
             var needToResetCurrentImageServer = Engine.CurrentImageServer == null ||
+                                                response.ImageServers == null ||
                                                 !Engine.Instance.Model.ImageServers.SequenceEqual(
                                                     response.ImageServers);
             Engine.Instance.Model.ImageServers = response.ImageServers;
-            if (needToResetCurrentImageServer) {
+            if (needToResetCurrentImageServer && Engine.Instance.Model.ImageServers != null &&
+                Engine.Instance.Model.ImageServers.Count > 0) {
                 // After the sort, the first entry is the one the comparator ranks first.
                 Engine.CurrentImageServer = Engine.Instance.Model.ImageServers[0];
             }
@@ -395,25 +397,29 @@ namespace BackendLibrary.Backend.TasksFolder {
         /// <summary>
         /// async void: the caller continues as soon as the first image load is awaited. Messages
         /// are then added to the model and message center only after all image loads finish,
-        /// outside the caller's lock.
+        /// outside the caller's lock but under Model.Lock.
         /// </summary>
         private static async void ApplyMessages(SyncResponse response, Model model) {
+            try {
             List<ServerMessage> messagesToAdd = new List<ServerMessage>();
             foreach (ServerMessage message in response.Messages) {
                 if (message.LogicType == MessageLogicType.ServerTextWithCard) {
-                    // A card message is dropped when its card is neither shown nor a non-item menu
-                    // entry, so it could not be opened.
-                    if (!SyncTask.CanOpenCardFromMessage(message.CardId)) {
-                        LpLogger.LOG_W(
-                            "No card " + message.CardId +
-                            " from message in model. Message will be ignored");
-                        continue;
-                    }
+                    Card card;
+                    lock (Model.Lock) {
+                        // A card message is dropped when its card is neither shown nor a non-item menu
+                        // entry, so it could not be opened.
+                        if (!SyncTask.CanOpenCardFromMessage(message.CardId)) {
+                            LpLogger.LOG_W(
+                                "No card " + message.CardId +
+                                " from message in model. Message will be ignored");
+                            continue;
+                        }
 
-                    Card card = model.GetCard(message.CardId);
-                    // Marks the coupon so other code can tell it was referenced by a message.
-                    if (card is Coupon) {
-                        (card as Coupon).WasUsedInMessageWithCard = true;
+                        card = model.GetCard(message.CardId);
+                        // Marks the coupon so other code can tell it was referenced by a message.
+                        if (card is Coupon) {
+                            (card as Coupon).WasUsedInMessageWithCard = true;
+                        }
                     }
 
                     // The image is loaded before the message is queued, so it can be shown with
@@ -437,11 +443,16 @@ namespace BackendLibrary.Backend.TasksFolder {
                 messagesToAdd.Add(message);
             }
 
-            foreach (ServerMessage message in messagesToAdd) {
-                model.Messages.Add(message);
-            }
+            lock (Model.Lock) {
+                foreach (ServerMessage message in messagesToAdd) {
+                    model.Messages.Add(message);
+                }
 
-            Engine.Instance.MessageCenter.AddMessages(messagesToAdd);
+                Engine.Instance.MessageCenter.AddMessages(messagesToAdd);
+            }
+            } catch (Exception exc) {
+                LpLogger.LOG_W("Failed to apply messages from sync", exc);
+            }
         }
 
         /// <summary>

@@ -356,7 +356,8 @@ namespace BackendLibrary
 
             // A network state that has not been updated yet is treated as no internet for
             // recovery.
-            if (Backend.EngineFolder.Engine.NetworkState == Backend.EngineFolder.Network.NetworkState.NotUpdated)
+            if (Backend.EngineFolder.Engine.NetworkState == Backend.EngineFolder.Network.NetworkState.NotUpdated
+                || Backend.EngineFolder.Engine.NetworkState == Backend.EngineFolder.Network.NetworkState.NoInternetConnection)
             {
                 Backend.Utils.Messages.ApplicationMessage.CreateOkMessage(Backend.Utils.Messages.MessageLogicType.InternetRequiredToContinue, I18N.INET_REQUIRED_TO_CONTINUE);
                 return;

@@ -728,7 +728,8 @@ namespace BackendLibrary
             Engine.Instance.Analytics.BUTTON_PRESSED(ApplicationScreenType.PayBySmsCardScreen, "SEND_DONATION_SMS");
 
             // An empty or non-positive amount is rejected before the SMS screen opens.
-            if (string.IsNullOrEmpty(smsText) || Convert.ToInt32(smsText) <= 0)
+            int smsAmount;
+            if (string.IsNullOrEmpty(smsText) || !int.TryParse(smsText, out smsAmount) || smsAmount <= 0)
             {
                 ApplicationMessage.CreateOkMessage(MessageLogicType.SmsDonationWrongPrice, I18N.WRONG_PRICE_NO_DESCRIPTION);
                 return;

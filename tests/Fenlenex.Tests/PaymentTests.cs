@@ -153,11 +153,14 @@ namespace Fenlenex.Tests
             using var app = Guest.OnMainScreen();
             app.TapMore("Services");
             app.TapCard("Top up by SMS", "sectionCardsContainerRoot");
-            app.Do("tap navigation_button_single");
-            app.Do("type input_message 0");
-            app.Do("tap dialog_positive_button");
-            Assert.Contains("Wrong sum", app.Screen);
-            app.Do("tap dialog_positive_button");
+            foreach (var sum in new[] { "0", "1.5" })
+            {
+                app.Do("tap navigation_button_single");
+                app.Do("type input_message " + sum);
+                app.Do("tap dialog_positive_button");
+                Assert.Contains("Wrong sum", app.Screen);
+                app.Do("tap dialog_positive_button");
+            }
             app.Do("tap navigation_button_single");
             app.Do("type input_message 150");
             var screen = app.Do("tap dialog_positive_button");

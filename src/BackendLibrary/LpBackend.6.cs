@@ -241,8 +241,10 @@ namespace BackendLibrary
                 // A two-digit year is read as 20YY, e.g. "07/29" gives month 7 and year 2029.
                 year = "20" + date.Split('/')[1];
 
-                // Month 00 and months above 12 are rejected here.
-                if (Convert.ToInt32(month) > 12 || Convert.ToInt32(month) <= 0)
+                // Month 00, months above 12 and non-numeric month or year parts are rejected here.
+                int parsedMonth;
+                int parsedYear;
+                if (!int.TryParse(month, out parsedMonth) || parsedMonth > 12 || parsedMonth <= 0 || !int.TryParse(year, out parsedYear))
                 {
                     Frontend.SetTextFieldError(I18N.CREDIT_CARD_INCORRECT_DATE, TextFieldErrorType.BankCardDateError);
                     isFormValid = true;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Web;
@@ -1203,11 +1204,15 @@ namespace BackendLibrary
             WebClient client = new WebClient();
             client.DownloadStringCompleted += (sender, args) =>
             {
-                // args.Result throws when the download failed, and that exception is not caught
-                // inside this handler.
-                string part = args.Result;
                 var tempList = new List<Place>();
                 tempList.AddRange(LpBackend.Instance.DOEngine.LastDeliveryPlaces);
+                // A failed or cancelled download hands back only the saved places.
+                if (args.Error != null || args.Cancelled)
+                {
+                    searchCallback(tempList);
+                    return;
+                }
+                string part = args.Result;
                 var data = JObject.Parse(part);
                 var results = data["results"] as JArray;
 
@@ -1226,8 +1231,8 @@ namespace BackendLibrary
                         var place = new Place
                         {
                             Address = (string) address,
-                            Longitude = double.Parse((string) lng),
-                            Latitude = double.Parse((string) lat),
+                            Longitude = double.Parse((string) lng, CultureInfo.InvariantCulture),
+                            Latitude = double.Parse((string) lat, CultureInfo.InvariantCulture),
                             IsTemporary = false
                         };
 
@@ -1256,7 +1261,7 @@ namespace BackendLibrary
             // The request is limited to a box around the process's center coordinates; the four
             // values fill the bounds parameter.
             LpBackend.Instance.DOEngine.GetCenterCoordinate(process, out lt1, out lg1, out lt2, out lg2);
-            client.DownloadStringAsync(new Uri(Backend.ModelFolder.Server.OutsideUrl(string.Format("http://maps.googleapis.com/maps/api/geocode/json?address=" +HttpUtility.UrlEncode(text) + "&bounds={0},{1}|{2},{3}", lt1, lg1, lt2, lg2))));
+            client.DownloadStringAsync(new Uri(Backend.ModelFolder.Server.OutsideUrl(string.Format(CultureInfo.InvariantCulture, "http://maps.googleapis.com/maps/api/geocode/json?address=" +HttpUtility.UrlEncode(text) + "&bounds={0},{1}|{2},{3}", lt1, lg1, lt2, lg2))));
 
 
             var returnResult = new List<Place>();

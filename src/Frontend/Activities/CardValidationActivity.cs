@@ -248,7 +248,7 @@ namespace Frontend.Activities
 
                 if (_card is Present && (_card as Present).ShowTimerOnValidationScreen)
                 {
-                    FindViewById<TextView>(Resource.Id.digital_code_timer_text).Visibility = ViewStates.Gone;
+                    FindViewById<TextView>(Resource.Id.digital_code_timer_text).Visibility = ViewStates.Visible;
                     FindViewById<TextView>(Resource.Id.digital_code_timer_text).Text = "01:00";
 
                     // The timer runs 60000 ms with 1000 ms ticks. Each tick shows the whole

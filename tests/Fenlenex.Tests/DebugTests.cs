@@ -38,6 +38,9 @@ namespace Fenlenex.Tests
             using var app = Guest.OnMainScreen();
             using var other = AppOnDevice.NewServer();
             OpenDebugScreen(app);
+            app.Do("type debug_partner_id_input");
+            Assert.Contains("Invalid partner id", app.Do("tap change_persistence_fields_butt"));
+            app.Do("type debug_partner_id_input " + app.Server.Catalogue.PartnerId);
             app.Do("type server_url_etxt " + other.BaseUrl + "/lp");
             app.Do("tap change_persistence_fields_butt");
             app.ChooseLanguageAndCity();

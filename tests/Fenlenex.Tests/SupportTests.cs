@@ -61,12 +61,10 @@ namespace Fenlenex.Tests
         {
             using var app = Guest.OnMainScreen();
             var publicId = Assert.Single(app.Server.Clients).PublicId;
-            DebugTests.OpenDebugScreen(app);
-            app.Do("type debug_partner_id_input");
-            Assert.Contains("crash: System.FormatException", app.Crash("tap change_persistence_fields_butt"));
+            Assert.Contains("crash: System.FormatException", app.Crash("push {\"message\":\"You got points\",\"type\":\"points\",\"push-id\":\"next\"}"));
             using var again = app.Restart();
             Steps.WaitUntil(again, () => app.Server.LogBatches.Any(batch => batch.PublicId == publicId
-                && batch.Logs.Any(log => log.Level == "error" && log.Text.Contains("System.FormatException: The input string '' was not in a correct format"))));
+                && batch.Logs.Any(log => log.Level == "error" && log.Text.Contains("System.FormatException: The input string 'next' was not in a correct format"))));
         }
 
         /// <summary>A message whose link is no web link: the app refuses it and logs an error.</summary>

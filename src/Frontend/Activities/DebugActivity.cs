@@ -82,7 +82,13 @@ namespace Frontend.Activities
 
 	    private void ApplyConfigChanges()
 	    {
-	        LpBackend.Instance.OnClickedChangePersistenceFieldsOnDebugScreen(_serverUrlTextView.Text, Convert.ToInt32(_partnerIdInput.Text));
+	        int partnerId;
+	        if (!int.TryParse(_partnerIdInput.Text, out partnerId))
+	        {
+	            Toast.MakeText(this, "Invalid partner id", ToastLength.Short).Show();
+	            return;
+	        }
+	        LpBackend.Instance.OnClickedChangePersistenceFieldsOnDebugScreen(_serverUrlTextView.Text, partnerId);
 	    }
 	}
 

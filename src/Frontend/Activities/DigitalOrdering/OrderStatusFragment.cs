@@ -223,7 +223,8 @@ namespace Frontend.Activities.DigitalOrdering
             {
                 if (keyCode == Keycode.Back)
                 {
-                    _fragment.OnBackPressed();
+                    if (e.Action == KeyEventActions.Up)
+                        _fragment.OnBackPressed();
                     // Consuming Back stops the default dialog dismissal, so closing always goes
                     // through ReadyOnClick.
                     return true;

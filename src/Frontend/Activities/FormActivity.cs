@@ -424,8 +424,13 @@ namespace Frontend.Activities
                         {
                             answersInput.Text = value;
 						}
-
-                        // Whatever was restored above is overwritten: a time field always shows
+                        else if (question.EnteredAnswer != null)
+                        {
+                            answersInput.Text = question.EnteredAnswer.Value.ToString();
+                        }
+                        else
+                        {
+                        // With no restored or stored time, a time field shows
                         // the current hour plus one. The hour comes from now plus one hour, but
                         // the minute comes from now. For example, 23:05 shows as 00:05.
                         DateTime now = LpDateTime.Now;
@@ -437,6 +442,7 @@ namespace Frontend.Activities
 						int hour = now.AddHours(1).Hour;
 						int minute = now.Minute;
 						_currentDateTimePickerView.Text = (hour < 10 ? "0"+hour : ""+hour)+":"+(minute < 10 ? "0"+minute : ""+minute);
+                        }
 
 						answersInput.InputType = InputTypes.Null;
 

@@ -112,10 +112,13 @@ namespace Frontend.Activities
 
                 // Reacts only to update type 104 for this card; the card is refetched so the newly
                 // loaded image object is the one displayed.
-                if( cardId == _card.Id && updateType == 104 && _card.BigImage.IsLoaded() )
+                if( cardId == _card.Id && updateType == 104 )
                 {
                     _card = LpBackend.Instance.GetCard( cardId ) as InviteFriendCard;
-                    LoadLPImage( FindViewById<ImageView>( Resource.Id.inviteFriendHeaderImage ), _card.BigImage, Consts.ImageTypesToLoad.ImageView );
+                    if( _card.BigImage.IsLoaded() )
+                    {
+                        LoadLPImage( FindViewById<ImageView>( Resource.Id.inviteFriendHeaderImage ), _card.BigImage, Consts.ImageTypesToLoad.ImageView );
+                    }
                 }
             }
         }

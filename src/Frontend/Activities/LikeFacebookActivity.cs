@@ -50,8 +50,13 @@ namespace Frontend.Activities
             SupportActionBar.SetDisplayHomeAsUpEnabled(true);
 
             _cardId = Intent.GetIntExtra("CARD_ID", -1);
-            // Null for a missing or non-Facebook card; _card is used below without a check.
+            // Null for a missing or non-Facebook card; the screen is closed in that case.
             _card = BackendLibrary.LpBackend.Instance.GetCard(_cardId) as FollowGroupFacebookCard;
+            if (_card == null)
+            {
+                Finish();
+                return;
+            }
 
             _facebookCrashed = false;
             _isLiked = false;

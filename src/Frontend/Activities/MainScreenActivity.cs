@@ -197,9 +197,10 @@ namespace Frontend.Activities
 		{
             base.OnStart();
             Android.Util.Log.Error("[IPL]", "Continue executing OnPostCreate()");
-            // Reset to Default straight after use so a later OnStart with the same intent does not
+            // Remove the extra straight after use so a later OnStart with the same intent does not
             // run the exit handler twice.
             _entringType = (EntringType)Intent.GetIntExtra("SCREEN_ENTRING_TYPE", 0);
+            Intent.RemoveExtra("SCREEN_ENTRING_TYPE");
             switch (_entringType)
             {
                 case EntringType.FromSpecialCardValidationScreen:

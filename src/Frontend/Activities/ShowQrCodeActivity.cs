@@ -16,12 +16,15 @@ namespace Frontend.Activities
             base.OnCreate(bundle);
             SetContentView(Resource.Layout.qr_code_full_screen_activity_layout);
 
-            // The caller's intent extras are passed unchanged to the fragment.
-            var f = InviteFriendQrCodeFragment.NewInstance(Intent.Extras);
-            var t = SupportFragmentManager.BeginTransaction();
-            t.Add(Resource.Id.qr_code_full_screen_activity_fragment_container, f);
-            // Allowing state loss keeps the commit from throwing if the state is already saved.
-            t.CommitAllowingStateLoss();
+            if (bundle == null)
+            {
+                // The caller's intent extras are passed unchanged to the fragment.
+                var f = InviteFriendQrCodeFragment.NewInstance(Intent.Extras);
+                var t = SupportFragmentManager.BeginTransaction();
+                t.Add(Resource.Id.qr_code_full_screen_activity_fragment_container, f);
+                // Allowing state loss keeps the commit from throwing if the state is already saved.
+                t.CommitAllowingStateLoss();
+            }
 
             NavigationButtons.SetOneLongAccentButton(I18N.DONE, (sender, args) => Finish());
         }

@@ -73,7 +73,9 @@ namespace Frontend.Customviews
 				}
 				else
 				{
+					_view.LayoutParameters.Height = ViewGroup.LayoutParams.WrapContent;
 					_view.Visibility = ViewStates.Visible;
+					_view.RequestLayout();
 					IsCollapsed = false;
 				}
 

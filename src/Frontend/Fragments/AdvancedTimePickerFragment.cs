@@ -71,7 +71,7 @@ namespace Frontend.Fragments
             var initialHour = Arguments.GetInt(InitialHour);
             var initialMinutes = Arguments.GetInt(InitialMinute);
 
-            // Min and max are read but never applied to the picker or to the value returned.
+            // Min and max are not applied to the picker; the value returned is kept within them.
             var minHour = Arguments.GetInt(MinHour);
             var minMinutes = Arguments.GetInt(MinMinute);
 
@@ -140,8 +140,19 @@ namespace Frontend.Fragments
                         value = new TimeSpan (timePicker.Hour, timePicker.Minute, 0);
                     }
 
-                    // Throws if nothing subscribes to ValueSet.
-                    ValueSet(
+                    var minValue = new TimeSpan(minHour, minMinutes, 0);
+                    var maxValue = new TimeSpan(maxHour, maxMinutes, 0);
+                    if (value < minValue)
+                    {
+                        value = minValue;
+                    }
+                    else if (value > maxValue)
+                    {
+                        value = maxValue;
+                    }
+
+                    // Nothing is raised if nothing subscribes to ValueSet.
+                    ValueSet?.Invoke(
                         this, 
                         new ValueSetEventArgs()
                         {  

@@ -109,9 +109,9 @@ namespace Frontend.Fragments
 
 		public void OnDateSet(DatePicker view, int year, int monthOfYear, int dayOfMonth)
 		{
-			// ValueSet must have a subscriber before a date is picked. With none, Invoke on the
-			// null event throws.
-			ValueSet.Invoke(this, new ValueSetEventArgs {
+			// ValueSet should have a subscriber before a date is picked. With none, the picked
+			// date is not reported.
+			ValueSet?.Invoke(this, new ValueSetEventArgs {
 				SelectedDay = dayOfMonth,
 				SelectedMonth = monthOfYear,
 				SelectedYear = year

@@ -14,7 +14,7 @@ namespace Frontend.Helpers
     public const string FlagRestartApplication = "FLAG_RESTART_APPLICATION";
     public const string FlagExitApplication = "FLAG_EXIT_APPLICATION";
     public const string ExitAppOnClosingActivity = "EXIT_APP_ON_CLOSING_ACTIVITY";
-    public const string FlagWillShowLaterButtonOnPersonalInfo = "FLAG_EXIT_APPLICATION";
+    public const string FlagWillShowLaterButtonOnPersonalInfo = "FLAG_WILL_SHOW_LATER_BUTTON_ON_PERSONAL_INFO";
 
     /// <summary>
     /// Keys for the extras that SumInputActivity reads.

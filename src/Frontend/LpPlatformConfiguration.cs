@@ -411,8 +411,9 @@ namespace Frontend
         public bool IsCellularDataEnabled()
         {
             var cm = (ConnectivityManager) LpFrontend.Context.GetSystemService(Context.ConnectivityService);
-            // True whenever any active network is connected, whatever its type.
-            return cm.ActiveNetworkInfo != null && cm.ActiveNetworkInfo.IsConnected;
+            // True only when the active network is connected and is a mobile network.
+            var info = cm.ActiveNetworkInfo;
+            return info != null && info.IsConnected && info.Type == ConnectivityType.Mobile;
         }
 
         /// <summary>

@@ -47,6 +47,11 @@ namespace Modules.DigitalOrdering
             int orderId = Intent.GetIntExtra(OrderId, -1);
             // Shows only orders already held by the ordering engine; nothing is fetched here.
             var orderInfo = LpBackend.Instance.DOEngine.Orders.FirstOrDefault(o => o.OrderId == orderId);
+            if (orderInfo == null)
+            {
+                Finish();
+                return;
+            }
 
             FindViewById<TextView>(Resource.Id.OrderNumber).Text = orderInfo.GetFormattedNumber();
             FindViewById<TextView>(Resource.Id.OrderStatus).Text = orderInfo.StatusString;

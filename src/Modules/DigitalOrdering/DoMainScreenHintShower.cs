@@ -55,6 +55,11 @@ namespace Modules.DigitalOrdering
             // Expects the menu card's section to be among the loaded sections; a missing one
             // leaves section null.
             Section section = LpBackend.Instance.Sections.FirstOrDefault(s => s.Id == menuCard.SectionId);
+            if (section == null)
+            {
+                _enableTouchRecyclerView = true;
+                return;
+            }
             int sectionPosition = _mainScreenListAdapter.GetAdapterPositionByDataItem(section);
             if (NeedScrollToView(section.Id))
             {

@@ -44,7 +44,8 @@ namespace TorriDor
 		{
 			get
 			{
-				if (!LinkedPresent.MoveToHiddenAfterUse)
+				var present = LinkedPresent;
+				if (present != null && !present.MoveToHiddenAfterUse)
 				{
 					return 20;
 				}
@@ -56,7 +57,12 @@ namespace TorriDor
 		{
 			get
 			{
-				return LinkedPresent.GetPrice().ToString();
+				var present = LinkedPresent;
+				if (present == null)
+				{
+					return Price.ToString();
+				}
+				return present.GetPrice().ToString();
 			}
 		}
 

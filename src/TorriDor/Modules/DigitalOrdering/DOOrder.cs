@@ -638,9 +638,9 @@ namespace TorriDor.Modules.DigitalOrdering
                    {
                        TimeSpan from = workingDay.From;
                        TimeSpan to = workingDay.To;
-                       // For an unset date or a day other than today, the earliest allowed time is
+                       // For an unset date or today, the earliest allowed time is
                        // the ASAP time of day, not the opening time.
-                       if (OrderDate == new DateTime() || workingDay.Day != LpDateTime.PartnerNow.DayOfWeek)
+                       if (OrderDate == new DateTime() || workingDay.Day == LpDateTime.PartnerNow.DayOfWeek)
                        {
                            from = AsapTime.TimeOfDay;
                        }

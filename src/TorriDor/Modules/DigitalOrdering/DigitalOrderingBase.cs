@@ -269,14 +269,18 @@ namespace TorriDor.Modules.DigitalOrdering
 					{
 						key = I18N.TODAY;
 					}
-					else if(day.From > startDateTime.TimeOfDay)
+					else if(day.Intervals.Any(arg => arg.From > startDateTime.TimeOfDay))
 					{
 						key = I18N.TODAY;
 					}
 					else
 					{
-						key = I18N.TOMORROW;
 						startDateTime = LpDateTime.PartnerNow.AddDays(1);
+						while (!WorkingDays.Any(arg => arg.Day == startDateTime.DayOfWeek))
+						{
+							startDateTime = startDateTime.AddDays(1);
+						}
+						key = LpDateTime.PartnerNow.AddDays(1).Day == startDateTime.Day ? I18N.TOMORROW : startDateTime.ToString(CultureInfo.CurrentCulture.DateTimeFormat.MonthDayPattern);
 					}
 				}
 				else if (LpDateTime.PartnerNow.AddDays(1).Day == startDateTime.Day)

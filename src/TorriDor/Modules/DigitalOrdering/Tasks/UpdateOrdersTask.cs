@@ -53,9 +53,9 @@ namespace TorriDor.Modules.DigitalOrdering.Tasks
 			{
 				// The wait comes before each request, so even the first attempt is delayed and
 				// repeatCount of zero or less sends nothing but still saves and returns true.
-				// Example: waitTimeSeconds 5 and repeatCount 3 block up to 15 seconds. This is a
-				// blocking sleep inside an async method, so it holds the calling thread.
-				Thread.Sleep(waitTimeSeconds * 1000);
+				// Example: waitTimeSeconds 5 and repeatCount 3 wait up to 15 seconds. The delay is
+				// awaited, so the calling thread is not held.
+				await Task.Delay(waitTimeSeconds * 1000);
 
 				try
 				{

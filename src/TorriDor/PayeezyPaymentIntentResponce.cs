@@ -49,7 +49,7 @@ namespace TorriDor
 		{
 			var result = "";
 			var info = (NumberFormatInfo)CultureInfo.InvariantCulture.NumberFormat.Clone();
-			info.NumberGroupSeparator = " ";
+			info.NumberGroupSeparator = "";
 			var tempAmount = amount.ToString("#,#.00", info);
 			if(tempAmount.Contains("."))
 			{

@@ -47,7 +47,7 @@ namespace TorriDor
             creditCard.Add("type", GetCardType(pan));
             creditCard.Add("card_number", pan);
             creditCard.Add("cardholder_name", "Not Provided");
-            creditCard.Add("exp_date", month + year);
+            creditCard.Add("exp_date", month.ToString("00") + year);
             creditCard.Add("cvv", cvc);
             requestJson.Add("credit_card", creditCard);
 
@@ -72,7 +72,7 @@ namespace TorriDor
             var transactionTag = pan.Substring(pan.Length - 4, 4);
             var tagToken = token;
             var type = GetCardType(pan);
-            var expiryDate = month + year;
+            var expiryDate = month.ToString("00") + year;
 
 
             var merchantRef = id + "," + transactionTag + ", " + tagToken + ", " + type + ", " + expiryDate;
@@ -89,9 +89,9 @@ namespace TorriDor
             requestJson.Add("token", token1);
             var tokenData = new JsonObject();
             tokenData.Add("type", GetCardType(pan));
-            tokenData.Add("value", pan);
+            tokenData.Add("value", token);
             tokenData.Add("cardholder_name", "Not Provided");
-            tokenData.Add("exp_date", month + year);
+            tokenData.Add("exp_date", month.ToString("00") + year);
             token1.Add("token_data", tokenData);
 
             var jsonString = requestJson.ToString();
@@ -178,7 +178,7 @@ namespace TorriDor
                                     "&credit_card.type={0}&credit_card.cardholder_name=Not Provided&credit_card.card_number={1}",
                                     GetCardType(pan), pan)
                                 + string.Format("&credit_card.exp_date={0}&credit_card.cvv={1}&apikey={2}&js_security_key={3}",
-                                    month + year, cvc, response.ApiKey, response.JsSecurityKey);
+                                    month.ToString("00") + year, cvc, response.ApiKey, response.JsSecurityKey);
 
                 var responce1 = await SendGetRequest(BackendLibrary.Backend.ModelFolder.Server.OutsideUrl(response.Url + "/v1/securitytokens" + urlString), Method.GET, null);
 

@@ -174,9 +174,9 @@ namespace Fenlenex.Tests
         [InlineData("YANDEX_MONEY", "yandex", "The payment was declined by the card issuer")]
         [InlineData("STRIPE", "stripe", "Your card was declined.")]
         [InlineData("STRIPE_CONNECT", "stripe", "Your card was declined.")]
-        [InlineData("PAYEEZY", "payeezy", "Transaction declined: Do Not Honor")]
+        [InlineData("PAYEEZY", "payeezy", "Transaction declined: Do Not Honor", "01/29")]
         [InlineData("USA_EPAY", "usaepay", "Card Declined (00)")]
-        public void EachGatewayShowsItsDeclineAndPaysOnceApproved(string gate, string gateway, string decline)
+        public void EachGatewayShowsItsDeclineAndPaysOnceApproved(string gate, string gateway, string decline, string date = "10/29")
         {
             using var server = AppOnDevice.NewServer();
             server.PaymentGate = gate;
@@ -197,7 +197,7 @@ namespace Fenlenex.Tests
             }
             else
             {
-                TypeCard(app, "4242424242424242", "10/29", "123");
+                TypeCard(app, "4242424242424242", date, "123");
                 if (gate == "BEST2PAY")
                 {
                     app.WaitFor("Return to the shop");

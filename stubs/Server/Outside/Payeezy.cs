@@ -45,8 +45,8 @@ namespace Server.Outside
             }
             var pan = X.Digits(exchange.Q("credit_card.card_number"));
             var expiry = exchange.Q("credit_card.exp_date") ?? "";
-            var month = expiry.Length > 2 ? X.Int(expiry.Substring(0, expiry.Length - 2)) : 0;
-            var year = expiry.Length > 2 ? X.Int(expiry.Substring(expiry.Length - 2)) : 0;
+            var month = expiry.Length == 4 ? X.Int(expiry.Substring(0, 2)) : 0;
+            var year = expiry.Length == 4 ? X.Int(expiry.Substring(2)) : 0;
             var problem = Gateways.CardProblem(pan, month, year, exchange.Q("credit_card.cvv"));
             if (problem != null)
             {
@@ -115,13 +115,10 @@ namespace Server.Outside
             if ((string)request["method"] == "token")
             {
                 var data = request["token"] == null ? null : request["token"]["token_data"];
-                pan = data == null ? "" : X.Digits((string)data["value"]);
+                var saved = _host.Gateways.Saved(data == null ? null : (string)data["value"]);
+                pan = saved == null ? "" : saved.Pan;
                 expiry = data == null ? "" : (string)data["exp_date"] ?? "";
-                savedToken = parts.Length > 2 ? parts[2] : null;
-                if (_host.Gateways.Saved(savedToken) == null)
-                {
-                    savedToken = null;
-                }
+                savedToken = saved == null ? null : saved.Id;
             }
             else
             {
@@ -129,8 +126,8 @@ namespace Server.Outside
                 pan = card == null ? "" : X.Digits((string)card["card_number"]);
                 expiry = card == null ? "" : (string)card["exp_date"] ?? "";
             }
-            var month = expiry.Length > 2 ? X.Int(expiry.Substring(0, expiry.Length - 2)) : 0;
-            var year = expiry.Length > 2 ? X.Int(expiry.Substring(expiry.Length - 2)) : 0;
+            var month = expiry.Length == 4 ? X.Int(expiry.Substring(0, 2)) : 0;
+            var year = expiry.Length == 4 ? X.Int(expiry.Substring(2)) : 0;
             var problem = Gateways.CardProblem(pan, month, year, null);
             var outcome = problem != null
                 ? _host.Gateways.Decline("payeezy", orderId, payment.Amount, "Transaction declined: " + problem)

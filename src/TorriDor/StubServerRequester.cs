@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Net;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
@@ -30,6 +31,11 @@ namespace TorriDor
                 responce.CurrencyId, responce.Signature, cvc, pan, name, month, year);
         }
 
+        private static string Escape(string value)
+        {
+            return Uri.EscapeDataString(value ?? "");
+        }
+
         private static async Task<string> DoRequest(bool capture, string url, bool knownCard, int sector, int orderId,
             decimal amount,
             decimal fee, int currency, string signature, string cvc, string pan = "", string name = "",
@@ -58,15 +64,17 @@ namespace TorriDor
                 {
                     requestData =
                         string.Format(
+                            CultureInfo.InvariantCulture,
                             "sector={0}&id={1}&action=pay&amount={2}&currency={3}&cvc={4}&token={5}&signature={6}&fee={7}&capture={8}",
-                            sector, orderId, amount, currency, cvc, token, signature, fee, capture);
+                            sector, orderId, amount, currency, Escape(cvc), Escape(token), Escape(signature), fee, capture);
                 }
                 else
                 {
                     requestData =
                         string.Format(
+                            CultureInfo.InvariantCulture,
                             "sector={0}&id={1}&get_token=1&action=pay&amount={2}&currency={3}&pan={4}&name={5}&cvc={6}&month={7}&year={8}&signature={9}&fee={10}&capture={11}",
-                            sector, orderId, amount, currency, pan, name, cvc, month, year, signature, fee, capture);
+                            sector, orderId, amount, currency, Escape(pan), Escape(name), Escape(cvc), month, year, Escape(signature), fee, capture);
                 }
 
                 RestClient restClient = new RestClient

@@ -11,6 +11,7 @@ namespace Utils
     
     public class TlsSocketRequester
     {
+        private static readonly object DefaultAuthenticatorLock = new object();
       
 
         /// <summary>
@@ -21,6 +22,8 @@ namespace Utils
         {
             return await Task.Run(() =>
             {
+                lock (DefaultAuthenticatorLock)
+                {
                 // This sets the process-wide default authenticator. It applies to every later Java
                 // URL connection, not only this one.
                 Authenticator.SetDefault(new MyAuthenticator(username, password));
@@ -56,6 +59,7 @@ namespace Utils
                 }
 
                 return new Tuple<int, string>(responseCode, ReadFromStream(conn.InputStream));
+                }
             });
         }
 

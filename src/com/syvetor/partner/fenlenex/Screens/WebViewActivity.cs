@@ -28,7 +28,7 @@ namespace com.syvetor.partner.fenlenex.Screens
 
 			// With no layout container or no intent extras the screen stays empty; the fragment
 			// reads its settings from the same extras bundle.
-			if (content != null && arguments != null)
+			if (content != null && arguments != null && bundle == null)
 			{
 				WebViewDialogFragment dialogFragment = new WebViewDialogFragment()
 				{

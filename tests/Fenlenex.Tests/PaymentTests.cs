@@ -83,6 +83,7 @@ namespace Fenlenex.Tests
                 ("4111111111111112", "12/30", "123", "card_number"),
                 ("4111111111111111", "13/30", "123", "card_date_input"),
                 ("4111111111111111", "1230", "123", "card_date_input"),
+                ("4111111111111111", "/1230", "123", "card_date_input"),
                 ("4111111111111111", "12/30", "12", "cvv_input")
             })
             {
@@ -153,11 +154,14 @@ namespace Fenlenex.Tests
             using var app = Guest.OnMainScreen();
             app.TapMore("Services");
             app.TapCard("Top up by SMS", "sectionCardsContainerRoot");
-            app.Do("tap navigation_button_single");
-            app.Do("type input_message 0");
-            app.Do("tap dialog_positive_button");
-            Assert.Contains("Wrong sum", app.Screen);
-            app.Do("tap dialog_positive_button");
+            foreach (var sum in new[] { "0", "1.5" })
+            {
+                app.Do("tap navigation_button_single");
+                app.Do("type input_message " + sum);
+                app.Do("tap dialog_positive_button");
+                Assert.Contains("Wrong sum", app.Screen);
+                app.Do("tap dialog_positive_button");
+            }
             app.Do("tap navigation_button_single");
             app.Do("type input_message 150");
             var screen = app.Do("tap dialog_positive_button");
@@ -170,9 +174,9 @@ namespace Fenlenex.Tests
         [InlineData("YANDEX_MONEY", "yandex", "The payment was declined by the card issuer")]
         [InlineData("STRIPE", "stripe", "Your card was declined.")]
         [InlineData("STRIPE_CONNECT", "stripe", "Your card was declined.")]
-        [InlineData("PAYEEZY", "payeezy", "Transaction declined: Do Not Honor")]
+        [InlineData("PAYEEZY", "payeezy", "Transaction declined: Do Not Honor", "01/29")]
         [InlineData("USA_EPAY", "usaepay", "Card Declined (00)")]
-        public void EachGatewayShowsItsDeclineAndPaysOnceApproved(string gate, string gateway, string decline)
+        public void EachGatewayShowsItsDeclineAndPaysOnceApproved(string gate, string gateway, string decline, string date = "10/29")
         {
             using var server = AppOnDevice.NewServer();
             server.PaymentGate = gate;
@@ -193,7 +197,7 @@ namespace Fenlenex.Tests
             }
             else
             {
-                TypeCard(app, "4242424242424242", "10/29", "123");
+                TypeCard(app, "4242424242424242", date, "123");
                 if (gate == "BEST2PAY")
                 {
                     app.WaitFor("Return to the shop");

@@ -136,7 +136,7 @@ namespace BackendLibrary {
                 if (castedCard.IsDigitalOrdering)
                 {
                     // Digital ordering needs Jelly Bean or later.
-                    if ((int) Build.VERSION.SdkInt < (int) BuildVersionCodes.JellyBean)
+                    if (Build.VERSION.SdkInt < BuildVersionCodes.JellyBean)
                     {
                         LpLogger.LOG_W("This android device doesn't support digital ordering.");
                         ApplicationMessage.CreateOkMessage(MessageLogicType.Default, I18N.DO_NOT_AVAILABLE_ANDROID);

@@ -143,8 +143,8 @@ namespace Frontend.Activities
             }
 
             // Update only full section if screen updated cards screen
-            if( updateType != 102
-                && updateType != 103 )
+            if( updateType != Consts.UpdateScreen
+                && updateType != Consts.UpdatePreviewImage )
             {
                 return;
             }

@@ -94,7 +94,7 @@ namespace Frontend.Activities
 
 
             // If the image is not loaded yet, it is loaded later through OnContentUpdated when
-            // update type 104 arrives.
+            // UpdateCouponScreen arrives.
             if( _card.BigImage.IsLoaded() )
             {
                 LoadLPImage( FindViewById<ImageView>( Resource.Id.inviteFriendHeaderImage ), _card.BigImage, Consts.ImageTypesToLoad.ImageView );
@@ -110,9 +110,9 @@ namespace Frontend.Activities
                 int cardId = bundle.GetInt( ApplicationConsts.CARD_ID );
                 int updateType = bundle.GetInt( ApplicationConsts.UPDATE_TYPE );
 
-                // Reacts only to update type 104 for this card; the card is refetched so the newly
+                // Reacts only to UpdateCouponScreen for this card; the card is refetched so the newly
                 // loaded image object is the one displayed.
-                if( cardId == _card.Id && updateType == 104 )
+                if( cardId == _card.Id && updateType == Consts.UpdateCouponScreen )
                 {
                     _card = LpBackend.Instance.GetCard( cardId ) as InviteFriendCard;
                     if( _card.BigImage.IsLoaded() )

@@ -224,9 +224,9 @@ namespace Frontend.Activities
             int updateType = -1;
             if (bundle != null && bundle.ContainsKey("UPDATE_TYPE"))
                 updateType = bundle.GetInt("UPDATE_TYPE");
-            // Only update types 102 and 103 cause a refresh; a null bundle leaves updateType at
+            // Only UpdateScreen and UpdatePreviewImage cause a refresh; a null bundle leaves updateType at
             // -1, so OnResume's call returns here.
-            if (updateType != 102 && updateType != 103)
+            if (updateType != Consts.UpdateScreen && updateType != Consts.UpdatePreviewImage)
                 return;
             // A missing CARD_ID reads as 0; the check below applies only when the key is present
             // and the card is not yet loaded.
@@ -235,9 +235,9 @@ namespace Frontend.Activities
                 return;
 
 	        var itemToBeUpdated = -1;
-	        // Only type 103 targets a single card; 102 leaves the index at -1 and refreshes
+	        // Only UpdatePreviewImage targets a single card; UpdateScreen leaves the index at -1 and refreshes
 	        // everything. If the card is not found, FindIndex also gives -1.
-	        if (updateType == 103)
+	        if (updateType == Consts.UpdatePreviewImage)
 	        {
 		        itemToBeUpdated = LpBackend.Instance.GetMainScreenCards().FindIndex(element =>
 			        element is AbstractCard && (element as AbstractCard).Id == cardId);
@@ -306,7 +306,7 @@ namespace Frontend.Activities
 	        try
 	        {
 		        if (!this.IsPackageInstalled("com.google.android.gsf") ||
-		        GoogleApiAvailability.Instance.IsGooglePlayServicesAvailable(this) != 0)
+		        GoogleApiAvailability.Instance.IsGooglePlayServicesAvailable(this) != ConnectionResult.Success)
 		        {
 			        LpLogger.LOG_W("Google Play Services are not installed on device. Push service will not work.");
 			        return;

@@ -36,13 +36,13 @@ namespace Frontend.Activities
             base.OnCreate(bundle);
             SetContentView(Resource.Layout.qr_code_info_screen);
 
-            // VALIDATION_TYPE 2 selects the discount card and 1 the bonus card; any other value
+            // VALIDATION_TYPE DISCOUNT_CARD selects the discount card and BONUS_CARD the bonus card; any other value
             // leaves _card null, and later type checks then fall through.
-            if (Intent.GetIntExtra("VALIDATION_TYPE", -1) == 2)
+            if (Intent.GetIntExtra("VALIDATION_TYPE", -1) == Consts.ValidationCardType.DISCOUNT_CARD)
             {
                 _card = LpBackend.Instance.DiscountCard;
             }
-            if (Intent.GetIntExtra("VALIDATION_TYPE", -1) == 1)
+            if (Intent.GetIntExtra("VALIDATION_TYPE", -1) == Consts.ValidationCardType.BONUS_CARD)
             {
                 _card = LpBackend.Instance.BonusCard;
             }

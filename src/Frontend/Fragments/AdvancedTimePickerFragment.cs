@@ -109,7 +109,7 @@ namespace Frontend.Fragments
                 var cancelButton = dialog.GetButton((int)DialogButtonType.Negative);
 
                 // API 23 replaced CurrentHour/CurrentMinute with Hour/Minute.
-                if ((int)Android.OS.Build.VERSION.SdkInt < 23)
+                if (Android.OS.Build.VERSION.SdkInt < BuildVersionCodes.M)
                 {
                     timePicker.CurrentHour = new Java.Lang.Integer(initialHour);
                 }
@@ -118,7 +118,7 @@ namespace Frontend.Fragments
                     timePicker.Hour = initialHour;
                 }
 
-                if ((int)Android.OS.Build.VERSION.SdkInt < 23)
+                if (Android.OS.Build.VERSION.SdkInt < BuildVersionCodes.M)
                 {
                     timePicker.CurrentMinute = new Java.Lang.Integer(initialMinutes);
                 }
@@ -131,7 +131,7 @@ namespace Frontend.Fragments
                 {
                     TimeSpan value;
 
-                    if ((int)Android.OS.Build.VERSION.SdkInt < 23)
+                    if (Android.OS.Build.VERSION.SdkInt < BuildVersionCodes.M)
                     {
                         value = new TimeSpan (((Java.Lang.Number)timePicker.CurrentHour).IntValue(), ((Java.Lang.Number)timePicker.CurrentMinute).IntValue(), 0);
                     }

@@ -110,8 +110,8 @@ namespace Frontend.Activities.DigitalOrdering
             switch (updateType)
             {
                 // Only these two update types rebuild the grid; all others are ignored here.
-                case 103:
-                case 119:
+                case Consts.UpdatePreviewImage:
+                case Consts.UpdateDOPositionPreviewImage:
                     _adapter.Update();
                     break;
             }

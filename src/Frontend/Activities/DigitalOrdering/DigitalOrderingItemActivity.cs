@@ -158,7 +158,7 @@ namespace Frontend.Activities.DigitalOrdering
         {
             ImageView itemImage = FindViewById<ImageView>(Resource.Id.item_image);
             // Only an image-loaded update for this same item triggers a reload of the picture.
-            if (bundle != null && bundle.GetInt("UPDATE_TYPE") == 119 && bundle.GetInt("CARD_ID") == _menuPosition.Id && _menuPosition.Image.IsLoaded())
+            if (bundle != null && bundle.GetInt("UPDATE_TYPE") == Consts.UpdateDOPositionPreviewImage && bundle.GetInt("CARD_ID") == _menuPosition.Id && _menuPosition.Image.IsLoaded())
             {
                 LoadLPImage(itemImage, _menuPosition.Image, Helpers.Consts.ImageTypesToLoad.ImageView);
             }

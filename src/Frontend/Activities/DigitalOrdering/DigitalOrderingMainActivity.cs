@@ -80,8 +80,8 @@ namespace Frontend.Activities.DigitalOrdering
                 updateType = bundle.GetInt("UPDATE_TYPE");
             }
 
-            // Only update type 118 reloads the categories; every other content update is ignored.
-            if (updateType != 118)
+            // Only UpdateDOCategoryPreviewImage reloads the categories; every other content update is ignored.
+            if (updateType != Consts.UpdateDOCategoryPreviewImage)
                 return;
             _adapter.Update(-1);
         }

@@ -52,7 +52,7 @@ namespace BackendLibrary.Backend.Network.Requests
             Writer.WriteAttributeString("android-fingerprint", LpBackend.Instance.PlatformConfiguration.AndroidFingerprint);
             Writer.WriteAttributeString("android-manufacturer", LpBackend.Instance.PlatformConfiguration.AndroidManufacturer);
             Writer.WriteAttributeString("android-operator", LpBackend.Instance.PlatformConfiguration.AndroidOperator);
-            if ((int)Build.VERSION.SdkInt < 23)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.M)
             {
                 Writer.WriteAttributeString("android-sim-id", LpBackend.Instance.PlatformConfiguration.AndroidSimId);
             }

@@ -1040,7 +1040,7 @@ namespace Frontend
 
         public IPlainMessage CreatePlainTextMessage(Message message)
         {
-            // The payment dialogs of the commit show these two.
+            // The CVV hint and the bank card removal have dialogs of their own.
             switch (message.LogicType)
             {
                 case MessageLogicType.CVVHint:

@@ -27,7 +27,7 @@ namespace BackendLibrary.Backend.EngineFolder {
 				// Background requests skip the radio check, so they go ahead even when both
 				// cellular data and Wi-Fi report off.
 				if( !requestFromBackground ) { 
-					// PGU-CONNECT Проверка наличия какого-либо доступного в данный момент соединения для калок
+					// Проверка наличия какого-либо доступного в данный момент соединения для калок
 					bool isCellularDataEnabled = LpBackend.Instance.PlatformConfiguration.IsCellularDataEnabled();
 					bool isWiFiEnabled = LpBackend.Instance.PlatformConfiguration.IsWiFiEnabled();
 					if( !isCellularDataEnabled && !isWiFiEnabled ) {
@@ -88,7 +88,6 @@ namespace BackendLibrary.Backend.EngineFolder {
                         }
                         else
                         {
-                            // PGU-765
                             var bytes = response.RawBytes;
                             // The body is unzipped only when it looks gzipped, so plain replies
                             // pass through unchanged; Decrypt works on these possibly unzipped
@@ -172,7 +171,7 @@ namespace BackendLibrary.Backend.EngineFolder {
 		/// repeatCount is 0 or less, or when the response is a byte[] or null.
 		/// </summary>
 		internal static async Task<object> SendPostRequest(string serverUrl, string requestType, string request,
-			string serverName, int timeout=50000, int repeatCount=1/* PGU-766 */, bool useEncryption=true, bool requestFromBackground = false) {
+			string serverName, int timeout=50000, int repeatCount=1, bool useEncryption=true, bool requestFromBackground = false) {
 			int _try = 0;
 			while (_try < repeatCount) {
 				// The same flag controls both encrypting the request and decrypting the response.
@@ -181,7 +180,7 @@ namespace BackendLibrary.Backend.EngineFolder {
 				if( serverName == "LogServerRequester" ) {
 					return HttpStatusCode.OK;
 				} else if (response is String) {
-					// GRM-238 убираем последствия того, что после первого запроса на появление интернета экран превращается в окно для связи с точкой
+					// убираем последствия того, что после первого запроса на появление интернета экран превращается в окно для связи с точкой
 					Engine.NetworkState = NetworkState.NormalConnection;
 					return response as String;
 				} else if (response is Exception) {
@@ -202,7 +201,7 @@ namespace BackendLibrary.Backend.EngineFolder {
 		public static async Task<object> SendGetRequest(string serverUrl, string requestType, string request, string serverName, int timeoutMs = 30000) {
 			var response = await DoRequestAndGetResponce(serverUrl + request, Method.GET, null, timeoutMs, serverName);
 			if (response is byte[]) {
-				// GRM-238 убираем последствия того, что после первого запроса на появление интернета экран превращается в окно для связи с точкой
+				// убираем последствия того, что после первого запроса на появление интернета экран превращается в окно для связи с точкой
 				Engine.NetworkState = NetworkState.NormalConnection;
 				return response as byte[];
 			} else if (response is Exception) {

@@ -174,26 +174,26 @@ namespace BackendLibrary
         /// </summary>
         public void OnClickedPayFromNewCardButton(string pan, string date, string cvv, bool needToRemember)
         {
-            var isFormValid = false;
+            var hasErrors = false;
             // Spaces are removed before the Luhn check, so a number grouped as "4111 1111 1111
             // 1111" is checked as 16 digits.
             if (!LpBackendUtils.LuhnCheck(pan.Replace(" ", "")))
             {
                 Frontend.SetTextFieldError(I18N.CREDIT_CARD_INCORRECT_CHECKSUM, TextFieldErrorType.BankCardPanError);
-                isFormValid = true;
+                hasErrors = true;
             }
 
             if (string.IsNullOrWhiteSpace(pan))
             {
                 Frontend.SetTextFieldError(I18N.CREDIT_CARD_NUMBER, TextFieldErrorType.BankCardPanError);
-                isFormValid = true;
+                hasErrors = true;
             }
 
             pan = pan.Replace(" ", "");
             if (pan.Length < 12 && pan.Length > 0)
             {
                 Frontend.SetTextFieldError(I18N.CREDIT_CARD_NUMBER_TOO_SHORT, TextFieldErrorType.BankCardPanError);
-                isFormValid = true;
+                hasErrors = true;
             }
 
             // Numbers of exactly 12 digits skip the per-product length check. Shorter non-empty
@@ -208,13 +208,13 @@ namespace BackendLibrary
                     if (pan.Length < productBankCard.MinLength || pan.Length > productBankCard.MaxLength)
                     {
                         Frontend.SetTextFieldError(I18N.CREDIT_CARD_INCORRECT_CHECKSUM, TextFieldErrorType.BankCardPanError);
-                        isFormValid = true;
+                        hasErrors = true;
                     }
                 }
                 else if (pan.Length != productBankCard.MinLength && pan.Length != productBankCard.MaxLength)
                 {
                     Frontend.SetTextFieldError(I18N.CREDIT_CARD_INCORRECT_CHECKSUM, TextFieldErrorType.BankCardPanError);
-                    isFormValid = true;
+                    hasErrors = true;
                 }
             }
 
@@ -222,13 +222,13 @@ namespace BackendLibrary
             if (string.IsNullOrWhiteSpace(date) || !date.Contains("/") || date.Length != 5)
             {
                 Frontend.SetTextFieldError(I18N.CREDIT_CARD_INCORRECT_DATE, TextFieldErrorType.BankCardDateError);
-                isFormValid = true;
+                hasErrors = true;
             }
 
             if ((string.IsNullOrWhiteSpace(cvv) || cvv.Length != 3))
             {
                 Frontend.SetTextFieldError(I18N.CREDIT_CARD_INCORRECT_DATE, TextFieldErrorType.BankCardCvvError);
-                isFormValid = true;
+                hasErrors = true;
             }
 
             var month = "";
@@ -247,11 +247,11 @@ namespace BackendLibrary
                 if (!int.TryParse(month, out parsedMonth) || parsedMonth > 12 || parsedMonth <= 0 || !int.TryParse(year, out parsedYear))
                 {
                     Frontend.SetTextFieldError(I18N.CREDIT_CARD_INCORRECT_DATE, TextFieldErrorType.BankCardDateError);
-                    isFormValid = true;
+                    hasErrors = true;
                 }
             }
 
-            if (isFormValid)
+            if (hasErrors)
             {
                 return;
             }

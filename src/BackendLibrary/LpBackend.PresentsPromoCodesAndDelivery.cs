@@ -182,14 +182,14 @@ namespace BackendLibrary
             // Any multiplier other than 1 tells the sum input screen to show the live converted
             // value.
             bool isLiveValueMultiplier = Backend.EngineFolder.Engine.Instance.Model.PayWithPointsCard.Multiplier != 1;
-            var bankCard = Backend.EngineFolder.Engine.Instance.Model.PayWithPointsCard;
+            var payWithPointsCard = Backend.EngineFolder.Engine.Instance.Model.PayWithPointsCard;
 
             // CurrencyFormat and SumEnterText are composite format strings: the limit is formatted
             // first and then placed into the title.
             var costString = String.Format(Backend.EngineFolder.Engine.Instance.Model.PartnerInfo.CurrencyFormat,
                 Backend.EngineFolder.Engine.Instance.Model.PayWithPointsCard.PriceInCurrencyLimit);
             string inputSumFormTitle = String.Format(Backend.EngineFolder.Engine.Instance.Model.PayWithPointsCard.SumEnterText, costString);
-            Frontend.ShowSumInputScreen(isLiveValueMultiplier, inputSumFormTitle, bankCard);
+            Frontend.ShowSumInputScreen(isLiveValueMultiplier, inputSumFormTitle, payWithPointsCard);
         }
 
         public void OnClickedTryAgainButtonOnFailedUpScreen()

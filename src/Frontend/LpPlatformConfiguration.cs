@@ -30,7 +30,6 @@ using Java.Net;
 using TorriDor.Configuration;
 using GooglePlayServicesNotAvailableException = Android.Gms.Common.GooglePlayServicesNotAvailableException;
 using MD5 = BackendLibrary.SocialNetworks.MD5;
-using Debug = TorriDor.Configuration.Configuration;
 using Frontend.Utils.JavaUtils;
 
 
@@ -47,10 +46,10 @@ namespace Frontend
 
         public string ApplicationVersion => "8357";
         public int BuildVersion => 8357;
-        public int DefaultLanguageId => Debug.DefaultLanguageId;
+        public int DefaultLanguageId => Configuration.DefaultLanguageId;
         public int PartnerId => Configuration.PartnerId;
         public bool IsDebugConfiguration => Configuration.BuildMode == BuildMode.Test;
-        public static string ApplicationName => Debug.ApplicationName;
+        public static string ApplicationName => Configuration.ApplicationName;
 
 		public AdvertisingIdClient.Info AdInfoInitiate(Android.Content.Context context)
 		{

@@ -294,14 +294,14 @@ namespace TorriDor
 				{
 					NumberFormatInfo provider = (NumberFormatInfo)System.Globalization.CultureInfo.InvariantCulture.NumberFormat.Clone();
 					provider.NumberGroupSeparator = " ";
-					string dobStr = price.ToString("#,#.00", provider);
+					string priceStr = price.ToString("#,#.00", provider);
 					// The format omits a leading zero for amounts below 1, e.g. 0.5 gives ".50",
 					// so one is added.
-					if (dobStr.StartsWith("."))
+					if (priceStr.StartsWith("."))
 					{
-						dobStr = dobStr.Insert(0, "0");
+						priceStr = priceStr.Insert(0, "0");
 					}
-					return LpBackend.Instance.CurrencyFormat(dobStr);
+					return LpBackend.Instance.CurrencyFormat(priceStr);
 				}
 				else
 				{

@@ -35,12 +35,12 @@ namespace TorriDor
 					provider.NumberGroupSeparator = " ";
 					// Same formatting as cart totals: space as group separator, two decimals, and
 					// a leading zero restored below 1.
-					string dobStr = Price.ToString("#,#.00", provider);
-					if (dobStr.StartsWith("."))
+					string priceStr = Price.ToString("#,#.00", provider);
+					if (priceStr.StartsWith("."))
 					{
-						dobStr = dobStr.Insert(0, "0");
+						priceStr = priceStr.Insert(0, "0");
 					}
-					return LpBackend.Instance.CurrencyFormat(dobStr);
+					return LpBackend.Instance.CurrencyFormat(priceStr);
 				}
 				else
 				{

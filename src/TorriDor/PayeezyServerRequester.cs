@@ -84,15 +84,15 @@ namespace TorriDor
             requestJson.Add("method", "token");
             requestJson.Add("amount", amount);
             requestJson.Add("currency_code", response.Currency);
-            var token1 = new JsonObject();
-            token1.Add("token_type", "FDToken");
-            requestJson.Add("token", token1);
+            var tokenObject = new JsonObject();
+            tokenObject.Add("token_type", "FDToken");
+            requestJson.Add("token", tokenObject);
             var tokenData = new JsonObject();
             tokenData.Add("type", GetCardType(pan));
             tokenData.Add("value", token);
             tokenData.Add("cardholder_name", "Not Provided");
             tokenData.Add("exp_date", month.ToString("00") + year);
-            token1.Add("token_data", tokenData);
+            tokenObject.Add("token_data", tokenData);
 
             var jsonString = requestJson.ToString();
 

@@ -77,9 +77,9 @@ namespace TorriDor
                     throw new LpNoResponseException();
                 }
 
-                var intent = new SaveBankCardResponse(response);
+                var saveResponse = new SaveBankCardResponse(response);
 
-                return intent.BankCardId;
+                return saveResponse.BankCardId;
             }
             catch
             {

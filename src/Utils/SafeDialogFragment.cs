@@ -22,10 +22,10 @@ namespace Utils
                 if (activity != null && !activity.IsFinishing && activity.CanShowDialog)
                 {
                     //проверка на уже открытый
-                    Fragment wentLoc = activity.SupportFragmentManager.FindFragmentByTag(Class.SimpleName);
+                    Fragment existing = activity.SupportFragmentManager.FindFragmentByTag(Class.SimpleName);
                     // The same instance is already registered under this tag. It is not added a
                     // second time, and the flag is reset so other messages are not blocked.
-                    if (this.Equals(wentLoc))
+                    if (this.Equals(existing))
                     {
                         Engine.Instance.MessageCenter.IsMessageShowing = false;
                         return;

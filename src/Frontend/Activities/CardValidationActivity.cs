@@ -77,13 +77,13 @@ namespace Frontend.Activities
             int screenHeight = GetUsableScreenHeightPx();
             // The value is in pixels. It is 0 when SetUpNavigationButton has hidden the panel, so
             // this must run after that call.
-            int bottomPanelHeightInDp = _bottomControlPanel.Visibility == ViewStates.Visible
+            int bottomPanelHeightPx = _bottomControlPanel.Visibility == ViewStates.Visible
                 ? Resources.GetDimensionPixelSize(Resource.Dimension.bottom_button_size)
                 : 0;
             int statusBarHeight = 0;
             // statusBarHeight is always 0 here, so the total is the screen height minus the button
             // height only.
-            var totalUsableScreenHeight = screenHeight - statusBarHeight - bottomPanelHeightInDp;
+            var totalUsableScreenHeight = screenHeight - statusBarHeight - bottomPanelHeightPx;
 
             //Remeasuring bottom text container
             int bottomPanelWidthSpec = View.MeasureSpec.MakeMeasureSpec(GetScreenWidthPx(),
@@ -145,12 +145,12 @@ namespace Frontend.Activities
             {
                 descriptionsContainer.Visibility = ViewStates.Gone;
                 // 16 dp converted to pixels. At density 2.0 this is 32 px.
-                int marginBottomDp = (int) TypedValue.ApplyDimension(ComplexUnitType.Dip, 16, Resources.DisplayMetrics);
-                ViewGroup.MarginLayoutParams paragraph =
+                int marginBottomPx = (int) TypedValue.ApplyDimension(ComplexUnitType.Dip, 16, Resources.DisplayMetrics);
+                ViewGroup.MarginLayoutParams titleLayoutParams =
                     FindViewById(Resource.Id.validation_title_market)
                         .LayoutParameters as
                         ViewGroup.MarginLayoutParams;
-                paragraph.BottomMargin = marginBottomDp;
+                titleLayoutParams.BottomMargin = marginBottomPx;
             }
             if (String.IsNullOrEmpty(presentName))
             {

@@ -42,7 +42,7 @@ namespace Frontend.Activities
 	                ApplyConfigChanges();
 	            }
 	        };
-	        Server store = Server.GetServerByUrl(LpBackend.Instance.ServerUrl);
+	        Server currentServer = Server.GetServerByUrl(LpBackend.Instance.ServerUrl);
 	        _serverUrlTextView.Text = LpBackend.Instance.ServerUrl;
 	        _serverUrlTextView.EditorAction += (sender, e) =>
 	        {
@@ -55,11 +55,11 @@ namespace Frontend.Activities
 
             // Check current radio value
             FindViewById<RadioGroup>(Resource.Id.server_url_radiogroup).ClearCheck();
-            if (store == Server.RELEASE_SERVER) FindViewById<RadioGroup>(Resource.Id.server_url_radiogroup).Check(Resource.Id.server_url_production);
-            else if (store == Server.TEST_SERVER) FindViewById<RadioGroup>(Resource.Id.server_url_radiogroup).Check(Resource.Id.server_url_testing);
-            else if (store == Server.ALPHA_TEST_SERVER) FindViewById<RadioGroup>(Resource.Id.server_url_radiogroup).Check(Resource.Id.server_url_autotest);
-            else if (store == Server.AUTOTEST_SERVER) FindViewById<RadioGroup>(Resource.Id.server_url_radiogroup).Check(Resource.Id.server_url_autotest2);
-            else if (store == Server.DEVELOPMENT_SERVER) FindViewById<RadioGroup>(Resource.Id.server_url_radiogroup).Check(Resource.Id.server_url_local);
+            if (currentServer == Server.RELEASE_SERVER) FindViewById<RadioGroup>(Resource.Id.server_url_radiogroup).Check(Resource.Id.server_url_production);
+            else if (currentServer == Server.TEST_SERVER) FindViewById<RadioGroup>(Resource.Id.server_url_radiogroup).Check(Resource.Id.server_url_testing);
+            else if (currentServer == Server.ALPHA_TEST_SERVER) FindViewById<RadioGroup>(Resource.Id.server_url_radiogroup).Check(Resource.Id.server_url_autotest);
+            else if (currentServer == Server.AUTOTEST_SERVER) FindViewById<RadioGroup>(Resource.Id.server_url_radiogroup).Check(Resource.Id.server_url_autotest2);
+            else if (currentServer == Server.DEVELOPMENT_SERVER) FindViewById<RadioGroup>(Resource.Id.server_url_radiogroup).Check(Resource.Id.server_url_local);
 
 
 	        FindViewById<RadioButton>(Resource.Id.server_url_production).Click += delegate {

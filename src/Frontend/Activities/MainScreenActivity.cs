@@ -147,14 +147,14 @@ namespace Frontend.Activities
 
         private void PutViewHoldersInRecycler()
         {
-            // Only the first 30 cards are pre-inflated, despite the variable name.
-            var first50Cards = LpBackend.Instance.GetMainScreenCards().Take(30);
-		    #region IPL-2123
+            // Only the first 30 cards are pre-inflated.
+            var firstCards = LpBackend.Instance.GetMainScreenCards().Take(30);
+		    #region Pre-inflated view holders
             // Used memory in KB, taken before and after pre-inflation so the log shows what it
             // cost.
             var usedRam = (Java.Lang.Runtime.GetRuntime().TotalMemory() - Java.Lang.Runtime.GetRuntime().FreeMemory()) / 1024;
 
-            foreach (var mainScreenCard in first50Cards)
+            foreach (var mainScreenCard in firstCards)
             {
                 RecyclerView.ViewHolder viewHolder = null; 
                 var viewId = this._mainScreenListAdapter.GetViewIdByMainScreenElementType(

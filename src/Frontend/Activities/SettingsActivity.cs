@@ -149,12 +149,12 @@ namespace Frontend.Activities
             var geofenceIsEnabled = ContextCompat.CheckSelfPermission(this, Manifest.Permission.AccessFineLocation) == Permission.Granted;
 
             var needToShowGeofenceSwithButton = LpBackend.Instance.IsGeofencingEnabled();
-            // Despite its name this is true on Android 6.0 (API 23) and later, where location
+            // This is true on Android 6.0 (API 23) and later, where location
             // needs a runtime permission; only then is the row shown.
-            var geofenceNotSupportedVersion = Build.VERSION.SdkInt >= BuildVersionCodes.M;
+            var needsRuntimeLocationPermission = Build.VERSION.SdkInt >= BuildVersionCodes.M;
             var shouldShowRequestPermissionRationale = Android.Support.V4.App.ActivityCompat.ShouldShowRequestPermissionRationale(this, Manifest.Permission.AccessFineLocation);
 
-            if (needToShowGeofenceSwithButton && geofenceNotSupportedVersion)
+            if (needToShowGeofenceSwithButton && needsRuntimeLocationPermission)
             {
                 subscribeGeofenceLayout.Visibility = Android.Views.ViewStates.Visible;
                 subscribeGeofenceTextView.Text = I18N.GEOFENCING_SETTING;

@@ -61,8 +61,8 @@ namespace Frontend.Fragments
 			_present = LpBackend.Instance.GetCard(_hintViewBundle.GetInt("HINT_PRESENT_ID")) as Present;
 
 			view.FindViewById<TextView>(Resource.Id.presents_points_count).Text = LpBackend.Instance.Points.ToString();
-			bool isFree;
-			var priceText = _present.GetPriceTextToShow(out isFree);
+			bool inPoints;
+			var priceText = _present.GetPriceTextToShow(out inPoints);
 			view.FindViewById<TextView>(Resource.Id.present_price_tag).Text = priceText;
 
 			// A missing text is made Invisible rather than Gone, so the other text keeps its place

@@ -79,13 +79,13 @@ namespace Frontend.Fragments
 			// APIs.
 			ViewCompat.SetBackgroundTintList(inputView, Resources.GetColorStateList (Resource.Color.edit_text_hint_color));
 
-			FragmentType isTechsupport = (FragmentType)Arguments.GetInt("RESTORE_ACCOUNT_ACTIVITY_IS_TECHSUPPORT", -1);
+			FragmentType fragmentType = (FragmentType)Arguments.GetInt("RESTORE_ACCOUNT_ACTIVITY_IS_TECHSUPPORT", -1);
 
 			var text = Arguments.GetString("RESTORE_ACCOUNT_ACTIVITY_TEXT");
 
 			bool notRememeberButtonShowsTechsupportScreen = Arguments.GetBoolean ("RESTORE_ACCOUNT_ACTIVITY_NOT_REMEMBER_BUTTON_OPTION", false);
 
-			switch (isTechsupport) {
+			switch (fragmentType) {
 			case FragmentType.ConfirmPhoneEnterPhone:
 				{
 					SetTitle (null);

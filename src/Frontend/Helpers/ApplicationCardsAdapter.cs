@@ -502,8 +502,8 @@ namespace Frontend.Helpers
 
             if (card is Present)
             {
-                bool useAll;
-                string priceTextToShow = (card as Present).GetPriceTextToShow(out useAll);
+                bool inPoints;
+                string priceTextToShow = (card as Present).GetPriceTextToShow(out inPoints);
                 // A present's price shows only when text exists, the "hide_points_everywhere"
                 // feature is off and the price is marked visible.
                 if (!string.IsNullOrWhiteSpace(priceTextToShow) && !LpBackend.Instance.IsFeatureActive("hide_points_everywhere") 
@@ -515,7 +515,7 @@ namespace Frontend.Helpers
                     tvPrice.Text = priceTextToShow;
                     // The unit view holds "A" when the price is shown in points and is empty
                     // otherwise.
-                    tvPriceUnit.Text = useAll ? "A" : "";
+                    tvPriceUnit.Text = inPoints ? "A" : "";
                 }
 
                 if ((card as Present).NeedToShowUnableUseCustomReason())

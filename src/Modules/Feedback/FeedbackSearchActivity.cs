@@ -33,7 +33,7 @@ namespace Modules.Feedback
         WindowSoftInputMode = SoftInput.AdjustResize)]
     public class FeedbackSearchActivity : BaseActivity
     {
-        private SearchAdapter _billsListAdapter;
+        private SearchAdapter _outletsAdapter;
         /// <summary>
         /// Static so the caller can set it before starting this activity; it must be assigned
         /// first, since item clicks call into it.
@@ -52,16 +52,16 @@ namespace Modules.Feedback
 
             var recyclerView = FindViewById<RecyclerView>(Resource.Id.list);
             // Starts with the full, unfiltered outlet list.
-            _billsListAdapter = new SearchAdapter(outlets, this, FeedbackMainFragment);
+            _outletsAdapter = new SearchAdapter(outlets, this, FeedbackMainFragment);
             // Stable ids let the RecyclerView keep item views across updates; the adapter has to
             // supply an id per item for this to hold.
-            _billsListAdapter.HasStableIds = true;
+            _outletsAdapter.HasStableIds = true;
             recyclerView.HasFixedSize = true;
             var layoutManager = new LinearLayoutManager(this);
             recyclerView.SetLayoutManager(layoutManager);
             recyclerView.AddItemDecoration(new ApplicationCardsItemDecorator(this));
-            recyclerView.SetAdapter(_billsListAdapter);
-            _billsListAdapter.Update();
+            recyclerView.SetAdapter(_outletsAdapter);
+            _outletsAdapter.Update();
         }
 
         public override bool OnCreateOptionsMenu(IMenu menu)
@@ -87,10 +87,10 @@ namespace Modules.Feedback
                 searchView.QueryTextChange += (sender, args) =>
                 {
                     List<Outlet> newOutlets = SetCorrectSearchList(args.NewText);
-                    _billsListAdapter = new SearchAdapter(newOutlets, this, FeedbackMainFragment);
+                    _outletsAdapter = new SearchAdapter(newOutlets, this, FeedbackMainFragment);
                     var recyclerView = FindViewById<RecyclerView>(Resource.Id.list);
-                    recyclerView.SetAdapter(_billsListAdapter);
-                    _billsListAdapter.Update();
+                    recyclerView.SetAdapter(_outletsAdapter);
+                    _outletsAdapter.Update();
                 };
             }
             return true;
@@ -133,9 +133,9 @@ namespace Modules.Feedback
                 outletContains.AddRange(outlets.Where(outlet => outlet.Address.Contains(big)));
 
                 List<Outlet> orderdList = new List<Outlet>();
-                orderdList.AddRange(outletWithOrigin.OrderBy(district => district.Name));
-                orderdList.AddRange(outletWithFirstLetterBig.OrderBy(district => district.Name));
-                orderdList.AddRange(outletContains.OrderBy(district => district.Name));
+                orderdList.AddRange(outletWithOrigin.OrderBy(outlet => outlet.Name));
+                orderdList.AddRange(outletWithFirstLetterBig.OrderBy(outlet => outlet.Name));
+                orderdList.AddRange(outletContains.OrderBy(outlet => outlet.Name));
                 return orderdList;
             }
             return outlets;

@@ -101,10 +101,10 @@ namespace BackendLibrary.Backend.EngineFolder
 
         public static DateTime? Parse(string dateString)
         {
-            CultureInfo currentCulture = new CultureInfo("de-DE");
+            CultureInfo germanCulture = new CultureInfo("de-DE");
             DateTimeStyles dateStyle = new DateTimeStyles();
             DateTime currentDate;
-            if (DateTime.TryParse(dateString, currentCulture, dateStyle, out currentDate))
+            if (DateTime.TryParse(dateString, germanCulture, dateStyle, out currentDate))
             {
                 return currentDate;
             }

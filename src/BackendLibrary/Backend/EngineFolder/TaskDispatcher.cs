@@ -159,16 +159,16 @@ namespace BackendLibrary.Backend.EngineFolder
             // Background load image has special priority processing. It should be processed in images queue.
             if (task is AbstractLoadImageTask && !(task is LoadImagesOnLoadingScreenTask))
             {
-                _imagesBackgroundWorker.AddBabushkaPriorityTask(task);
+                _imagesBackgroundWorker.AddHighPriorityTask(task);
             }
             // Sync tasks and geofences are noticeable by users, so they should be processed by main queue
             else if (task is SyncTask || task is SyncMenuTask || task is SendUserDataTask || task is SyncGeofencesTask || task is SyncGiftCertificatesTask)
             {
-                _mainBackgroundWorker.AddBabushkaPriorityTask(task);
+                _mainBackgroundWorker.AddHighPriorityTask(task);
             }
             else
             {
-                _instantBackgroundWorker.AddBabushkaPriorityTask(task);
+                _instantBackgroundWorker.AddHighPriorityTask(task);
             }
         }
 
@@ -192,8 +192,8 @@ namespace BackendLibrary.Backend.EngineFolder
                     otherTasks.Add(t);
                 }
             }
-            _instantBackgroundWorker.AddBabushkaWithFriendsPriorityTask(otherTasks);
-            _imagesBackgroundWorker.AddBabushkaWithFriendsPriorityTask(imageTasks);
+            _instantBackgroundWorker.AddHighPriorityListOfTasks(otherTasks);
+            _imagesBackgroundWorker.AddHighPriorityListOfTasks(imageTasks);
         }
 
         public void CancelTasks()

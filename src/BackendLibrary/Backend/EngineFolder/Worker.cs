@@ -163,7 +163,7 @@ namespace BackendLibrary.Backend.EngineFolder
             }
         }
 
-        public void AddBabushkaPriorityTask(Task task)
+        public void AddHighPriorityTask(Task task)
         {
             if (_isStopping)
             {
@@ -181,7 +181,7 @@ namespace BackendLibrary.Backend.EngineFolder
             }
         }
 
-        public void AddBabushkaWithFriendsPriorityTask(List<Task> tasks)
+        public void AddHighPriorityListOfTasks(List<Task> tasks)
         {
             if (_isStopping)
             {

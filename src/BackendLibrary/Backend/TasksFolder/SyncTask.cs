@@ -59,10 +59,10 @@ namespace BackendLibrary.Backend.TasksFolder {
                     throw new LpEmptyRequestException();
                 }
 
-                // Necessary syncs are sent at priority 3, others at 1.
-                var priority = this.IsNecessaryTask ? 3 : 1;
+                // Necessary syncs are tried up to 3 times, others once.
+                var repeatCount = this.IsNecessaryTask ? 3 : 1;
                 var response =
-                    ServerRequester.SendPostRequest(request, "sync", priority, null, false, true)
+                    ServerRequester.SendPostRequest(request, "sync", repeatCount, null, false, true)
                         .Result;
 
                 // When the dispatcher reports no thread available, the reply is discarded without

@@ -34,11 +34,10 @@ namespace LpAndroid.Frontend.Helpers
 			if (data == null)
 				return;
 			string message;
-			const string testMessage = null;
 			// Missing keys fall back to an empty message, a null type and zero numbers. A
 			// non-numeric push-id, ttl or card-id throws here and is not caught.
 			message = data.ContainsKey(MESSAGE) ? data.Get(MESSAGE).ToString(): "";
-			string type = data.ContainsKey(TYPE) ? data.Get(TYPE).ToString() : testMessage;
+			string type = data.ContainsKey(TYPE) ? data.Get(TYPE).ToString() : null;
 			long pushId = data.ContainsKey(PUSH_ID) ? Convert.ToInt64(data.Get(PUSH_ID).ToString()) : 0;
 			long ttl = data.ContainsKey(TTL) ? Convert.ToInt64(data.Get(TTL).ToString()) : 0;
 			int cardId = data.ContainsKey(CARD_ID) ? Convert.ToInt32(data.Get(CARD_ID).ToString()) : 0;

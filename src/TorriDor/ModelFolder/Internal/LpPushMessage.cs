@@ -95,8 +95,8 @@ namespace TorriDor.ModelFolder.Internal
 		/// </summary>
 		private string GetMessageHash()
 		{
-			var x = Encoding.UTF8.GetBytes(Message);
-			return new SHA256Managed().ComputeHash(x).Aggregate(string.Empty, (current, t) => current + $"{t:x2}");
+			var messageBytes = Encoding.UTF8.GetBytes(Message);
+			return new SHA256Managed().ComputeHash(messageBytes).Aggregate(string.Empty, (current, t) => current + $"{t:x2}");
 		}
 
 		public bool IsDetailed()

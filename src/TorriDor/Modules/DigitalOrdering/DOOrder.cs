@@ -800,16 +800,16 @@ namespace TorriDor.Modules.DigitalOrdering
                 DOCache.SaveMenu();
                 LpBackend.Instance.Frontend.UpdateMainScreen(true);
 
-                var order2 = Engine.Instance.DOEngine.Orders.FirstOrDefault(arg => arg.OrderId == order.OrderId);
+                var refreshedOrder = Engine.Instance.DOEngine.Orders.FirstOrDefault(arg => arg.OrderId == order.OrderId);
 
                 // The order counts as accepted only when the server gave it a POS id. Without one
                 // the user is sent to the main screen with an integration error, even though
                 // payment already went through.
-                if (order2 != null && !String.IsNullOrWhiteSpace(order2.PosId))
+                if (refreshedOrder != null && !String.IsNullOrWhiteSpace(refreshedOrder.PosId))
                 {
                     Engine.Instance.MessageCenter.IsMessageShowing = true;
                     LpLogger.LOG_I("DO_SUCCESS we've successfully created order and paid it!");
-                    LpBackend.Instance.Frontend.ShowDOStatusScreen(order2, order2.SuccessMessage);
+                    LpBackend.Instance.Frontend.ShowDOStatusScreen(refreshedOrder, refreshedOrder.SuccessMessage);
                 }
                 else
                 {
@@ -887,20 +887,20 @@ namespace TorriDor.Modules.DigitalOrdering
 
         private async Task<bool> DoCheckout()
         {
-            var result2 = await new CheckoutTask().Execute();
-            if (!result2)
+            var checkoutSucceeded = await new CheckoutTask().Execute();
+            if (!checkoutSucceeded)
             {
                 LpBackend.Instance.Frontend.HideLoadingIndicator();
                 var errorString = I18N.SORRY_FUNCTION_UNVAILABLE;
                 ApplicationMessage.CreateOkMessage(MessageLogicType.Default, errorString);
-                return result2;
+                return checkoutSucceeded;
             }
             else
             {
                 LpLogger.LOG_I("DO_SUCCESS Checkout sent");
             }
 
-            return result2;
+            return checkoutSucceeded;
         }
 
         private async Task<bool> SendFormIfNeeded(List<IFormProxy> proxies)

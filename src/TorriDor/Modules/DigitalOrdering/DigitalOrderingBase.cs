@@ -108,14 +108,14 @@ namespace TorriDor.Modules.DigitalOrdering
 			var selectedDate = controlValues[selectedKey];
 			var workingDay = WorkingDays.FirstOrDefault(arg => arg.Day == selectedDate.DayOfWeek);
 
-			var setDate = workingDay.From;
+			var earliestTime = workingDay.From;
 
 			if (LpDateTime.PartnerNow.Day == selectedDate.Day)
 			{
-				setDate = Engine.Instance.DOEngine.CurrentOrder.AsapTime.TimeOfDay;
+				earliestTime = Engine.Instance.DOEngine.CurrentOrder.AsapTime.TimeOfDay;
 			}
 
-			return setDate;
+			return earliestTime;
 		}
 
 		public bool IsOrderingAvailable()

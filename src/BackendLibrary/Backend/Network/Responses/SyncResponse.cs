@@ -445,12 +445,12 @@ namespace BackendLibrary.Backend.Network.Responses {
                     // Each network removes the local like for that card. Tripadvisor has no
                     // per-card like, so the single stored value is cleared regardless of card-id.
                     if (network == "vk") {
-                        var findLikeByCardId = Engine.Instance.Model.VkontakteAccount.FindLikeByCardId(cardId);
-                        Engine.Instance.Model.VkontakteAccount.Likes.Remove(findLikeByCardId);
+                        var like = Engine.Instance.Model.VkontakteAccount.FindLikeByCardId(cardId);
+                        Engine.Instance.Model.VkontakteAccount.Likes.Remove(like);
                     }
                     if (network == "fb") {
-                        var findLikeByCardId = Engine.Instance.Model.FacebookAccount.FindLikeByCardId(cardId);
-                        Engine.Instance.Model.FacebookAccount.Likes.Remove(findLikeByCardId);
+                        var like = Engine.Instance.Model.FacebookAccount.FindLikeByCardId(cardId);
+                        Engine.Instance.Model.FacebookAccount.Likes.Remove(like);
                     }
                     if(network == "instagram") {
                         // For instagram, all likes matching the card are removed. The vk and fb

@@ -178,20 +178,20 @@ namespace TorriDor.Modules.DigitalOrdering.Tasks
 					// the first uses 3 of the allowance and the second absorbs the remaining 2.
 					decimal freePrice = gm.FreePrice(position);
 
-					decimal temp = freePrice;
+					decimal remainingFreePrice = freePrice;
 
 					foreach (DOModifier arg in modifiers)
 					{
-						if (temp > 0)
+						if (remainingFreePrice > 0)
 						{
-							if (arg.Price >= temp)
+							if (arg.Price >= remainingFreePrice)
 							{
-								res.Add(arg.Id, arg.Price - temp);
-								temp = 0;
+								res.Add(arg.Id, arg.Price - remainingFreePrice);
+								remainingFreePrice = 0;
 							}
 							else
 							{
-								temp = temp - arg.Price;
+								remainingFreePrice = remainingFreePrice - arg.Price;
 								res.Add(arg.Id, 0);
 							}
 						}

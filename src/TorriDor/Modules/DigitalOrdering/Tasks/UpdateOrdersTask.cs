@@ -76,7 +76,7 @@ namespace TorriDor.Modules.DigitalOrdering.Tasks
 
 					// This is read from LpBackend while the null check above used Engine; both are
 					// assumed to expose the same order list.
-					var res = LpBackend.Instance.DOEngine;
+					var engine = LpBackend.Instance.DOEngine;
 					var root = JObject.Parse(str);
 					foreach (var order in root["orders"] as JArray)
 					{
@@ -86,12 +86,12 @@ namespace TorriDor.Modules.DigitalOrdering.Tasks
 						// Any state other than "ACTIVE", including a missing one, is treated as
 						// deleted and removes the order.
 						var state = ParseState((string)order["state"]);
-						var existsOrder = res.Orders.FirstOrDefault(o => o.OrderId == orderId);
+						var existsOrder = engine.Orders.FirstOrDefault(o => o.OrderId == orderId);
 						if (state == DOEntityState.Deleted)
 						{
 							// remove here
 							if (existsOrder != null)
-								res.Orders.Remove(existsOrder);
+								engine.Orders.Remove(existsOrder);
 
 							continue;
 						}
@@ -124,9 +124,9 @@ namespace TorriDor.Modules.DigitalOrdering.Tasks
 						existsOrder.Version = version;
 						// Adds the order only if it is new; a reused instance is already in the
 						// list.
-						if (!res.Orders.Any(o => o.OrderId == orderId))
+						if (!engine.Orders.Any(o => o.OrderId == orderId))
                         {
-							res.Orders.Add(existsOrder);
+							engine.Orders.Add(existsOrder);
                         }
 						existsOrder.StatusString = (string)order["statusString"];
 						existsOrder.Address = (string)order["address"];
@@ -178,7 +178,7 @@ namespace TorriDor.Modules.DigitalOrdering.Tasks
 
 					// With the default paidOrderId of -1 this matches nothing unless an order
 					// really has id -1.
-					var paidOrder = res.Orders.FirstOrDefault(arg => paidOrderId == arg.OrderId);
+					var paidOrder = engine.Orders.FirstOrDefault(arg => paidOrderId == arg.OrderId);
 					// Stops polling as soon as the paid order has a PosId assigned.
 					if (paidOrder != null && !string.IsNullOrWhiteSpace(paidOrder.PosId))
                     {
@@ -190,7 +190,7 @@ namespace TorriDor.Modules.DigitalOrdering.Tasks
 					// When every order already has a PosId there is nothing to wait for, so
 					// polling stops and returns false. Otherwise the loop continues with the next
 					// attempt.
-					if (!res.Orders.Any(arg => string.IsNullOrWhiteSpace(arg.PosId)))
+					if (!engine.Orders.Any(arg => string.IsNullOrWhiteSpace(arg.PosId)))
                     {
 						DOCache.SaveMenu();
 						LpBackend.Instance.Frontend.UpdateMainScreen(true);

@@ -184,16 +184,16 @@ namespace TorriDor.Modules.DigitalOrdering.Tasks
 					return false;
 				}
 
-				var res = Engine.Instance.DOEngine;
+				var engine = Engine.Instance.DOEngine;
 				var root = JObject.Parse(str);
 
-				res.ProcessesVersion = long.Parse((string)root["version"]);
-				res.ProcessesTitle = (string)root["title"];
+				engine.ProcessesVersion = long.Parse((string)root["version"]);
+				engine.ProcessesTitle = (string)root["title"];
 
 				var processesObjArr = root["processes"] as JArray;
 				// Processes are replaced rather than merged; if parsing fails partway, the catch
 				// below leaves the list empty.
-				res.Processes = new List<DOProcess>();
+				engine.Processes = new List<DOProcess>();
 
 				foreach (var processObj in processesObjArr)
 				{
@@ -322,7 +322,7 @@ namespace TorriDor.Modules.DigitalOrdering.Tasks
 						} catch { }
 					}
 
-					res.Processes.Add(process);
+					engine.Processes.Add(process);
 				}
 
 				DOCache.SaveMenu();

@@ -354,7 +354,7 @@ namespace BackendLibrary
             {
                 foreach (BillCategory current in Engine.Instance.Billing.GetSortedBills())
                 {
-                    list.Add((IMainScreenElement) current);
+                    list.Add(current);
                     list.AddRange(current.Cards.Cast<IMainScreenElement>());
                 }
             }
@@ -378,7 +378,7 @@ namespace BackendLibrary
                 {
                     if (current.Cards.FirstOrDefault(card => { return (card as Bill).NeedToPay(); }) != null)
                     {
-                        list.Add((IMainScreenElement) current);
+                        list.Add(current);
                         list.AddRange(current.Cards.Where(card => (card as Bill).NeedToPay()).Cast<IMainScreenElement>());
                     }
                 }

@@ -1212,8 +1212,7 @@ namespace BackendLibrary
                     searchCallback(tempList);
                     return;
                 }
-                string part = args.Result;
-                var data = JObject.Parse(part);
+                var data = JObject.Parse(args.Result);
                 var results = data["results"] as JArray;
 
                 for (int i = 0; i < results.Count; i++)

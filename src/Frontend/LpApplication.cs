@@ -153,7 +153,7 @@ namespace Frontend
                         .SetCircularRegion(
                             zone.Latitude,
                             zone.Longitude,
-                            (float) zone.Radius
+                            zone.Radius
                         )
                         .SetExpirationDuration(Geofence.NeverExpire)
                         .SetTransitionTypes(Geofence.GeofenceTransitionEnter)

@@ -352,7 +352,7 @@ namespace TorriDor
 				LpBackend.Instance.Frontend.ShowPopup(I18N.ORDERING_MAX_OPTIONS(item.MaxModifiersCount, item.Title));
 				return false;
 			}
-			if (Modifiers.ContainsKey((int) item.Id))
+			if (Modifiers.ContainsKey(item.Id))
 			{
 				if (item.MaxModifiersCount < (Modifiers[item.Id].Count + 1))
 				{

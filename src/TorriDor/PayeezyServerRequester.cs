@@ -70,12 +70,11 @@ namespace TorriDor
             var id = response.OrderId;
 
             var transactionTag = pan.Substring(pan.Length - 4, 4);
-            var tagToken = token;
             var type = GetCardType(pan);
             var expiryDate = month.ToString("00") + year;
 
 
-            var merchantRef = id + "," + transactionTag + ", " + tagToken + ", " + type + ", " + expiryDate;
+            var merchantRef = id + "," + transactionTag + ", " + token + ", " + type + ", " + expiryDate;
 
 
             var requestJson = new JsonObject();

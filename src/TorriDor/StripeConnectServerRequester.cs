@@ -18,9 +18,7 @@ namespace TorriDor
 		{
 			pan = pan.Replace(" ", "");
 
-			var result = await SaveCustomer(pan, month, year, cvc);
-
-			return result;
+			return await SaveCustomer(pan, month, year, cvc);
 		}
 
 		private static async Task<string> SaveCustomer(string pan, int month, int year, string cvc)

@@ -76,7 +76,7 @@ namespace TorriDor
         private static async Task<Tuple<HttpStatusCode, string>> SendPostRequest(string urlString, string apiKey)
         {
             var response = await TlsSocketRequester.SendRequest(BackendLibrary.Backend.ModelFolder.Server.OutsideUrl(urlString), apiKey, "", "");
-            HttpStatusCode httpStatusCode = (HttpStatusCode) ((int) response.Item1);
+            HttpStatusCode httpStatusCode = (HttpStatusCode) response.Item1;
             string content = response.Item2;
 
             return new Tuple<HttpStatusCode, string>(httpStatusCode, content);

@@ -70,7 +70,7 @@ namespace Frontend.Activities
             }
 
             SetCodeType();
-            SetUpNavigationButton(I18N.DONE, (s, po) => ExitFromValidationScreen(s, po));
+            SetUpNavigationButton(I18N.DONE, ExitFromValidationScreen);
 
 
             View bottomPanel = FindViewById(Resource.Id.validation_bottom_control_panel);

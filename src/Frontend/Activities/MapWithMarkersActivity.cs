@@ -170,9 +170,8 @@ namespace Frontend.Activities
             Bitmap defaultMaker = BitmapFactory.DecodeResource(this.Resources, Resource.Drawable.image_map_icon);
             foreach (var outlet in _card.Outlets)
             {
-                var marker = defaultMaker;
                 // define default point by code
-                var icon = BitmapDescriptorFactory.FromBitmap(marker);
+                var icon = BitmapDescriptorFactory.FromBitmap(defaultMaker);
                 MarkerOptions markerOpt = new MarkerOptions().SetPosition(new LatLng(outlet.Latitude, outlet.Longitude)).SetIcon(icon).SetTitle(outlet.Name);
                 Marker googleMarker = googleMap.AddMarker(markerOpt);
                 // Hashtable.Add throws on a duplicate key; each marker id is new, so every outlet

@@ -216,8 +216,7 @@ namespace BackendLibrary.Backend.EngineFolder {
 		}
 
 		public static async Task<object> SendGetForOtherSite(string url, string serverName, int timeoutMs = 30000) {
-			var response = await SendGetRequest(url, "ping-other-site", "", serverName, timeoutMs);
-			return response;
+			return await SendGetRequest(url, "ping-other-site", "", serverName, timeoutMs);
 		}
 
         public static byte[] ReadAllBytes(BinaryReader reader) {

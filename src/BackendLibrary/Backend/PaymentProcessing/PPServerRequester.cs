@@ -18,10 +18,9 @@ namespace BackendLibrary.Backend.PaymentProcessing
             var response = await SendPostRequest(Engine.Instance.Model.PPServerAddress + "API/1.0" + "/" + type, type, request, "PPServerRequester", TIMEOUT_MS, MAX_TRIES) as string;
             if (response is string)
             {
-                var tResponse = response;
-                if (tResponse.Contains(waitingType))
+                if (response.Contains(waitingType))
                 {
-                    return tResponse;
+                    return response;
                 }
                 LpLogger.LOG_E("Error type response from PPS: " + response);
                 return null;

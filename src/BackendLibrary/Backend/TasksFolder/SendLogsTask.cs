@@ -65,9 +65,7 @@ namespace BackendLibrary.Backend.TasksFolder
 				logs = logs.Where(log => (int)log.LogLevel >= LpLogger.MinLevelToServer).ToList();
 			}
 
-		    bool onErrorNeedSend = containsError;
-
-			if (isBigInterval || logs.Count >= sendChunkSize || onErrorNeedSend || _isNecessarySend)
+			if (isBigInterval || logs.Count >= sendChunkSize || containsError || _isNecessarySend)
 			{
 				string clientId = Engine.Instance != null && Engine.Instance.Model != null
 					? Engine.Instance.Model.ClientId

@@ -105,7 +105,7 @@ namespace BackendLibrary.Backend.TasksFolder
 				// replaces the stored one.
 				var serverUrl = Server.GetServerByUrl(Engine.Instance.PersistenceFields.ServerUrl).UrlGet;
 				// Send request.
-                var timeout = (int)10 * 1000;
+                var timeout = 10 * 1000;
 			    byte[] body = ServerRequester.SendGetRequest(postData, ToString(), serverUrl, timeoutMs: timeout).Result;
 				if (body != null) {
 					Engine.Instance.PersistenceFields.ServerUrl = serverUrl;

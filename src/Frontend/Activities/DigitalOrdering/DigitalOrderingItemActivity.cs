@@ -72,8 +72,7 @@ namespace Frontend.Activities.DigitalOrdering
             }
 
             _bottomControlPanel = FindViewById<BottomControlPanel>(Resource.Id.bottom_panel);
-            ScrollView scrollView = FindViewById<ScrollView>(Resource.Id.scroll_view);
-            _scrollView = scrollView;
+            _scrollView = FindViewById<ScrollView>(Resource.Id.scroll_view);
 
             TextView itemName = FindViewById<TextView>(Resource.Id.name);
             itemName.Text = _menuPosition.Title;

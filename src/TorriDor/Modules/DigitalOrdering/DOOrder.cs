@@ -891,8 +891,7 @@ namespace TorriDor.Modules.DigitalOrdering
             if (!checkoutSucceeded)
             {
                 LpBackend.Instance.Frontend.HideLoadingIndicator();
-                var errorString = I18N.SORRY_FUNCTION_UNVAILABLE;
-                ApplicationMessage.CreateOkMessage(MessageLogicType.Default, errorString);
+                ApplicationMessage.CreateOkMessage(MessageLogicType.Default, I18N.SORRY_FUNCTION_UNVAILABLE);
                 return checkoutSucceeded;
             }
             else

@@ -176,9 +176,7 @@ namespace TorriDor.Modules.DigitalOrdering.Tasks
 
 					// Worked example: free price 5, modifiers priced 3, 4, 2 give 0, 2, 2, because
 					// the first uses 3 of the allowance and the second absorbs the remaining 2.
-					decimal freePrice = gm.FreePrice(position);
-
-					decimal remainingFreePrice = freePrice;
+					decimal remainingFreePrice = gm.FreePrice(position);
 
 					foreach (DOModifier arg in modifiers)
 					{

@@ -113,7 +113,7 @@ namespace Server
         public static XElement T(string name, string text, params object[] attributes)
         {
             text = text ?? "";
-            object content = text.Contains("&") && !text.Contains("<") ? (object)text : new XCData(text);
+            object content = text.Contains("&") && !text.Contains("<") ? text : new XCData(text);
             return new XElement(name, attributes, content);
         }
 

@@ -165,10 +165,9 @@ namespace Android.App
                     continue;
                 var button = new Android.Widget.Button(Context) { Text = texts[which] };
                 button.Id = which == (int)DialogButtonType.Positive ? Android.Resource.Id.Button1 : which == (int)DialogButtonType.Negative ? Android.Resource.Id.Button2 : Android.Resource.Id.Button3;
-                var w = which;
                 button.Click += (s, e) =>
                 {
-                    handlers[w]?.Invoke(this, new DialogClickEventArgs(w));
+                    handlers[which]?.Invoke(this, new DialogClickEventArgs(which));
                     Dismiss();
                 };
                 buttons[which] = button;

@@ -102,7 +102,7 @@ namespace Android.Views
             var view = CreateView(xml, attrs);
             // The include's layout_width/height win only when both are given, as on the platform.
             bool own = ResourceTable.Attr(include, "layout_width") != null && ResourceTable.Attr(include, "layout_height") != null;
-            var p = parent.GenerateLayoutParams(own ? (IAttributeSet)new XmlAttributeSet(table, include, null) : new XmlAttributeSet(table, xml, null));
+            var p = parent.GenerateLayoutParams(new XmlAttributeSet(table, own ? include : xml, null));
             InflateChildren(table, xml, view);
             parent.AddView(view, p);
         }
@@ -210,7 +210,7 @@ namespace Android.Views
 
         public string GetAttributeValue(string namespaceUri, string name)
         {
-            XName xn = string.IsNullOrEmpty(namespaceUri) ? (XName)name : XName.Get(name, namespaceUri);
+            XName xn = string.IsNullOrEmpty(namespaceUri) ? name : XName.Get(name, namespaceUri);
             if (_include != null && (name == "id" || name == "visibility" || name.StartsWith("layout_")))
             {
                 var o = _include.Attribute(xn);

@@ -324,25 +324,25 @@ namespace Android.Webkit
             }
             foreach (Match m in FormRx.Matches(html))
             {
-                var fa = Attrs(m.Groups[1].Value);
+                var formAttrs = Attrs(m.Groups[1].Value);
                 string action;
-                fa.TryGetValue("action", out action);
+                formAttrs.TryGetValue("action", out action);
                 string method;
-                fa.TryGetValue("method", out method);
+                formAttrs.TryGetValue("method", out method);
                 var form = new Form { Action = Resolve(url, string.IsNullOrEmpty(action) ? url : action), Post = string.Equals(method, "post", StringComparison.OrdinalIgnoreCase) };
                 foreach (Match input in InputRx.Matches(m.Groups[2].Value))
                 {
-                    var ia = Attrs(input.Groups[2].Value);
+                    var inputAttrs = Attrs(input.Groups[2].Value);
                     string name, value, type;
-                    ia.TryGetValue("name", out name);
-                    ia.TryGetValue("value", out value);
-                    ia.TryGetValue("type", out type);
+                    inputAttrs.TryGetValue("name", out name);
+                    inputAttrs.TryGetValue("value", out value);
+                    inputAttrs.TryGetValue("type", out type);
                     var tag = input.Groups[1].Value.ToLowerInvariant();
                     if ((tag == "button" || type == "submit") && form.Text == null)
                         form.Text = value ?? tag;
                     if (string.IsNullOrEmpty(name) || type == "submit" || tag == "button")
                         continue;
-                    if ((type == "checkbox" || type == "radio") && !ia.ContainsKey("checked"))
+                    if ((type == "checkbox" || type == "radio") && !inputAttrs.ContainsKey("checked"))
                         continue;
                     form.Fields.Add(new KeyValuePair<string, string>(name, value ?? ""));
                 }

@@ -158,7 +158,8 @@ namespace Fenlenex.Tests
 
         void ReadOutput()
         {
-            var buffer = new char[4096];
+            // One char a read: a longer read that fills the reader's byte buffer waits for more output, which the device only sends after the next command.
+            var buffer = new char[1];
             int n;
             while ((n = _device.StandardOutput.Read(buffer, 0, buffer.Length)) > 0)
             {

@@ -21,6 +21,7 @@ namespace Android.App
         internal Result resultCode = Result.Canceled;
         internal Intent resultData;
         internal readonly List<System.Action> pendingResults = new List<System.Action>();
+        internal readonly List<System.Action> pendingLayouts = new List<System.Action>();
         internal Android.Views.IMenu optionsMenu;
         internal Android.Content.PM.LaunchMode launchMode;
 
@@ -111,7 +112,13 @@ namespace Android.App
         public virtual void OnConfigurationChanged(Android.Content.Res.Configuration newConfig) { }
 
         internal void PerformCreate(Android.OS.Bundle state) { OnCreate(state); this.state = State.Created; }
-        internal void PerformStart() { OnStart(); state = State.Started; }
+        internal void PerformStart()
+        {
+            OnStart();
+            state = State.Started;
+            pendingLayouts.ForEach(layout => layout());
+            pendingLayouts.Clear();
+        }
         internal void PerformRestart() { OnRestart(); }
         internal void PerformPostCreate(Android.OS.Bundle state) => OnPostCreate(state);
         internal void PerformRestoreInstanceState(Android.OS.Bundle state) => OnRestoreInstanceState(state);

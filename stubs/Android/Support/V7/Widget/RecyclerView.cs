@@ -163,15 +163,32 @@ namespace Android.Support.V7.Widget
             DeviceHost.Post(() =>
             {
                 _layoutPosted = false;
-                LayoutItems();
+                if (!DeferredWhileStopped())
+                {
+                    LayoutItems();
+                }
             });
+        }
+
+        /// <summary>A stopped activity lays out nothing, as on a phone: its lists are laid out once it starts again.</summary>
+        private bool DeferredWhileStopped()
+        {
+            if (!(Context is Android.App.Activity activity) || activity.state < Android.App.Activity.State.Stopped)
+            {
+                return false;
+            }
+            if (activity.state == Android.App.Activity.State.Stopped)
+            {
+                activity.pendingLayouts.Add(RequestItemLayout);
+            }
+            return true;
         }
 
         internal void OnItemChanged(int position)
         {
             DeviceHost.Post(() =>
             {
-                if (_layoutPosted || _adapter == null || _layout == null)
+                if (_layoutPosted || _adapter == null || _layout == null || DeferredWhileStopped())
                 {
                     return;
                 }

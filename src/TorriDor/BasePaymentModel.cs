@@ -80,7 +80,7 @@ namespace TorriDor
 			return Math.Round(Amount * Commission / 100, 2, MidpointRounding.AwayFromZero);
 		}
 
-		public Action ActionBeforePaymentIntent { get; set; }
+		public Func<bool> ActionBeforePaymentIntent { get; set; }
 
 		public Action SuccessAction { get; set; }
 

@@ -63,8 +63,7 @@ namespace Server
     }
 
     /// <summary>
-    /// Building the servers' XML: texts go into CDATA, attribute values stay free of characters the
-    /// app's reply reader would keep escaped.
+    /// Building the servers' XML: texts go into CDATA.
     /// </summary>
     public static class X
     {
@@ -102,8 +101,7 @@ namespace Server
 
         public static XAttribute A(string name, object value)
         {
-            var text = Str(value).Replace('"', '\'').Replace('<', '(').Replace('>', ')');
-            return new XAttribute(name, text);
+            return new XAttribute(name, Str(value));
         }
 
         /// <summary>

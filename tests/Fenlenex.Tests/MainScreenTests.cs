@@ -138,14 +138,14 @@ namespace Fenlenex.Tests
             {
                 app.Client().Points = 120;
                 app.Client().Unlocked.Add(106);
-                app.Server.Catalogue.Card(201).Title = "Winter menu";
+                app.Server.Catalogue.Card(201).Title = "Winter menu: tea & cake -> 250 ₽";
                 app.Server.Catalogue.Card(201).Version++;
                 app.Server.Catalogue.Cards.Remove(app.Server.Catalogue.Card(202));
             }
             app.Sync();
             app.WaitFor("Gift cookie");
             app.WaitForPoints(120);
-            Assert.Contains("Winter menu", app.Screen);
+            Assert.Contains("\"Winter menu: tea & cake -> 250 ₽\"", app.Screen);
             Assert.DoesNotContain("Autumn menu", app.Screen);
             Assert.DoesNotContain("Breakfast until 11:00", app.Screen);
         }

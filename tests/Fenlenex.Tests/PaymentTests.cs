@@ -261,6 +261,16 @@ namespace Fenlenex.Tests
             Assert.Empty(server.State.DoOrders);
             app.Do("wallet tok_visa");
             server.ApprovePayments(true, "stripe");
+            var paymentTypes = server.Catalogue.DigitalOrdering.Processes.Single(p => p.Type == "PICKUP").Defaults.PaymentTypes;
+            paymentTypes.Remove("ANDROID_PAY");
+            app.Do("wait 1000");
+            app.Do("tap pay_button");
+            app.WaitFor("Sorry, this is not available now");
+            app.Do("wait 1000");
+            Assert.Empty(server.State.BankCards);
+            Assert.Empty(server.State.Payments);
+            app.Do("tap dialog_positive_button");
+            paymentTypes.Add("ANDROID_PAY");
             app.Do("wait 1000");
             app.Do("tap pay_button");
             app.WaitFor("is accepted!");

@@ -46,14 +46,28 @@ namespace Fenlenex.Tests
         [Fact]
         public void AnErrorReachesTheLogServerAtTheNextUpdate()
         {
-            using var app = Guest.OnMainScreen();
-            var publicId = Assert.Single(app.Server.Clients).PublicId;
-            LogAnError(app);
-            app.Do("pick carousel 2");
-            app.WaitFor("activity SpecialCardValidationActivity");
-            app.Do("tap navigation_button_single");
-            Steps.WaitUntil(app, () => app.Server.LogBatches.Any(batch => batch.PublicId == publicId
-                && batch.Logs.Any(log => log.Level == "error" && log.Text.Contains(RefusedLink))));
+            // The phone is in a zone on summer time now; the batch carries the phone's local time.
+            var zone = new[] { "Europe/London", "Australia/Sydney" }.Select(TimeZoneInfo.FindSystemTimeZoneById).First(z => z.IsDaylightSavingTime(DateTime.UtcNow));
+            var phoneZone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", zone.Id);
+            try
+            {
+                using var app = Guest.OnMainScreen();
+                var publicId = Assert.Single(app.Server.Clients).PublicId;
+                LogAnError(app);
+                app.Do("pick carousel 2");
+                app.WaitFor("activity SpecialCardValidationActivity");
+                app.Do("tap navigation_button_single");
+                Steps.WaitUntil(app, () => app.Server.LogBatches.Any(batch => batch.PublicId == publicId
+                    && batch.Logs.Any(log => log.Level == "error" && log.Text.Contains(RefusedLink))));
+                var localNow = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + (long)zone.GetUtcOffset(DateTime.UtcNow).TotalMilliseconds;
+                var sent = app.Server.LogBatches.Last(batch => batch.PublicId == publicId);
+                Assert.InRange(localNow - sent.ClientTimestamp, 0, 20 * 60 * 1000);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", phoneZone);
+            }
         }
 
         [Fact]

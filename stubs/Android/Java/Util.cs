@@ -81,11 +81,11 @@ namespace Java.Util
     {
         public static TimeZone Default => new LocalTimeZone();
 
-        public abstract int RawOffset { get; }
+        public abstract int GetOffset(long date);
 
         sealed class LocalTimeZone : TimeZone
         {
-            public override int RawOffset => (int)System.TimeZoneInfo.Local.BaseUtcOffset.TotalMilliseconds;
+            public override int GetOffset(long date) => (int)System.TimeZoneInfo.Local.GetUtcOffset(System.DateTimeOffset.FromUnixTimeMilliseconds(date)).TotalMilliseconds;
         }
     }
 }

@@ -14,7 +14,7 @@ namespace BackendLibrary.Backend.EngineFolder
                 {
                     long time = Java.Lang.JavaSystem.CurrentTimeMillis();
                     Java.Util.TimeZone timeZone = Java.Util.TimeZone.Default;
-                    time += timeZone.RawOffset;
+                    time += timeZone.GetOffset(time);
                     DateTime javaDateTime = DateTime.SpecifyKind(new DateTime(1970, 1, 1), DateTimeKind.Utc);
                     return javaDateTime.AddMilliseconds(time);
                 }

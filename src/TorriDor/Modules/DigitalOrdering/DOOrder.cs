@@ -842,11 +842,10 @@ namespace TorriDor.Modules.DigitalOrdering
                     action();
                 };
                 // Checkout has to finish before the payment intent is created, so it blocks here
-                // synchronously. A failed checkout still lets the payment go ahead, because its
-                // result is discarded.
+                // synchronously. A failed checkout stops the payment.
                 Engine.Instance.PaymentProcessingModel.ActionBeforePaymentIntent = () =>
                 {
-                    DoCheckout().Wait();
+                    return DoCheckout().Result;
                 }; 
 
                 switch (type)

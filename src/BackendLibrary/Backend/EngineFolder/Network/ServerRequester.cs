@@ -17,7 +17,7 @@ namespace BackendLibrary.Backend.EngineFolder.Network
     {
         private static string MakeValidXmlString(string txt)
         {
-            return Regex.Replace(txt, @"&(?!amp;)", @"&amp;", RegexOptions.Compiled);
+            return Regex.Replace(txt, @"&(?!(?:amp|lt|gt|quot|apos|#[0-9]+|#x[0-9a-fA-F]+);)", @"&amp;", RegexOptions.Compiled);
         }
 
         public static async Task<string> SendPostRequest(string request, string type, int repeatCount = 1, string uri = null, bool requestFromBackground = false, bool useEncryption = true)

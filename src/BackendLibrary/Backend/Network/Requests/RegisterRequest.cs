@@ -125,7 +125,7 @@ namespace BackendLibrary.Backend.Network.Requests
 
         private bool IsValidXmlString(string txt)
         {
-            string r = Regex.Replace(txt, @"[^\x09\x0A\x0D\x20-\xD7FF\xE000-\xFFFD\x10000-x10FFF]+",
+            string r = Regex.Replace(txt, @"[^\x09\x0A\x0D\x20-\uD7FF\uE000-\uFFFD\uD800-\uDFFF]+",
                 "", RegexOptions.Compiled);
             return r == txt;
         }

@@ -72,8 +72,9 @@ namespace BackendLibrary.Backend.PaymentProcessing.PaymentIntent
                 if (_card == null)
                 {
                     //если нужно делать действие до ИНТЕНТА
-                    if (Engine.Instance.PaymentProcessingModel.ActionBeforePaymentIntent != null)
-                        Engine.Instance.PaymentProcessingModel.ActionBeforePaymentIntent();
+                    if (Engine.Instance.PaymentProcessingModel.ActionBeforePaymentIntent != null
+                        && !Engine.Instance.PaymentProcessingModel.ActionBeforePaymentIntent())
+                        return;
 
                     var result = await new SaveBankCardTask(_cvv, _pan, _month, _year, _needToRememberCard).ExecuteTask();
                     // A result of 0 means saving failed. The indicator is hidden and no intent is
@@ -93,8 +94,9 @@ namespace BackendLibrary.Backend.PaymentProcessing.PaymentIntent
                     // caller skip the action.
                     if (_card != null && _month == 0 && _year == 0)
                     {
-                        if (_needToDoActionBeforePayment && Engine.Instance.PaymentProcessingModel.ActionBeforePaymentIntent != null)
-                            Engine.Instance.PaymentProcessingModel.ActionBeforePaymentIntent();
+                        if (_needToDoActionBeforePayment && Engine.Instance.PaymentProcessingModel.ActionBeforePaymentIntent != null
+                            && !Engine.Instance.PaymentProcessingModel.ActionBeforePaymentIntent())
+                            return;
                     }
                 }
             }
@@ -104,8 +106,9 @@ namespace BackendLibrary.Backend.PaymentProcessing.PaymentIntent
                 && Engine.Instance.PaymentProcessingModel.PaymentGate != BasePaymentModel.Gate.StripeConnect
                 && Engine.Instance.PaymentProcessingModel.PaymentGate != BasePaymentModel.Gate.Stripe)
             {
-                if (Engine.Instance.PaymentProcessingModel.ActionBeforePaymentIntent != null)
-                    Engine.Instance.PaymentProcessingModel.ActionBeforePaymentIntent();
+                if (Engine.Instance.PaymentProcessingModel.ActionBeforePaymentIntent != null
+                    && !Engine.Instance.PaymentProcessingModel.ActionBeforePaymentIntent())
+                    return;
             }
 
             var request = new PaymentIntentRequest

@@ -241,7 +241,8 @@ namespace Fenlenex.Tests
         public void AnOrderIsPaidWithAndroidPayOnceTheWalletGivesAToken()
         {
             using var server = AppOnDevice.NewServer();
-            server.Catalogue.DigitalOrdering.Processes.Single(p => p.Type == "PICKUP").Defaults.PaymentTypes.Add("ANDROID_PAY");
+            var paymentTypes = server.Catalogue.DigitalOrdering.Processes.Single(p => p.Type == "PICKUP").Defaults.PaymentTypes;
+            paymentTypes.Add("ANDROID_PAY");
             server.PaymentGate = "STRIPE";
             using var app = Guest.OnMainScreen(server);
             app.TapCard("Order online");
@@ -261,7 +262,6 @@ namespace Fenlenex.Tests
             Assert.Empty(server.State.DoOrders);
             app.Do("wallet tok_visa");
             server.ApprovePayments(true, "stripe");
-            var paymentTypes = server.Catalogue.DigitalOrdering.Processes.Single(p => p.Type == "PICKUP").Defaults.PaymentTypes;
             paymentTypes.Remove("ANDROID_PAY");
             app.Do("wait 1000");
             app.Do("tap pay_button");

@@ -177,7 +177,7 @@ namespace Android.Support.V7.Widget
             {
                 return false;
             }
-            if (activity.state == Android.App.Activity.State.Stopped)
+            if (activity.state == Android.App.Activity.State.Stopped && !activity.pendingLayouts.Contains(RequestItemLayout))
             {
                 activity.pendingLayouts.Add(RequestItemLayout);
             }
